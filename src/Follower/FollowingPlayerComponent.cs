@@ -1,0 +1,13 @@
+using UnityEngine;
+using Unity.Entities;
+
+namespace Follower
+{
+    /// <summary>
+    /// Marks an object that owns a leader whose followers should be arranged around it.
+    /// </summary>
+    public class FollowingPlayerComponent : MonoBehaviour
+    {
+        public Player player;
+    }
+}

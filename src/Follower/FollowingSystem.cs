@@ -1,0 +1,16 @@
+using Unity.Entities;
+using UnityEngine;
+using Unity.Jobs;
+
+namespace Follower
+{
+    /// <summary>
+    /// Has no per-frame work.
+    /// </summary>
+    public class FollowingSystem : ComponentSystem
+    {
+        protected override void OnUpdate()
+        {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace Follower
+{
+    public class MapCorner : MissionItem
+    {
+        public Collider col;
+
+        protected override void Start()
+        {
+            base.Start();
+            col = GetComponent<Collider>();
+        }
+
+        protected virtual void OnTriggerEnter(Collider other)
+        {
+            // Only the first human touch counts; bots pass through without claiming the corner.
+            if (isEnabled && !hitByPlayer)
+            {
+                var p = other.gameObject.GetComponent<Player>();
+
+                if (p != null)
+                {
+                    hitByPlayer = !p.IsBot;
+
+                    if (hitByPlayer)
+                    {
+                        player = p;
+                        // Disabling both the item and its collider makes the claim permanent, so
+                        // later triggers never reassign the player.
+                        isEnabled = false;
+                        col.enabled = false;
+                    }
+                }
+            }
+        }
+    }
+}

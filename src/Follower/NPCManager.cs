@@ -1,0 +1,89 @@
+using Five;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Follower
+{
+    /// <summary>
+    /// Holds all NPCs of the scene and gives each its starting target once through Setup.
+    /// </summary>
+    public class NPCManager : SceneSingleton<NPCManager>
+    {
+        private List<NPC> npcs;
+        public int[] npcTargets;
+
+        private bool doneSetup;
+
+        public void Initialize()
+        {
+            npcs = new List<NPC>();
+        }
+
+        public void AddNPC(NPC npc)
+        {
+            if (npcs == null)
+            {
+                Initialize();
+            }
+            npcs.Add(npc);
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+
+            Initialize();            
+        }
+
+        public void Setup()
+        {
+            // Setup runs only once per manager; later calls do nothing.
+            if (doneSetup)
+            {
+                return;
+            }
+            List<LevelController.FollowersSpawnerPosition> positions = LevelController.Instance.followersSpawnerPosition;
+            List<LevelController.FollowersSpawnerPosition> positionsSortedByPercentage = LevelController.Instance.GetFollowersSpawnerPositionSortedPercentage();
+            for (int j = 0; j < npcs.Count; j++)
+            {
+
+
+                NPC npc = npcs[j];
+                if (npc != null)
+                {
+                    // Uses a random start point from the percentage-sorted list when npcTargets is
+                    // shorter than the NPC index, otherwise the last entry of npcTargets. Easy
+                    // picks from the upper four-fifths of the sorted list, Normal from the upper
+                    // nine-tenths, and other levels from the first tenth.
+                    if (npcTargets.Length < j)
+                    {
+                        int maxPositionCount = positions.Count;
+                        int Target = Random.Range(0, maxPositionCount / 10);
+                        switch (npc.Difficulty)
+                        {
+                            case Difficulty.Easy:
+                                Target = Random.Range(maxPositionCount / 5, maxPositionCount);
+                                break;
+                            case Difficulty.Normal:
+                                Target = Random.Range(maxPositionCount / 10, maxPositionCount);
+                                break;
+                        }
+                        npc.TargetSpawnPosition = positionsSortedByPercentage[Target].center;
+
+                    } else
+                    {
+                        npc.TargetSpawnPosition = positions[npcTargets[npcTargets.Length - 1]].center;
+                    }
+                    
+                    npc.InitialStart();
+                }
+            }
+            doneSetup = true;
+            
+        }
+
+        void Update()
+        {
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Unity.Entities;
+
+namespace Follower
+{
+    /// <summary>
+    /// Watches wall tilt; walls tipped past the threshold lose player collision and are removed
+    /// after lingering.
+    /// </summary>
+    public class WallSystem : ComponentSystem
+    {
+        public struct Filter
+        {
+            public readonly int Length;
+            public ComponentArray<Wall> data;
+        }
+
+        [Inject]
+        private Filter filter;
+        readonly float angleTreshold = 45f;
+        readonly float durationDestroy = 2f;
+
+        List<GameObject> destroyedObjects;
+        GameController gameController;
+        MissionManager missionManager;
+
+        protected override void OnUpdate()
+        {
+            // The first frames only cache singletons, one per frame, before any wall is processed.
+            if (gameController == null)
+            {
+                gameController = Five.SceneSingleton<GameController>.Instance;
+                return;
+            }
+
+            if(missionManager == null)
+            {
+                missionManager = Five.SceneSingleton<MissionManager>.Instance;
+                return;
+            }
+
+            float dt = Time.deltaTime;
+
+            for (int i = 0; i < filter.Length; i++)
+            {
+                if (filter.data[i] != null)
+                {
+                    var wall = filter.data[i];
+
+                    var player = gameController.CurrentPlayer;
+                    float wallRotationAxis = 0f;
+
+                    switch (wall.direction)
+                    {
+                        case Wall.Direction.x:
+                            wallRotationAxis = wall.startRotation.x;
+                            CheckAngle(wall.transform.localEulerAngles.x, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            break;
+                        case Wall.Direction.y:
+                            wallRotationAxis = wall.startRotation.y;
+                            CheckAngle(wall.transform.localEulerAngles.y, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            break;
+                        case Wall.Direction.z:
+                            wallRotationAxis = wall.startRotation.z;
+                            CheckAngle(wall.transform.localEulerAngles.z, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            break;
+                    }
+
+                    if (wall.isEnabled == false) continue;
+                }
+            }
+
+            // Destroyed walls are deactivated every frame and never removed from this list.
+            if (destroyedObjects != null)
+            {
+                foreach (var w in destroyedObjects)
+                {
+                    if (w == null) continue;
+
+                    if (w.activeSelf)
+                    {
+                        w.SetActive(false);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Takes the angle relative to the start angle and wraps it to about -180 to 180: for
+        /// example 350 minus 0 gives -10, which is within 45 and so the wall counts as upright.
+        /// </summary>
+        private void CheckAngle(float angle, float angleInitial, Wall wallData, GameObject wallObject, float dt)
+        {
+            angle -= angleInitial;
+            angle = angle > 180f ? angle - 360f : angle;
+
+            if (angle < -angleTreshold || angle > angleTreshold)
+            {
+                if (wallData.isEnabled) DisablePlayerCollision(wallData);
+                // The timer adds up only while the wall stays tipped and resets once it returns
+                // within the threshold.
+                wallData.CounterDestroy += dt;
+
+                if (wallData.CounterDestroy > durationDestroy)
+                {
+                    // Runs on every frame after 2 seconds, so the same wall can be added to the
+                    // list many times.
+                    Annihilate(wallObject);
+                }
+            }
+            else
+            {
+                if (!wallData.isEnabled) EnablePlayerCollision(wallData);
+                if(wallData.CounterDestroy > 0f) wallData.CounterDestroy = 0f;
+            }
+        }
+
+        private void Annihilate(GameObject wallObject)
+        {
+            if (destroyedObjects == null)
+            {
+                destroyedObjects = new List<GameObject>();
+            }
+
+            if (wallObject.activeSelf)
+            {
+                var data = wallObject.GetComponent<Wall>();
+                // The mission counts only walls the player hit, and only when the wall is still
+                // active.
+                if (data != null && data.isHitByPlayer == true)
+                {
+                    missionManager.PlayerDestroyWall();
+                    data.isEnabled = false;
+                }
+            }
+
+            destroyedObjects.Add(wallObject);
+        }
+
+        private void DisablePlayerCollision(Wall wall)
+        {
+            wall.isEnabled = false;
+            wall.gameObject.layer = LayerMask.NameToLayer("IgnorePlayerCollision");
+        }
+
+        public void EnablePlayerCollision(Wall wall)
+        {
+            wall.isEnabled = true;
+            wall.gameObject.layer = LayerMask.NameToLayer("Default");
+        }
+    }
+}
