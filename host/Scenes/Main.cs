@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>"Main": the first scene, never unloaded; it holds the managers that live for the whole run.</summary>
+        static void BuildMain()
+        {
+        }
+    }
+}
