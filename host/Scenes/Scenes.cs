@@ -7,7 +7,22 @@ namespace Host
     {
         public static void RegisterAll()
         {
-            EngineLoop.RegisterScene("Main", BuildMain);
+            RegisterStart();
+            RegisterMatch();
+            RegisterShop();
+            RegisterEvents();
         }
+
+        /// <summary>Main, Menu, Loading, Settings, GDPR, GameModeSelector, BundlePromoWinter2018.</summary>
+        static partial void RegisterStart();
+
+        /// <summary>Game, the maps, the match prefabs, ResultClassic, ResultSolo, Chest.</summary>
+        static partial void RegisterMatch();
+
+        /// <summary>Cosmetics, Skins, MapSelector, Shop, Gacha, Buff and the sprites they load.</summary>
+        static partial void RegisterShop();
+
+        /// <summary>DailyChallenge, EventReward.</summary>
+        static partial void RegisterEvents();
     }
 }
