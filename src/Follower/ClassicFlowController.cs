@@ -233,7 +233,7 @@ namespace Follower
 
 						if (OnInstantiatedGameObjectEvent != null)
 						{
-							OnInstantiatedGameObjectEvent(navigationUI.gameObject);
+							OnInstantiatedGameObjectEvent.Invoke(navigationUI.gameObject);
 						}
 					}
 				}
@@ -321,7 +321,7 @@ namespace Follower
 			// the countdown.
 			if(OnGameStartedEvent != null)
 			{
-				OnGameStartedEvent();
+				OnGameStartedEvent.Invoke();
 			}
 				
 			EnableAllPlayerFunctionality();
@@ -1264,7 +1264,7 @@ namespace Follower
 
 			if (OnGameEndedEvent != null)
 			{
-				OnGameEndedEvent(rank);
+				OnGameEndedEvent.Invoke(rank);
 			}
 
             SecurePrefs.AddLong("tk_coin", coinGain);

@@ -3006,7 +3006,7 @@ namespace Follower
             // removed. With fewer spawners, fewer chests appear.
             for (int i = 0; i < 5; i++)
             {
-                if (chestsSpawnerPosition.Count <= i)
+                if (chestsSpawnerPosition.Count == 0)
                 {
                     break;
                 }
@@ -3427,10 +3427,10 @@ namespace Follower
                 followerMesh.transform.localPosition = Vector3.zero;
                 followerMesh.transform.localScale = Vector3.one;
 
-                // Each pass resets the scale of the first child.
+                // Resets the scale of every child of the follower mesh.
                 for (int i = 0; i < followerMesh.transform.childCount; i++)
                 {
-                    followerMesh.transform.GetChild(0).transform.localScale = Vector3.one;
+                    followerMesh.transform.GetChild(i).transform.localScale = Vector3.one;
                 }
 
                 MeshFilter bodyMesh = followerMesh.transform.Find("skin_1").GetComponent<MeshFilter>();

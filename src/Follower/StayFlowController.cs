@@ -189,7 +189,7 @@ namespace Follower
 
                         if(OnInstantiatedGameObjectEvent != null)
                         {
-                            OnInstantiatedGameObjectEvent(cNavigationUI.gameObject);
+                            OnInstantiatedGameObjectEvent.Invoke(cNavigationUI.gameObject);
                         }
 
                     }
@@ -282,7 +282,7 @@ namespace Follower
 
             if (OnGameStartedEvent != null)
             {
-                OnGameStartedEvent();
+                OnGameStartedEvent.Invoke();
             }
 
             // Let all player do its own bot AI
@@ -923,7 +923,7 @@ namespace Follower
             gameEnded = true;
             if (OnGameEndedEvent != null)
             {
-                OnGameEndedEvent(rank);
+                OnGameEndedEvent.Invoke(rank);
             }
             
             // Added to a separate running coin total apart from AddCoins.
