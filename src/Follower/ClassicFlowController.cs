@@ -2,7 +2,6 @@ using Five;
 
 using Albeza;
 
-using MNFramework;
 
 using System;
 
@@ -12,7 +11,6 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 
-using Firebase;
 
 
 

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 
 using TMPro;
 using DG.Tweening;
-using TinySauce;
 using Five;
 
 namespace Follower

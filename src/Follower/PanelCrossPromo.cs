@@ -1,6 +1,5 @@
 using Five;
 using Albeza;
-using Albeza.Advertisements;
 using Albeza.UI.CrossPromo;
 using UnityEngine;
 

@@ -1,0 +1,27 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass): there is no Java VM
+// here, so calls do nothing but write to the log.
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+        protected readonly string className;
+
+        protected AndroidJavaObject(string className)
+        {
+            this.className = className;
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Debug.Log("Android bridge: " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ") - no Java VM, ignored");
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+            : base(className)
+        {
+        }
+    }
+}
