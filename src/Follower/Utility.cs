@@ -10,11 +10,11 @@ namespace Follower
     /// puts the element in its start state and returns the value it had before, so a tween can
     /// animate back to it.
     /// </summary>
-    public class Utility : MonoBehaviour
+    public static class Utility
     {
         #region Public Functions
 
-        public static Tween Show(GameObject gameObject, Tween tween)
+        public static Tween Show(this GameObject gameObject, Tween tween)
         {
             gameObject.SetActive(true);
 
@@ -25,7 +25,7 @@ namespace Follower
         /// tweenDelay and totalTweenDelay are not read here. The tween is returned as it was passed
         /// in, with only the object activated.
         /// </summary>
-        public static Tween Show(GameObject gameObject, Tween tween, float tweenDelay, float totalTweenDelay)
+        public static Tween Show(this GameObject gameObject, Tween tween, float tweenDelay, float totalTweenDelay)
         {
             gameObject.SetActive(true);
 
@@ -36,12 +36,12 @@ namespace Follower
         /// The object is deactivated only when the tween completes, so it stays visible while it
         /// animates out. This replaces any OnComplete callback the tween already had.
         /// </summary>
-        public static Tween Hide(GameObject gameObject, Tween tween)
+        public static Tween Hide(this GameObject gameObject, Tween tween)
         {
             return tween.OnComplete(delegate { gameObject.SetActive(false); });
         }
 
-        public static Color SetToTransparent(Graphic image)
+        public static Color SetToTransparent(this Graphic image)
         {
             // Copy the full colour, alpha included, before alpha is zeroed, so the caller can fade
             // back to it.
@@ -55,7 +55,7 @@ namespace Follower
             return originalColor;
         }
 
-        public static Vector3 SetToZeroScale(Transform transform)
+        public static Vector3 SetToZeroScale(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
@@ -64,7 +64,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToLeft(Transform transform)
+        public static Vector3 SetToLeft(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 
@@ -76,7 +76,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToRight(Transform transform)
+        public static Vector3 SetToRight(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 
@@ -85,7 +85,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToTop(Transform transform)
+        public static Vector3 SetToTop(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 
@@ -94,7 +94,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToBottom(Transform transform)
+        public static Vector3 SetToBottom(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 
@@ -107,7 +107,7 @@ namespace Follower
         /// Same offset as SetToLeft, applied in parent space. The returned value is the
         /// localPosition, so it should be tweened back with a local move.
         /// </summary>
-        public static Vector3 SetToLeftLocal(Transform transform)
+        public static Vector3 SetToLeftLocal(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
@@ -116,7 +116,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToRightLocal(Transform transform)
+        public static Vector3 SetToRightLocal(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
@@ -125,7 +125,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToTopLocal(Transform transform)
+        public static Vector3 SetToTopLocal(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
@@ -134,7 +134,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector3 SetToBottomLocal(Transform transform)
+        public static Vector3 SetToBottomLocal(this Transform transform)
         {
             Vector3 vec = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
@@ -143,7 +143,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector2 SetToLeftAnchored(RectTransform rectTransform)
+        public static Vector2 SetToLeftAnchored(this RectTransform rectTransform)
         {
             // The anchored position is 2D. It is built as a Vector3 with z = 0 and converted back
             // to Vector2 on return.
@@ -154,7 +154,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector2 SetToRightAnchored(RectTransform rectTransform)
+        public static Vector2 SetToRightAnchored(this RectTransform rectTransform)
         {
             Vector3 vec = new Vector3(rectTransform.anchoredPosition.x, rectTransform.anchoredPosition.y, 0);
 
@@ -163,7 +163,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector2 SetToTopAnchored(RectTransform rectTransform)
+        public static Vector2 SetToTopAnchored(this RectTransform rectTransform)
         {
             Vector3 vec = new Vector3(rectTransform.anchoredPosition.x, rectTransform.anchoredPosition.y, 0);
 
@@ -172,7 +172,7 @@ namespace Follower
             return vec;
         }
 
-        public static Vector2 SetToBottomAnchored(RectTransform rectTransform)
+        public static Vector2 SetToBottomAnchored(this RectTransform rectTransform)
         {
             Vector3 vec = new Vector3(rectTransform.anchoredPosition.x, rectTransform.anchoredPosition.y, 0);
 
@@ -213,7 +213,7 @@ namespace Follower
         /// Returns the previous local rotation, then resets it to identity, so a tween can rotate
         /// back.
         /// </summary>
-        public static Quaternion SetToZeroRotation(Transform transform)
+        public static Quaternion SetToZeroRotation(this Transform transform)
         {
             Quaternion vec = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
 
