@@ -374,6 +374,7 @@ namespace DG.Tweening
     internal static class TweenManager
     {
         private static readonly List<Tween> tweens = new List<Tween>();
+        private static int lastFrame;
 
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void RegisterWithEngineLoop()
@@ -391,6 +392,7 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween)
         {
+            NoteFrame();
             tween.createdFrame = Time.frameCount;
             tweens.Add(tween);
         }
@@ -441,6 +443,7 @@ namespace DG.Tweening
 
         private static void Update()
         {
+            NoteFrame();
             float deltaTime = Time.deltaTime;
             int frame = Time.frameCount;
             foreach (Tween tween in tweens.ToArray())
@@ -465,6 +468,23 @@ namespace DG.Tweening
                     Kill(tween);
                 }
             }
+        }
+
+        /// <summary>
+        /// The frame count going back means the world was started afresh (EngineLoop.Start): the
+        /// old world's tweens are dropped, so none of their callbacks reaches the new one.
+        /// </summary>
+        private static void NoteFrame()
+        {
+            if (Time.frameCount < lastFrame)
+            {
+                foreach (Tween tween in tweens)
+                {
+                    tween.KillInternal();
+                }
+                tweens.Clear();
+            }
+            lastFrame = Time.frameCount;
         }
 
         private static void Step(Tween tween, float deltaTime)
