@@ -160,7 +160,11 @@ namespace DG.Tweening
             {
                 return;
             }
-            t.Goto(0f, false);
+            if (t.started)
+            {
+                t.Goto(0f, false);
+            }
+            t.position = 0f;
             t.isComplete = false;
             t.isBackwards = false;
             t.isPlaying = true;
