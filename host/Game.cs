@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -11,7 +15,7 @@ namespace Host
     /// One run of the game on the stand-in engine: registers the scene and resource builders, loads
     /// "Main" and carries out the player's commands. Tests drive it the same way.
     /// </summary>
-    public class Game
+    public partial class Game
     {
         public Game(string dataPath, int seed)
         {
@@ -46,6 +50,13 @@ namespace Host
                 case "wait":
                     Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
+                case "tap":
+                    output.WriteLine(Tap(rest));
+                    break;
+                case "drag":
+                    var d = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    Drag(d[0], d[1], d[2]);
+                    break;
                 case "show":
                     output.Write(Show());
                     break;
@@ -58,13 +69,74 @@ namespace Host
             return true;
         }
 
-        /// <summary>The loaded scenes and every active text on screen.</summary>
+        /// <summary>
+        /// Presses what a finger would on the object named NAME: an open popup's action of that
+        /// label, else the clickable object of that name in the topmost scene (a button presses
+        /// only if it is interactable). Nothing is pressed while the event system is off.
+        /// </summary>
+        public string Tap(string name)
+        {
+            if (MNPopup.Current != null && MNPopup.Current.Press(name))
+            {
+                return "tapped " + name;
+            }
+            if (EventSystem.current != null && !EventSystem.current.enabled)
+            {
+                return "input is disabled";
+            }
+            var target = Clickables().LastOrDefault(c => ((Component)c).gameObject.name == name);
+            if (target == null)
+            {
+                return "no active button named " + name;
+            }
+            if (target is Button button && !button.IsInteractable())
+            {
+                return name + " is not interactable";
+            }
+            target.OnPointerClick(new PointerEventData(EventSystem.current) { position = Input.mousePosition });
+            return "tapped " + name;
+        }
+
+        /// <summary>The loaded scenes, every active text on screen, the buttons and an open popup.</summary>
         public string Show()
         {
             var text = new System.Text.StringBuilder();
             text.AppendLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
+            foreach (var label in InScreenOrder<TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            {
+                text.AppendLine(label.gameObject.name + ": " + label.text);
+            }
+            var buttons = Clickables().OfType<Button>().Where(b => b.IsInteractable()).Select(b => b.gameObject.name).Distinct();
+            text.AppendLine("buttons: " + string.Join(", ", buttons));
+            if (MNPopup.Current != null)
+            {
+                text.AppendLine("popup: " + MNPopup.Current.Title + " - " + MNPopup.Current.Message + " [" + string.Join("] [", MNPopup.Current.ActionLabels) + "]");
+            }
             return text.ToString();
         }
+
+        static IEnumerable<IPointerClickHandler> Clickables()
+        {
+            return InScreenOrder<Component>().OfType<IPointerClickHandler>().Where(c => !(c is Behaviour b) || b.enabled);
+        }
+
+        /// <summary>Active components of type T, scene by scene in load order, each scene's objects depth first.</summary>
+        static IEnumerable<T> InScreenOrder<T>()
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+                {
+                    foreach (var found in root.GetComponentsInChildren<T>())
+                    {
+                        yield return found;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Steers as a finger would: drag (x, y) screen pixels from the touch point, hold, release.</summary>
+        partial void Drag(float x, float y, float seconds);
 
         public void Quit()
         {
