@@ -365,8 +365,8 @@ namespace Follower
         }
 
         /// <summary>
-        /// Sets the level from the follower count, scales the player to its radius and gives the
-        /// detector that radius. OnLevelUp or OnLevelDown is raised once per change when asked.
+        /// Sets the level from the follower count, scales the player and its circle to its radius
+        /// and gives the detector that radius. OnLevelUp or OnLevelDown is raised once per change when asked.
         /// </summary>
         void UpdateLevel(bool raiseEvents)
         {
@@ -381,6 +381,16 @@ namespace Follower
             if (HasLevelData && levelUpData[0].radius > 0f)
             {
                 transform.localScale = Vector3.one * (CurrentRadius / levelUpData[0].radius);
+            }
+
+            // The circles are children of the player, so their own scale takes the player's out:
+            // a circle of radius r is drawn at scale r × Global.RadiusToSpriteRatio, as
+            // PlayerRadiusDrawer does.
+            if (circleSprite != null && circleOpacitySprite != null && transform.localScale.x > 0f)
+            {
+                Vector3 circleScale = Vector3.one * (CurrentRadius * Global.RadiusToSpriteRatio / transform.localScale.x);
+                circleSprite.transform.localScale = circleScale;
+                circleOpacitySprite.transform.localScale = circleScale;
             }
 
             if (!raiseEvents || currentLevel == previousLevel)
