@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -104,7 +105,7 @@ namespace Host
             text.AppendLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
             foreach (var label in InScreenOrder<TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
             {
-                text.AppendLine(label.gameObject.name + ": " + label.text);
+                text.AppendLine(label.gameObject.name + ": " + Plain(label.text));
             }
             var buttons = Clickables().OfType<Button>().Where(b => b.IsInteractable()).Select(b => b.gameObject.name).Distinct();
             text.AppendLine("buttons: " + string.Join(", ", buttons));
@@ -113,6 +114,12 @@ namespace Host
                 text.AppendLine("popup: " + MNPopup.Current.Title + " - " + MNPopup.Current.Message + " [" + string.Join("] [", MNPopup.Current.ActionLabels) + "]");
             }
             return text.ToString();
+        }
+
+        /// <summary>Rich text as it reads on screen: line breaks as spaces, tags dropped.</summary>
+        static string Plain(string richText)
+        {
+            return Regex.Replace(richText.Replace("<br>", " "), "<[^>]*>", "");
         }
 
         static IEnumerable<IPointerClickHandler> Clickables()

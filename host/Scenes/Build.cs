@@ -51,6 +51,12 @@ namespace Host
             return EngineLoop.Asset(build);
         }
 
+        /// <summary>The RectTransform of a user-interface component.</summary>
+        public static RectTransform Rect(Component component)
+        {
+            return (RectTransform)component.transform;
+        }
+
         /// <summary>A text under the parent.</summary>
         public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
         {
@@ -169,6 +175,11 @@ namespace Host
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // A field named like a Component member shadows it; the script falls back to itself.
+                    if (f.Name == "transform" || f.Name == "gameObject")
+                    {
+                        continue;
+                    }
                     if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                     {
                         yield return f;
