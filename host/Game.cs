@@ -107,6 +107,14 @@ namespace Host
             {
                 text.AppendLine(label.gameObject.name + ": " + Plain(label.text));
             }
+            foreach (var field in InScreenOrder<TMP_InputField>().Where(f => !string.IsNullOrEmpty(f.text)))
+            {
+                text.AppendLine(field.gameObject.name + ": " + field.text);
+            }
+            foreach (var label in GUI.Labels)
+            {
+                text.AppendLine("gui: " + label);
+            }
             var buttons = Clickables().OfType<Button>().Where(b => b.IsInteractable()).Select(b => b.gameObject.name).Distinct();
             text.AppendLine("buttons: " + string.Join(", ", buttons));
             if (MNPopup.Current != null)
