@@ -73,8 +73,11 @@ namespace Follower
 
             float rotation = Random.Range(0f, 360f);
             // Int Range excludes the max, so this gives 8 or 9 full turns plus the offset. The
-            // negative angle turns the wheel the same way as the start rotation.
-            float targetRotation = -(Random.Range(8, 10) * 360 + rotation);
+            // negative angle turns the wheel the same way as the start rotation. FastBeyond360
+            // takes an absolute end angle, so it is counted from the current one: the wheel turns
+            // by exactly this much and stops at -(startRotation + rotation), the angle the payout
+            // below is worked out from.
+            float targetRotation = wheel.transform.eulerAngles.z - (Random.Range(8, 10) * 360 + rotation);
             wheel.DORotate(new Vector3(0, 0, targetRotation), Random.Range(5f, 7f), RotateMode.FastBeyond360).SetEase(Ease.OutSine).OnUpdate(() =>
             {
                 var angle = wheel.transform.rotation.eulerAngles;
