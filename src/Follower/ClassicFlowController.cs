@@ -2,7 +2,6 @@ using Five;
 
 using Albeza;
 
-using MNFramework;
 
 using System;
 
@@ -12,7 +11,6 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 
-using Firebase;
 
 
 
@@ -233,7 +231,7 @@ namespace Follower
 
 						if (OnInstantiatedGameObjectEvent != null)
 						{
-							OnInstantiatedGameObjectEvent(navigationUI.gameObject);
+							OnInstantiatedGameObjectEvent.Invoke(navigationUI.gameObject);
 						}
 					}
 				}
@@ -321,7 +319,7 @@ namespace Follower
 			// the countdown.
 			if(OnGameStartedEvent != null)
 			{
-				OnGameStartedEvent();
+				OnGameStartedEvent.Invoke();
 			}
 				
 			EnableAllPlayerFunctionality();
@@ -1264,7 +1262,7 @@ namespace Follower
 
 			if (OnGameEndedEvent != null)
 			{
-				OnGameEndedEvent(rank);
+				OnGameEndedEvent.Invoke(rank);
 			}
 
             SecurePrefs.AddLong("tk_coin", coinGain);
