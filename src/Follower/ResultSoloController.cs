@@ -308,9 +308,9 @@ namespace Follower
 							progress.bar.slider.DOValue(progressValue, animationDuration * 4.0f);
 							
 							// The current experience is read before the reward is added, so the
-							// level panel starts from experience minus the gain and animates that
-							// gain.
-							playerLevel.Show(experienceCurrent - experienceGain, experienceGain);
+							// level panel starts from the experience the player has and animates
+							// the gain on top of it.
+							playerLevel.Show(experienceCurrent, experienceGain);
 						})));
 
 				// The reward button is shown only when a rewarded ad can be played; when it is

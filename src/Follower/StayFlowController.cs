@@ -874,9 +874,9 @@ namespace Follower
                 break;
             }
 
-            UserData.AddExperience(exp);
-            UserData.AddCoins(coin);
-            
+            // Coins and experience are credited by the result screen as it shows them, as in
+            // Classic.
+
             var isPlayerWin = false;
             // With time still left, the round ended early, so surviving counts as a win. At
             // time-out, only the top score wins.
@@ -926,10 +926,10 @@ namespace Follower
                 OnGameEndedEvent.Invoke(rank);
             }
             
-            // Added to a separate running coin total apart from AddCoins.
+            // Added to a separate running coin total apart from the coins balance.
             SecurePrefs.AddLong("tk_coin", coin);
             Singleton<AlbezaController>.Instance.SaveProgress();
-            ShowResultScreen(isPlayerWin);
+            ShowResultScreen(isPlayerWin, exp, coin);
             
             Singleton<Tracker>.Instance.Log("player.endGame", Tracker.PayloadBasic(), AppController.PayloadEndGame(coin, rank, player.killCount));
             // Whole seconds played, rounded down: 120 − 37.4 = 82.6 gives 82.
@@ -943,12 +943,12 @@ namespace Follower
             return SecurePrefs.GetFloat("wr_classic_play");
         }
 
-        void ShowResultScreen(bool isPlayerWin)
+        void ShowResultScreen(bool isPlayerWin, int experienceGain, int coinGain)
         {
-            StartCoroutine(ShowResultScreenCoroutine(isPlayerWin));
+            StartCoroutine(ShowResultScreenCoroutine(isPlayerWin, experienceGain, coinGain));
         }
 
-        IEnumerator ShowResultScreenCoroutine(bool isPlayerWin)
+        IEnumerator ShowResultScreenCoroutine(bool isPlayerWin, int experienceGain, int coinGain)
         {
             SceneSingleton<MainController>.Instance.DimBackgroundMusic(false);
 
@@ -959,6 +959,11 @@ namespace Follower
             {
                 yield return null;
             }
+
+            // Set up and shown as Classic does; the screen credits the coins and experience.
+            SceneSingleton<ResultClassicController>.Instance.InitializeUserInterface();
+            SceneSingleton<ResultClassicController>.Instance.InitializeUserInterface(experienceGain, coinGain, allPlayersSortByScore, allInstantiatedObject, false);
+            SceneSingleton<ResultClassicController>.Instance.ShowUserInterface();
         }
     }
 }
