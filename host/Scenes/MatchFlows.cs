@@ -34,7 +34,6 @@ namespace Host
             var revive = Panel("Revive", root.transform, out var reviveGroup);
             flow.panelRevive = revive;
             flow.canvasGroupPanelRevive = reviveGroup;
-            Build.Text("Title", revive, "Revive?");
             flow.iconReviveCircle = Picture("ReviveCircle", revive);
             flow.panelReviveWatchAds = Rect("WatchAds", revive);
             Build.Button("ReviveByAd", flow.panelReviveWatchAds, flow.OnReviveByAdsClicked);

@@ -113,7 +113,6 @@ namespace Host
             ui.topBar = Rect("TopBar", root.transform);
             ui.playerLevel = ExperiencePanel("Experience", ui.topBar);
             ui.textTimesUp = Rect("TimesUp", root.transform);
-            Build.Text("Text", ui.textTimesUp, "TIME'S UP!");
 
             var progress = new SoloUi.Progress { itself = Rect("Progress", root.transform) };
             ui.progress = progress;
