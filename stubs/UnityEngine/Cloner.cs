@@ -66,7 +66,15 @@ namespace UnityEngine
         {
             foreach (var field in SerializedFields(source.GetType()))
             {
-                field.SetValue(target, CloneValue(field.GetValue(source), map));
+                var value = field.GetValue(source);
+                var copy = CloneValue(value, map);
+                if (copy == null && value != null)
+                {
+                    // A value of a type that is not serialised: the copy keeps what its own
+                    // constructor gave it, as in Unity.
+                    continue;
+                }
+                field.SetValue(target, copy);
             }
         }
 
