@@ -22,7 +22,7 @@ namespace Host
             ui.background = Picture("Background", root.transform);
             ui.topBar = Rect("TopBar", root.transform);
             ui.playerExperience = ExperiencePanel("Experience", ui.topBar);
-            ui.playerCoin = CoinPanel("Coins", ui.topBar);
+            ui.playerCoin = Build.Rect(CoinPanel("Coins", ui.topBar));
 
             var one = new ClassicUi.TypeOne();
             ui.typeOne = one;
@@ -162,35 +162,6 @@ namespace Host
         static RectTransform ButtonRect(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
         {
             return (RectTransform)Build.Button(name, parent, onClick).transform;
-        }
-
-        /// <summary>The level panel: level, rank name and badge, and the experience bar toward the next level.</summary>
-        static PanelExperience ExperiencePanel(string name, Transform parent)
-        {
-            var panel = Build.Ui<PanelExperience>(name, parent);
-            var own = panel.gameObject.transform;
-            panel.transform = (RectTransform)own;
-            panel.rank = Picture("Rank", own);
-            panel.levelValue = Build.Text("Level", own);
-            panel.textRankName = Build.Text("RankName", own);
-            panel.textRankNameShadow = Build.Text("RankNameShadow", own);
-            panel.textExperience = Build.Text("Experience", own);
-            panel.sliderProgress = Build.Ui<Slider>("Progress", own);
-            panel.rankSprites = new Sprite[6];
-            for (int i = 0; i < panel.rankSprites.Length; i++)
-            {
-                panel.rankSprites[i] = new Sprite { name = "rank_" + (i + 1) };
-            }
-            return panel;
-        }
-
-        /// <summary>The coin counter, the target of the coins flying in.</summary>
-        static RectTransform CoinPanel(string name, Transform parent)
-        {
-            var panel = Build.Ui<PanelCoin>(name, parent);
-            Picture("Icon", panel.transform);
-            panel.valueText = Build.Text("Value", panel.transform);
-            return (RectTransform)panel.transform;
         }
     }
 }
