@@ -231,7 +231,7 @@ namespace Follower
 
 						if (OnInstantiatedGameObjectEvent != null)
 						{
-							OnInstantiatedGameObjectEvent(navigationUI.gameObject);
+							OnInstantiatedGameObjectEvent.Invoke(navigationUI.gameObject);
 						}
 					}
 				}
@@ -319,7 +319,7 @@ namespace Follower
 			// the countdown.
 			if(OnGameStartedEvent != null)
 			{
-				OnGameStartedEvent();
+				OnGameStartedEvent.Invoke();
 			}
 				
 			EnableAllPlayerFunctionality();
@@ -1262,7 +1262,7 @@ namespace Follower
 
 			if (OnGameEndedEvent != null)
 			{
-				OnGameEndedEvent(rank);
+				OnGameEndedEvent.Invoke(rank);
 			}
 
             SecurePrefs.AddLong("tk_coin", coinGain);
