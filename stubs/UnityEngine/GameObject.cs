@@ -267,12 +267,9 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        /// <summary>Searches this object and, depth first, its children that are active themselves (all with includeInactive).</summary>
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default;
-            }
             var own = GetComponent<T>();
             if (own != null)
             {
@@ -280,6 +277,10 @@ namespace UnityEngine
             }
             foreach (var child in cachedTransform.ChildArray())
             {
+                if (!includeInactive && !child.gameObject.activeSelf)
+                {
+                    continue;
+                }
                 var found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                 {
