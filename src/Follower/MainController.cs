@@ -27,6 +27,14 @@ namespace Follower
 
         private float targetVolume = 1f;
 
+        /// <summary>
+        /// The music plays from launch (the menu dims it when a match starts loading).
+        /// </summary>
+        private void Start()
+        {
+            PlayBackgroundMusic();
+        }
+
         public void PlayBackgroundMusic()
         {
             if (isPlaying)
