@@ -83,6 +83,13 @@ namespace Follower
         protected override void Awake()
         {
             base.Awake();
+
+            // The custom pop-up stays hidden until something is queued.
+            if (customPopup != null)
+            {
+                customPopup.gameObject.SetActive(false);
+            }
+
             Boot();
         }
 
