@@ -130,7 +130,7 @@ namespace Follower
 
         /// <summary>
         /// The free items are owned, an outfit, face, circle and map are equipped, and on the
-        /// first run the first gacha is free.
+        /// first run the first-gacha tutorial of the Classic result is due.
         /// </summary>
         private static void SetDefaults(bool firstRun)
         {
