@@ -180,7 +180,8 @@ namespace Host
                 spawners.Add(near);
                 var far = Build.Object("WandererSpawner", manager.transform);
                 far.transform.position = new Vector3(x, 0f, end);
-                far.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+                // A half turn about y, given exactly so that its angle reads 180, as the manager checks.
+                far.transform.localRotation = new Quaternion(0f, 1f, 0f, 0f);
                 spawners.Add(far);
             }
             manager.spawners = spawners.ToArray();
