@@ -166,7 +166,7 @@ namespace UnityEngine.SceneManagement
                     var data = GetSceneByName(next.name).data;
                     if (data != null)
                     {
-                        Unload(data);
+                        UnloadAtEndOfFrame(data);
                     }
                 }
                 else
@@ -209,6 +209,25 @@ namespace UnityEngine.SceneManagement
                 EngineLoop.Activate(root);
             }
             sceneLoaded?.Invoke(new Scene(data), mode);
+        }
+
+        /// <summary>
+        /// An asynchronous unload: the scene leaves the loaded scenes now, and its objects, as in
+        /// Unity, still get this frame's messages and are destroyed at the end of the frame.
+        /// </summary>
+        static void UnloadAtEndOfFrame(SceneData data)
+        {
+            data.isLoaded = false;
+            scenes.Remove(data);
+            if (active == data)
+            {
+                active = scenes.Count > 0 ? scenes[0] : null;
+            }
+            foreach (var root in data.roots.ToArray())
+            {
+                Object.Destroy(root);
+            }
+            sceneUnloaded?.Invoke(new Scene(data));
         }
 
         internal static void Unload(SceneData data)
