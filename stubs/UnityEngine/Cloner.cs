@@ -66,7 +66,15 @@ namespace UnityEngine
         {
             foreach (var field in SerializedFields(source.GetType()))
             {
-                field.SetValue(target, CloneValue(field.GetValue(source), map));
+                var value = field.GetValue(source);
+                var copy = CloneValue(value, map);
+                if (copy == null && value != null)
+                {
+                    // A value of a type that is not serialised: the copy keeps what its own
+                    // constructor gave it, as in Unity.
+                    continue;
+                }
+                field.SetValue(target, copy);
             }
         }
 
@@ -81,7 +89,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized)
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         continue;
                     }
