@@ -22,6 +22,13 @@ namespace Host
                 ShopParts.BlankSprite("Skins/Hairs/hair_" + i);
                 ShopParts.BlankSprite("Skins/Clothes/clothes_" + i);
             }
+            // The preview players' outfits (Cosmetics.GetCosmeticPrefab loads them by cosmetic id;
+            // the match loads its own by hair_N and clothes_N).
+            foreach (int n in CosmeticNumbers)
+            {
+                ShopParts.OutfitPart("Hairs/Player/cosmetic_" + n);
+                ShopParts.OutfitPart("Clothes/Player/cosmetic_" + n);
+            }
             // The coin packs' and the winter bundle's pictures (Shop), the maps' icons (Map).
             foreach (var coin in Follower.Shop.GetAllCoins())
             {

@@ -13,6 +13,22 @@ namespace Host
             EngineLoop.RegisterResource(path, () => new Sprite { name = name });
         }
 
+        /// <summary>
+        /// An outfit part at that Resources path: a blank mesh named after the path (e.g.
+        /// "Hairs/Player/cosmetic_15"), so a dressed preview shows which part it wears.
+        /// </summary>
+        public static void OutfitPart(string path)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            EngineLoop.RegisterResource(path, () =>
+            {
+                var part = new GameObject(name);
+                part.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = path };
+                part.AddComponent<MeshRenderer>();
+                return part;
+            });
+        }
+
         /// <summary>A skin cell: its price, picture, the locked/unlocked/equipped panels and its button.</summary>
         public static GameObject SkinCell<T>(string name, string buttonName) where T : MonoBehaviour
         {

@@ -1,0 +1,194 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Five;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Follower.Tests
+{
+    /// <summary>Issue 10: the cosmetic, skin, map, coin shop, wheel and buff screens.</summary>
+    public class ShopTests
+    {
+        /// <summary>A first launch with the privacy pop-up answered and the coins given.</summary>
+        static Session Started(long coins)
+        {
+            var s = new Session();
+            s.Run("wait 3");
+            s.Run("tap AcceptAll");
+            UserData.AddCoins(coins);
+            s.Run("wait 1");
+            return s;
+        }
+
+        static bool Loaded(string scene)
+        {
+            return SceneManager.GetSceneByName(scene).isLoaded;
+        }
+
+        [Fact]
+        public void CosmeticsBuyEquipBrowseAndBack()
+        {
+            using var s = Started(60);
+            s.Run("tap Cosmetics");
+            s.Run("wait 2");
+            Assert.True(Loaded("Cosmetics"));
+
+            s.Run("tap Premium");
+            Assert.Contains("Price: 50", s.Run("show"));
+            s.Run("tap Buy");
+            Assert.Equal(10, UserData.Coins);
+            Assert.True(SecurePrefs.GetBool("user_cosmetic_cosmetic_15"));
+            Assert.Equal("cosmetic_15", SecurePrefs.GetString("user_equipped_cosmetic"));
+
+            // Too few coins for the next one: Buy opens the shop instead.
+            s.Run("tap Next");
+            s.Run("tap Buy");
+            s.Run("wait 1");
+            Assert.True(Loaded("Shop"));
+            Assert.Equal(10, UserData.Coins);
+            s.Run("tap Back");
+            s.Run("wait 1");
+
+            // An owned free outfit is equipped with Select.
+            s.Run("tap Free");
+            s.Run("tap Select");
+            Assert.Equal("cosmetic_1", SecurePrefs.GetString("user_equipped_cosmetic"));
+
+            // A mission outfit shows its mission and progress.
+            for (int i = 0; i < 5; i++)
+            {
+                s.Run("tap Next");
+            }
+            string shown = s.Run("show");
+            Assert.Contains("Mission: Play 3 times in Classic mode", shown);
+            Assert.Contains("Progress: 0/3", shown);
+
+            // The last free outfit is a watch-ad one: watching counts an ad.
+            for (int i = 0; i < 6; i++)
+            {
+                s.Run("tap Previous");
+            }
+            s.Run("tap WatchAd");
+            Assert.Contains("Progress: 1/25", s.Run("show"));
+
+            // The face tab browses faces.
+            s.Run("tap Face");
+            s.Run("tap Next");
+            s.Run("tap Select");
+            Assert.Equal("face_2", SecurePrefs.GetString("user_equipped_face"));
+
+            // Back on the outfits, the bought premium one is equipped again.
+            s.Run("tap Outfit");
+            s.Run("tap Premium");
+            s.Run("tap Select");
+            Assert.Equal("cosmetic_15", SecurePrefs.GetString("user_equipped_cosmetic"));
+
+            s.Run("tap Back");
+            s.Run("wait 2");
+            Assert.False(Loaded("Cosmetics"));
+            var preview = MenuController.Instance.userInterface.playerMeshes[0].transform;
+            Assert.Equal("Hairs/Player/cosmetic_15", preview.Find("hair").GetComponent<MeshFilter>().sharedMesh.name);
+            Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+        }
+
+        [Fact]
+        public void SkinsBuyAndEquipAHairAndABody()
+        {
+            using var s = Started(0);
+            // Nothing in the game opens "Skins"; it is opened over the menu as the menu opens its screens.
+            SceneManager.LoadScene("Skins", LoadSceneMode.Additive);
+            s.Run("wait 1");
+            s.Run("tap Hair");
+            s.Run("tap Clothes");
+            Assert.True(Skins.IsHeadEquipped("head_01") && Skins.IsHeadUnlocked("head_01"));
+            Assert.True(Skins.IsBodyEquipped("body_01") && Skins.IsBodyUnlocked("body_01"));
+        }
+
+        [Fact]
+        public void MapsBuyEquipAndShowAMission()
+        {
+            using var s = Started(600);
+            s.Run("tap Maps");
+            s.Run("wait 2");
+            Assert.Contains("MapName: MAP 1", s.Run("show"));
+            s.Run("tap Next");
+            Assert.Contains("Price: 500", s.Run("show"));
+            s.Run("tap Buy");
+            Assert.Equal(100, UserData.Coins);
+            Assert.Equal("Level2", SecurePrefs.GetString("user_map_scene_name"));
+            s.Run("tap Next");
+            Assert.Contains("Progress: 0/1,000", s.Run("show"));
+        }
+
+        [Fact]
+        public void ShopListsThePacksAndTheStoreAnswersUnpaid()
+        {
+            using var s = Started(0);
+            s.Run("tap Shop");
+            s.Run("wait 1");
+            string shown = s.Run("show");
+            Assert.Contains("Amount: 500", shown);
+            Assert.Contains("Amount: 5,000", shown);
+            s.Run("tap BuyPack1");
+            s.Run("wait 1");
+            Assert.Equal(0, UserData.Coins);
+            Assert.Contains(EngineLoop.Log, line => line.Contains("purchase") && line.Contains("FAILED"));
+        }
+
+        /// <summary>The coins of the wheel's section under the pointer, read from the wheel's angle.</summary>
+        static int SectionCoins(float wheelAngle)
+        {
+            int[] coins = { 30, 5, 40, 20, 50, 5 };
+            float turned = ((360f - wheelAngle) % 360f + 360f) % 360f;
+            return coins[5 - Mathf.FloorToInt(turned / 60f)];
+        }
+
+        [Fact]
+        public void WheelPaysTheSectionItStopsOnThenSpinAgainAndSkip()
+        {
+            MenuController.loadGacha = true;
+            using var s = Started(0);
+            Assert.True(Loaded("Gacha"));
+            s.Run("tap Spin");
+            s.Run("wait 8");
+            var wheel = GachaController.Instance.wheel;
+            Assert.Equal(SectionCoins(wheel.eulerAngles.z), UserData.Coins);
+            s.Run("wait 4");
+            Assert.Contains("SpinAgain", s.Run("show"));
+
+            var first = GachaController.Instance;
+            s.Run("tap SpinAgain");
+            s.Run("wait 1");
+            Assert.True(Loaded("Gacha"));
+            Assert.NotSame(first, GachaController.Instance);
+
+            long before = UserData.Coins;
+            s.Run("tap Spin");
+            s.Run("wait 12");
+            Assert.Equal(before + SectionCoins(GachaController.Instance.wheel.eulerAngles.z), UserData.Coins);
+            s.Run("tap Skip");
+            s.Run("wait 1");
+            Assert.False(Loaded("Gacha"));
+            Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+        }
+
+        [Fact]
+        public void BuffShowsOnASecondLaunchAndStartsWhenTaken()
+        {
+            using var s = Started(0);
+            Assert.False(Loaded("Buff"));
+            // The pop-up is offered once per process: a new launch is a new process.
+            typeof(MenuController).GetField("isFirstBuff", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            s.Restart();
+            s.Run("wait 3");
+            Assert.True(Loaded("Buff"));
+            s.Run("tap TakeBuff");
+            s.Run("wait 2");
+            Assert.False(Loaded("Buff"));
+            long started = SecurePrefs.GetLong("user_buff_start");
+            Assert.InRange(DateTime.UtcNow.Ticks - started, 0, TimeSpan.TicksPerMinute);
+        }
+    }
+}
