@@ -120,6 +120,13 @@ namespace Follower.Tests
             Assert.Equal("Level2", SecurePrefs.GetString("user_map_scene_name"));
             s.Run("tap Next");
             Assert.Contains("Progress: 0/1,000", s.Run("show"));
+
+            // The next match is played on the bought map.
+            s.Run("tap Back");
+            s.Run("wait 2");
+            s.Run("tap Play");
+            s.Run("wait 6");
+            Assert.True(Loaded("Level2"));
         }
 
         [Fact]
@@ -175,7 +182,7 @@ namespace Follower.Tests
         }
 
         [Fact]
-        public void BuffShowsOnASecondLaunchAndStartsWhenTaken()
+        public void BuffTakenOnASecondLaunchPaysAQuarterMoreForAMatch()
         {
             using var s = Started(0);
             Assert.False(Loaded("Buff"));
@@ -187,8 +194,24 @@ namespace Follower.Tests
             s.Run("tap TakeBuff");
             s.Run("wait 2");
             Assert.False(Loaded("Buff"));
-            long started = SecurePrefs.GetLong("user_buff_start");
-            Assert.InRange(DateTime.UtcNow.Ticks - started, 0, TimeSpan.TicksPerMinute);
+            Assert.InRange(DateTime.UtcNow.Ticks - SecurePrefs.GetLong("user_buff_start"), 0, TimeSpan.TicksPerMinute);
+
+            // A Classic match won first (the leader holds followers, every bot is eliminated)
+            // pays 20 coins, and a quarter more within the buff.
+            s.Run("tap Play");
+            s.Run("wait 10");
+            var player = GameController.Instance.CurrentPlayer;
+            foreach (var follower in GameController.Instance.AllFollowers.Where(f => f.currentLeader == null).Take(10).ToList())
+            {
+                player.AddFollower(follower);
+                follower.currentLeader = player;
+            }
+            foreach (var bot in GameController.Instance.AllPlayers.Where(p => p.IsBot && p.gameObject.activeSelf))
+            {
+                bot.KillPlayer();
+            }
+            s.Run("wait 3");
+            Assert.Equal(25, SecurePrefs.GetLong("tk_coin"));
         }
     }
 }
