@@ -145,5 +145,23 @@ namespace Follower.Tests
             Assert.True(shook);
             Assert.Contains(EngineLoop.Log, line => line.StartsWith("CrossPromo.Thumbnail: show"));
         }
+    
+        [Fact]
+        public void LimitedBundleBadgeOpensItsPromoWhosePurchaseIsUnpaid()
+        {
+            using var session = Menu();
+            var badge = GameObject.Find("Bundle").GetComponent<BadgePromoLimitedUI>();
+            Assert.EndsWith("Day(s)", badge.textTimer.text);
+            session.Run("tap Bundle");
+            session.Run("wait 0.5");
+            Assert.Contains("BundleName: Winter Bundle", session.Run("show"));
+            session.Run("tap Buy");
+            session.Run("wait 0.5");
+            Assert.Equal(0, SecurePrefs.GetLong("coins"));
+            Assert.False(AppController.Instance.IsBundleBought("bundle.winter2018"));
+            session.Run("tap Close");
+            session.Run("wait 0.5");
+            Assert.Equal(new[] { "Main", "Menu" }, Scenes());
+        }
     }
 }
