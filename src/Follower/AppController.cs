@@ -83,6 +83,13 @@ namespace Follower
         protected override void Awake()
         {
             base.Awake();
+
+            // The custom pop-up stays hidden until something is queued.
+            if (customPopup != null)
+            {
+                customPopup.gameObject.SetActive(false);
+            }
+
             Boot();
         }
 
@@ -123,7 +130,7 @@ namespace Follower
 
         /// <summary>
         /// The free items are owned, an outfit, face, circle and map are equipped, and on the
-        /// first run the first gacha is free.
+        /// first run the first-gacha tutorial of the Classic result is due.
         /// </summary>
         private static void SetDefaults(bool firstRun)
         {
