@@ -144,6 +144,24 @@ namespace Follower.Tests
             Assert.Contains(EngineLoop.Log, line => line.Contains("purchase") && line.Contains("FAILED"));
         }
 
+        /// <summary>Plays a Classic match from the menu and wins it first: the leader holds followers and every bot is eliminated.</summary>
+        static void WinAClassicMatch(Session s)
+        {
+            s.Run("tap Play");
+            s.Run("wait 10");
+            var player = GameController.Instance.CurrentPlayer;
+            foreach (var follower in GameController.Instance.AllFollowers.Where(f => f.currentLeader == null).Take(10).ToList())
+            {
+                player.AddFollower(follower);
+                follower.currentLeader = player;
+            }
+            foreach (var bot in GameController.Instance.AllPlayers.Where(p => p.IsBot && p.gameObject.activeSelf))
+            {
+                bot.KillPlayer();
+            }
+            s.Run("wait 3");
+        }
+
         /// <summary>The coins of the wheel's section under the pointer, read from the wheel's angle.</summary>
         static int SectionCoins(float wheelAngle)
         {
@@ -155,13 +173,17 @@ namespace Follower.Tests
         [Fact]
         public void WheelPaysTheSectionItStopsOnThenSpinAgainAndSkip()
         {
-            MenuController.loadGacha = true;
             using var s = Started(0);
-            Assert.True(Loaded("Gacha"));
+            WinAClassicMatch(s);
+            // The result's free spin (an ad watched) opens the wheel over the menu.
+            s.Run("tap FreeSpin");
+            s.Run("wait 4");
+            Assert.True(Loaded("Menu") && Loaded("Gacha"));
+            long won = UserData.Coins;
             s.Run("tap Spin");
             s.Run("wait 8");
             var wheel = GachaController.Instance.wheel;
-            Assert.Equal(SectionCoins(wheel.eulerAngles.z), UserData.Coins);
+            Assert.Equal(won + SectionCoins(wheel.eulerAngles.z), UserData.Coins);
             s.Run("wait 4");
             Assert.Contains("SpinAgain", s.Run("show"));
 
@@ -196,21 +218,8 @@ namespace Follower.Tests
             Assert.False(Loaded("Buff"));
             Assert.InRange(DateTime.UtcNow.Ticks - SecurePrefs.GetLong("user_buff_start"), 0, TimeSpan.TicksPerMinute);
 
-            // A Classic match won first (the leader holds followers, every bot is eliminated)
-            // pays 20 coins, and a quarter more within the buff.
-            s.Run("tap Play");
-            s.Run("wait 10");
-            var player = GameController.Instance.CurrentPlayer;
-            foreach (var follower in GameController.Instance.AllFollowers.Where(f => f.currentLeader == null).Take(10).ToList())
-            {
-                player.AddFollower(follower);
-                follower.currentLeader = player;
-            }
-            foreach (var bot in GameController.Instance.AllPlayers.Where(p => p.IsBot && p.gameObject.activeSelf))
-            {
-                bot.KillPlayer();
-            }
-            s.Run("wait 3");
+            // A Classic match won first pays 20 coins, and a quarter more within the buff.
+            WinAClassicMatch(s);
             Assert.Equal(25, SecurePrefs.GetLong("tk_coin"));
         }
     }
