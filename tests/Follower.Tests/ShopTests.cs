@@ -222,5 +222,25 @@ namespace Follower.Tests
             WinAClassicMatch(s);
             Assert.Equal(25, SecurePrefs.GetLong("tk_coin"));
         }
+
+        [Fact]
+        public void ABuffOlderThanTenMinutesIsOfferedAgainAndPaysNothingExtra()
+        {
+            long elevenMinutesAgo = DateTime.UtcNow.Ticks - 11 * TimeSpan.TicksPerMinute;
+            using var s = Started(0);
+            SecurePrefs.SetLong("user_buff_start", elevenMinutesAgo);
+            typeof(MenuController).GetField("isFirstBuff", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            s.Restart();
+            s.Run("wait 3");
+            Assert.True(Loaded("Buff"));
+            Assert.Equal(0, SecurePrefs.GetLong("user_buff_start"));
+            s.Run("tap Close");
+            s.Run("wait 2");
+
+            SecurePrefs.SetLong("user_buff_start", elevenMinutesAgo);
+            WinAClassicMatch(s);
+            Assert.Equal(20, SecurePrefs.GetLong("tk_coin"));
+            Assert.Equal(0, SecurePrefs.GetLong("user_buff_start"));
+        }
     }
 }
