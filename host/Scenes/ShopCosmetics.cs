@@ -36,7 +36,7 @@ namespace Host
             controller.playerCircleRadius = preview.GetComponentInChildren<PlayerRadiusDrawer>();
 
             controller.buttonBack = ShopParts.Rect(Build.Button("Back", root.transform, controller.Back), out controller.canvasGroupButtonBack);
-            controller.panelCoins = ShopParts.Rect(ShopParts.CoinCounter(root.transform).gameObject, out controller.canvasGroupPanelCoins);
+            controller.panelCoins = ShopParts.Rect(CoinPanel("Coins", root.transform).gameObject, out controller.canvasGroupPanelCoins);
             controller.buttonPreviousCosmetic = ShopParts.Rect(Build.Button("Previous", root.transform, controller.PreviousCosmetic), out controller.canvasGroupPreviousCosmetic);
             controller.buttonNextCosmetic = ShopParts.Rect(Build.Button("Next", root.transform, controller.NextCosmetic), out controller.canvasGroupNextCosmetic);
 

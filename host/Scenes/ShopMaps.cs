@@ -17,7 +17,7 @@ namespace Host
 
             controller.overlay = Build.Ui<CanvasGroup>("Overlay", root.transform);
             controller.buttonBack = ShopParts.Rect(Build.Button("Back", root.transform, controller.Back), out controller.canvasGroupButtonBack);
-            controller.panelCoins = ShopParts.Rect(ShopParts.CoinCounter(root.transform).gameObject, out controller.canvasGroupPanelCoins);
+            controller.panelCoins = ShopParts.Rect(CoinPanel("Coins", root.transform).gameObject, out controller.canvasGroupPanelCoins);
             controller.buttonPreviousMap = ShopParts.Rect(Build.Button("Previous", root.transform, controller.PreviousMap), out controller.canvasGroupPreviousMap);
             controller.buttonNextMap = ShopParts.Rect(Build.Button("Next", root.transform, controller.NextMap), out controller.canvasGroupNextMap);
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>Parts the shop scenes share: coin counter, preview player, skin cells, placeholders.</summary>
+    /// <summary>Parts the shop scenes share: preview player, skin cells, placeholders.</summary>
     public static class ShopParts
     {
         /// <summary>A blank picture at that Resources path.</summary>
@@ -64,17 +64,6 @@ namespace Host
             Build.Fill(mesh.gameObject.AddComponent<PlayerFaceUpdater>());
             Build.Fill(Build.Object<PlayerRadiusDrawer>("Circle", idle.transform));
             return idle.gameObject;
-        }
-
-        /// <summary>The coin counter: its number, an image for the coins to fly to; tapping it opens the shop.</summary>
-        public static PanelCoin CoinCounter(Transform parent)
-        {
-            var button = Build.Button("Coins", parent, null);
-            var panel = button.gameObject.AddComponent<PanelCoin>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, panel.OnClick);
-            panel.button = button;
-            panel.valueText = Build.Text("Value", button.transform);
-            return panel;
         }
 
         /// <summary>The object's RectTransform, with a CanvasGroup added beside it.</summary>
