@@ -1,5 +1,4 @@
 using Follower;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

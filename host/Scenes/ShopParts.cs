@@ -51,7 +51,7 @@ namespace Host
         }
 
         /// <summary>
-        /// A preview player as the menu and the cosmetic screen show it: the idle hop on the root,
+        /// The cosmetic screen's preview player: the idle hop on the root,
         /// the outfit, face and circle drawers below it.
         /// </summary>
         public static GameObject PreviewPlayer(Transform parent)
