@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>Parts the shop scenes share: coin counter, preview player, skin cells, placeholders.</summary>
+    /// <summary>Parts the shop scenes share: preview player, skin cells, placeholders.</summary>
     public static class ShopParts
     {
         /// <summary>A blank picture at that Resources path.</summary>
@@ -11,6 +11,22 @@ namespace Host
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             EngineLoop.RegisterResource(path, () => new Sprite { name = name });
+        }
+
+        /// <summary>
+        /// An outfit part at that Resources path: a blank mesh named after the path (e.g.
+        /// "Hairs/Player/cosmetic_15"), so a dressed preview shows which part it wears.
+        /// </summary>
+        public static void OutfitPart(string path)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            EngineLoop.RegisterResource(path, () =>
+            {
+                var part = new GameObject(name);
+                part.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = path };
+                part.AddComponent<MeshRenderer>();
+                return part;
+            });
         }
 
         /// <summary>A skin cell: its price, picture, the locked/unlocked/equipped panels and its button.</summary>
@@ -35,7 +51,7 @@ namespace Host
         }
 
         /// <summary>
-        /// A preview player as the menu and the cosmetic screen show it: the idle hop on the root,
+        /// The cosmetic screen's preview player: the idle hop on the root,
         /// the outfit, face and circle drawers below it.
         /// </summary>
         public static GameObject PreviewPlayer(Transform parent)
@@ -48,17 +64,6 @@ namespace Host
             Build.Fill(mesh.gameObject.AddComponent<PlayerFaceUpdater>());
             Build.Fill(Build.Object<PlayerRadiusDrawer>("Circle", idle.transform));
             return idle.gameObject;
-        }
-
-        /// <summary>The coin counter: its number, an image for the coins to fly to; tapping it opens the shop.</summary>
-        public static PanelCoin CoinCounter(Transform parent)
-        {
-            var button = Build.Button("Coins", parent, null);
-            var panel = button.gameObject.AddComponent<PanelCoin>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, panel.OnClick);
-            panel.button = button;
-            panel.valueText = Build.Text("Value", button.transform);
-            return panel;
         }
 
         /// <summary>The object's RectTransform, with a CanvasGroup added beside it.</summary>
