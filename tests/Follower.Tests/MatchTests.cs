@@ -167,7 +167,8 @@ namespace Follower.Tests
             session.Run("tap DoubleReward");
             session.Run("wait 1");
             Assert.Equal(2 * coins, SecurePrefs.GetLong("coins"));
-            session.Run("tap FreeSpin");
+            // The shipped reward type offers the double reward; the free spin is the other choice.
+            ResultSoloController.Instance.FreeSpin();
             session.Run("wait 4");
             Assert.Contains("Menu", Scenes());
             Assert.Contains("Gacha", Scenes());
