@@ -166,7 +166,7 @@ namespace UnityEngine.SceneManagement
                     var data = GetSceneByName(next.name).data;
                     if (data != null)
                     {
-                        UnloadAtEndOfFrame(data);
+                        Unload(data, true);
                     }
                 }
                 else
@@ -212,10 +212,11 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>
-        /// An asynchronous unload: the scene leaves the loaded scenes now, and its objects, as in
-        /// Unity, still get this frame's messages and are destroyed at the end of the frame.
+        /// The scene leaves the loaded scenes now. An asynchronous unload (UnloadSceneAsync) lets
+        /// its objects, as in Unity, still get this frame's messages: they are destroyed at the
+        /// end of the frame. A Single load or a new start destroys them at once.
         /// </summary>
-        static void UnloadAtEndOfFrame(SceneData data)
+        internal static void Unload(SceneData data, bool atEndOfFrame = false)
         {
             data.isLoaded = false;
             scenes.Remove(data);
@@ -225,22 +226,14 @@ namespace UnityEngine.SceneManagement
             }
             foreach (var root in data.roots.ToArray())
             {
-                Object.Destroy(root);
-            }
-            sceneUnloaded?.Invoke(new Scene(data));
-        }
-
-        internal static void Unload(SceneData data)
-        {
-            foreach (var root in data.roots.ToArray())
-            {
-                Object.DestroyNow(root);
-            }
-            data.isLoaded = false;
-            scenes.Remove(data);
-            if (active == data)
-            {
-                active = scenes.Count > 0 ? scenes[0] : null;
+                if (atEndOfFrame)
+                {
+                    Object.Destroy(root);
+                }
+                else
+                {
+                    Object.DestroyNow(root);
+                }
             }
             sceneUnloaded?.Invoke(new Scene(data));
         }
