@@ -63,6 +63,11 @@ namespace Host
             ui.buttonDoubleRewardTutorial = ButtonRect("TutorialDoubleReward", ui.tutorial.transform, result.TutorialDoubleReward);
             ui.iconHand = Rect("Hand", ui.tutorial.transform);
             Build.Fill(result);
+
+            // Both layouts and the tutorial wait hidden until the screen shows one of them.
+            one.itself.gameObject.SetActive(false);
+            two.itself.gameObject.SetActive(false);
+            ui.tutorial.SetActive(false);
         }
 
         /// <summary>An item of the Classic result: its caption first, as the screen relabels the first text under it.</summary>
