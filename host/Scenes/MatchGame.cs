@@ -4,6 +4,7 @@ using Follower;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -33,7 +34,12 @@ namespace Host
             rig.mainCamera = camera;
 
             var canvas = Build.Ui("Canvas");
+            // A clear image stretched over the whole screen catches the finger.
             var touchArea = Build.Ui("TouchArea", canvas.transform);
+            var area = (RectTransform)touchArea.transform;
+            area.anchorMin = Vector2.zero;
+            area.anchorMax = Vector2.one;
+            touchArea.AddComponent<Image>().color = Color.clear;
             var touch = touchArea.AddComponent<TouchController>();
             var trigger = touchArea.AddComponent<EventTrigger>();
             Entry(trigger, EventTriggerType.BeginDrag, touch.OnBeginDrag);
