@@ -143,6 +143,15 @@ namespace Follower.Tests
                 Assert.True(Human.gameObject.activeSelf);
                 Assert.Equal(30L, SecurePrefs.GetLong("coins"));
             }
+            using (var session = Play(seed: 3))
+            {
+                WaitUntil(session, () => !Human.gameObject.activeSelf, 20f);
+                session.Run("wait 1.5");
+                session.Run("tap NoThanks");
+                session.Run("wait 1");
+                Assert.True(GameController.Instance.GameEnded);
+                Assert.False(Human.gameObject.activeSelf);
+            }
         }
 
         [Fact]
