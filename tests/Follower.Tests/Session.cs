@@ -38,6 +38,7 @@ namespace Follower.Tests
         public void Dispose()
         {
             Game.Quit();
+            Directory.Delete(DataPath, true);
         }
     }
 }
