@@ -11,9 +11,9 @@ namespace Follower.Tests
     public class MatchTests
     {
         /// <summary>A match of the mode picked in the selector, started with Play and past its warm-up.</summary>
-        static Session Play(string mode = null, int seed = 1)
+        static Session Play(string mode = null)
         {
-            var session = new Session(seed);
+            var session = new Session();
             session.Run("wait 2");
             session.Run("tap AcceptAll");
             session.Run("wait 2");
@@ -75,6 +75,36 @@ namespace Follower.Tests
             WaitUntil(session, () => GameController.Instance.GameEnded, 2f);
         }
 
+        /// <summary>
+        /// Early in the round: leads the human into the circle of a bigger bot, which takes its
+        /// followers until it is eliminated.
+        /// </summary>
+        static void Eliminate(Session session)
+        {
+            for (float t = 0f; t < 16f && Human.gameObject.activeSelf; t += 0.3f)
+            {
+                var bigger = GameController.Instance.AllPlayers.Where(p => p.IsBot && p.gameObject.activeSelf && p.CurrentLevel > Human.CurrentLevel)
+                    .OrderByDescending(p => p.CurrentLevel).FirstOrDefault();
+                if (bigger == null)
+                {
+                    session.Run("wait 0.3");
+                    continue;
+                }
+                var screen = Quaternion.Inverse(GameController.Instance.POV) * (bigger.transform.position - Human.transform.position).normalized * 100f;
+                session.Run(FormattableString.Invariant($"drag {screen.x:F1} {screen.z:F1} 0.3"));
+            }
+            Assert.False(Human.gameObject.activeSelf);
+        }
+
+        /// <summary>Holds the bots still, for the tests of what the human reaches.</summary>
+        static void HoldBots()
+        {
+            foreach (var bot in GameController.Instance.AllPlayers.Where(p => p.IsBot))
+            {
+                bot.DisableAllFunctionality();
+            }
+        }
+
         static T Nearest<T>(Func<T, bool> which = null) where T : Component
         {
             return UnityEngine.Object.FindObjectsOfType<T>().Where(which ?? (_ => true))
@@ -97,7 +127,19 @@ namespace Follower.Tests
             var screen = session.Run("show");
             Assert.Contains("GameTimer: 01:", screen);
             Assert.Contains("Position: 1", screen);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<NavigationUI>(), arrow => bots.Any(b => b.PlayerName == arrow.textName.text && !b.IsOnScreen));
+            var arrows = UnityEngine.Object.FindObjectsOfType<NavigationUI>().Select(a => a.textName.text).ToList();
+            foreach (var bot in bots.Where(b => b.gameObject.activeSelf))
+            {
+                var view = CameraController.Instance.MainCamera.WorldToViewportPoint(bot.transform.position);
+                if (view.x < -0.1f || view.x > 1.1f || view.y < -0.1f || view.y > 1.1f)
+                {
+                    Assert.Contains(bot.PlayerName, arrows);
+                }
+                else if (view.x > 0.1f && view.x < 0.9f && view.y > 0.1f && view.y < 0.9f)
+                {
+                    Assert.DoesNotContain(bot.PlayerName, arrows);
+                }
+            }
 
             Finish(session);
             session.Run("wait 6");
@@ -120,10 +162,9 @@ namespace Follower.Tests
         [Fact]
         public void ReviveByCoinsAdOrNoThanks()
         {
-            // With this seed the idle human loses its only follower to a bot early in the round.
-            using (var session = Play(seed: 3))
+            using (var session = Play())
             {
-                WaitUntil(session, () => !Human.gameObject.activeSelf, 20f);
+                Eliminate(session);
                 session.Run("wait 1.5");
                 session.Run("tap ReviveByCoins");
                 Assert.Contains("popup: Oops! - Not enough coins!", session.Run("show"));
@@ -133,19 +174,19 @@ namespace Follower.Tests
                 Assert.True(Human.gameObject.activeSelf);
                 Assert.False(GameController.Instance.GameEnded);
             }
-            using (var session = Play(seed: 3))
+            using (var session = Play())
             {
                 SecurePrefs.SetLong("coins", 50);
-                WaitUntil(session, () => !Human.gameObject.activeSelf, 20f);
+                Eliminate(session);
                 session.Run("wait 1.5");
                 session.Run("tap ReviveByCoins");
                 session.Run("wait 1");
                 Assert.True(Human.gameObject.activeSelf);
                 Assert.Equal(30L, SecurePrefs.GetLong("coins"));
             }
-            using (var session = Play(seed: 3))
+            using (var session = Play())
             {
-                WaitUntil(session, () => !Human.gameObject.activeSelf, 20f);
+                Eliminate(session);
                 session.Run("wait 1.5");
                 session.Run("tap NoThanks");
                 session.Run("wait 1");
@@ -203,6 +244,7 @@ namespace Follower.Tests
         public void GiftBoxShowsTheChestScreenBeforeTheResult()
         {
             using var session = Play();
+            HoldBots();
             Steer(session, Nearest<ChestComponent>().transform.position);
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<ChestComponent>());
             Assert.True(GameController.Instance.ShouldShowChest);
@@ -221,6 +263,7 @@ namespace Follower.Tests
         public void SnowmenAreCollectedInClassic()
         {
             using var session = Play();
+            HoldBots();
             Assert.Equal(10, UnityEngine.Object.FindObjectsOfType<SnowmanComponent>().Length);
             Steer(session, Nearest<SnowmanComponent>().transform.position);
             session.Run("wait 0.5");
@@ -233,6 +276,7 @@ namespace Follower.Tests
         public void PropsCountForMissionsAndSwitchLayersWithTheView()
         {
             using var session = Play();
+            HoldBots();
             var wall = Nearest<Wall>();
             Steer(session, wall.transform.position, 1f);
             Assert.True(wall.hitByPlayer);
