@@ -29,7 +29,8 @@ namespace Host
                 idle.minAnimationTimer = 2f;
                 idle.maxAnimationTimer = 4f;
                 meshes[i] = Build.Fill(Build.Object<PlayerMeshUpdater>("Mesh", idle.transform));
-                faces[i] = Build.Fill(Build.Object<PlayerFaceUpdater>("Face", meshes[i].transform));
+                faces[i] = Build.Object<PlayerFaceUpdater>("Face", meshes[i].transform);
+                faces[i].faceRenderer = faces[i].gameObject.AddComponent<MeshRenderer>();
             }
             circle = Build.Fill(Build.Object<PlayerRadiusDrawer>("Circle", players.transform));
             circle.radius = 1.5f;
