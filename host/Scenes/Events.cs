@@ -17,7 +17,7 @@ namespace Host
         /// The three sample players the reward screens dress and drop in: each an object with the idle
         /// hop (its first child is the mesh the hop moves) whose mesh holds the face.
         /// </summary>
-        static void SamplePlayers(Transform parent, out PlayerMeshUpdater[] meshes, out PlayerFaceUpdater[] faces, out PlayerRadiusDrawer circle)
+        static void EventSamplePlayers(Transform parent, out PlayerMeshUpdater[] meshes, out PlayerFaceUpdater[] faces, out PlayerRadiusDrawer circle)
         {
             var players = Build.Object("Players", parent);
             meshes = new PlayerMeshUpdater[3];
@@ -37,7 +37,7 @@ namespace Host
         }
 
         /// <summary>A panel holding the buttons that show together.</summary>
-        static RectTransform Panel(string name, Transform parent)
+        static RectTransform EventPanel(string name, Transform parent)
         {
             return (RectTransform)Build.Ui(name, parent).transform;
         }
@@ -48,39 +48,39 @@ namespace Host
             var root = Build.Ui("DailyChallenge");
             var controller = root.AddComponent<DailyChallengeController>();
 
-            SamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
+            EventSamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
 
             controller.buttonBack = (RectTransform)Build.Button("Back", root.transform, controller.Back).transform;
-            controller.panelCoins = (RectTransform)CoinPanel(root.transform).transform;
+            controller.panelCoins = (RectTransform)EventCoinPanel(root.transform).transform;
 
-            controller.panelButtonSkipAndPlay = Panel("PanelSkipAndPlay", root.transform);
+            controller.panelButtonSkipAndPlay = EventPanel("PanelSkipAndPlay", root.transform);
             Build.Button("Skip", controller.panelButtonSkipAndPlay, controller.SkipMission);
             Build.Button("Play", controller.panelButtonSkipAndPlay, controller.PlayNow);
-            controller.panelButtonOpenNow = Panel("PanelOpenNow", root.transform);
+            controller.panelButtonOpenNow = EventPanel("PanelOpenNow", root.transform);
             Build.Button("Open", controller.panelButtonOpenNow, controller.OpenNow);
-            controller.panelButtonRefreshMission = Panel("PanelRefreshMission", root.transform);
+            controller.panelButtonRefreshMission = EventPanel("PanelRefreshMission", root.transform);
             Build.Button("Refresh", controller.panelButtonRefreshMission, controller.RefreshMission);
-            controller.panelButtonOkay = Panel("PanelOkay", root.transform);
+            controller.panelButtonOkay = EventPanel("PanelOkay", root.transform);
             Build.Button("Okay", controller.panelButtonOkay, controller.Okay);
 
-            controller.panelBubble = Panel("PanelBubble", root.transform);
+            controller.panelBubble = EventPanel("PanelBubble", root.transform);
             controller.textMission = Build.Text("Mission", controller.panelBubble);
             controller.textStatus = Build.Text("Status", controller.panelBubble);
             controller.sliderPercentage = Build.Ui<Slider>("Progress", controller.panelBubble);
 
-            controller.panelTimer = Panel("PanelTimer", root.transform);
+            controller.panelTimer = EventPanel("PanelTimer", root.transform);
             controller.textTimer = Build.Text("Timer", controller.panelTimer);
             controller.textExpiredIn = Build.Text("ExpiredIn", root.transform, "Expires in");
             controller.textNextChallengeIn = Build.Text("NextChallengeIn", root.transform, "Next challenge in");
             controller.textYouGotCoin = Build.Text("YouGotCoin", root.transform, "You got coins");
             controller.textYouGotSkin = Build.Text("YouGotSkin", root.transform, "You got a new skin");
 
-            controller.panelCoinReward = Panel("PanelCoinReward", root.transform);
-            controller.panelCoinRewardAmount = Panel("PanelCoinRewardAmount", controller.panelCoinReward);
+            controller.panelCoinReward = EventPanel("PanelCoinReward", root.transform);
+            controller.panelCoinRewardAmount = EventPanel("PanelCoinRewardAmount", controller.panelCoinReward);
             controller.textCoinRewardAmount = Build.Text("CoinRewardAmount", controller.panelCoinRewardAmount);
 
-            controller.panelGiftbox = Panel("PanelGiftbox", root.transform);
-            controller.iconGiftboxTop = Panel("GiftboxTop", controller.panelGiftbox);
+            controller.panelGiftbox = EventPanel("PanelGiftbox", root.transform);
+            controller.iconGiftboxTop = EventPanel("GiftboxTop", controller.panelGiftbox);
 
             // A CanvasGroup on each panel it fades, as the scene has them.
             controller.canvasGroupButtonBack = controller.buttonBack.gameObject.AddComponent<CanvasGroup>();
@@ -105,18 +105,18 @@ namespace Host
             var root = Build.Ui("EventReward");
             var controller = root.AddComponent<EventRewardController>();
 
-            SamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
+            EventSamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
 
             controller.buttonBack = (RectTransform)Build.Button("Back", root.transform, controller.Back).transform;
-            controller.panelCoins = (RectTransform)CoinPanel(root.transform).transform;
+            controller.panelCoins = (RectTransform)EventCoinPanel(root.transform).transform;
             controller.buttonPreviousEvent = (RectTransform)Build.Button("Previous", root.transform, controller.PreviousReward).transform;
             controller.buttonNextEvent = (RectTransform)Build.Button("Next", root.transform, controller.NextReward).transform;
             controller.buttonBuy = (RectTransform)Build.Button("Buy", root.transform, controller.BuyReward).transform;
             controller.buttonPlay = (RectTransform)Build.Button("Play", root.transform, controller.PlayEvent).transform;
-            controller.buttonCheckmark = Panel("Checkmark", root.transform);
+            controller.buttonCheckmark = EventPanel("Checkmark", root.transform);
             controller.textComplete = Build.Text("Complete", root.transform, "Complete");
 
-            controller.panelBubble = Panel("PanelBubble", root.transform);
+            controller.panelBubble = EventPanel("PanelBubble", root.transform);
             controller.textMission = Build.Text("Mission", controller.panelBubble);
             controller.textPercentage = Build.Text("Percentage", controller.panelBubble);
             controller.sliderPercentage = Build.Ui<Slider>("Progress", controller.panelBubble);
@@ -136,7 +136,7 @@ namespace Host
         }
 
         /// <summary>The coin counter that the coins of a reward fly to.</summary>
-        static PanelCoin CoinPanel(Transform parent)
+        static PanelCoin EventCoinPanel(Transform parent)
         {
             var panel = Build.Ui<PanelCoin>("PanelCoin", parent);
             Build.Ui<Image>("CoinIcon", panel.transform);
