@@ -114,21 +114,19 @@ namespace Follower.Tests
             // The winter event has one reward, so the arrows are hidden.
             Assert.DoesNotContain("Next", screen.Substring(screen.IndexOf("buttons:")));
 
+            s.Run("tap Back");
+            s.Run("wait 3");
+            screen = s.Run("show").Replace("\r", "");
+            Assert.Contains("scenes: Main, Menu\n", screen);
+            Assert.Contains("buttons: Settings, Coins, Play, DailyChallenge, Event", screen);
+
             SecurePrefs.SetInt("user_game_mode", (int)GameController.GameMode.Solo);
+            s.Run("tap Event");
+            s.Run("wait 2");
             s.Run("tap Play");
             s.Run("wait 8");
             Assert.Equal((int)GameController.GameMode.Classic, SecurePrefs.GetInt("user_game_mode"));
             Assert.True(SceneManager.GetSceneByName("Game").isLoaded);
-
-            s.Restart();
-            s.Run("wait 3");
-            s.Run("tap Event");
-            s.Run("wait 2");
-            Assert.True(SceneManager.GetSceneByName("EventReward").isLoaded);
-            s.Run("tap Back");
-            s.Run("wait 1.5");
-            Assert.False(SceneManager.GetSceneByName("EventReward").isLoaded);
-            Assert.True(SceneManager.GetSceneByName("Menu").isLoaded);
         }
 
         [Fact]
