@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Five;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,9 +10,9 @@ namespace Follower.Tests
     /// <summary>Missions, the daily challenge and the event reward screen, driven from the menu.</summary>
     public class EventsTests
     {
-        static Session AtMenu()
+        static Session AtMenu(int seed = 1)
         {
-            var s = new Session();
+            var s = new Session(seed);
             s.Run("wait 3");
             s.Run("tap AcceptAll");
             s.Run("wait 1");
@@ -144,35 +145,83 @@ namespace Follower.Tests
             Assert.Equal(1f, Progress(Mission.Objective.WatchAds3));
         }
 
+        /// <summary>Steers the human as a player would: toward the nearest weaker rival, else the nearest free follower.</summary>
+        static void Chase(Session s, float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.5f)
+            {
+                var me = GameController.Instance.CurrentPlayer;
+                var rival = UnityEngine.Object.FindObjectsOfType<Player>()
+                    .Where(p => p != me && p.CurrentLevel < me.CurrentLevel)
+                    .OrderBy(p => (p.transform.position - me.transform.position).sqrMagnitude).FirstOrDefault();
+                var free = UnityEngine.Object.FindObjectsOfType<FollowerComponent>()
+                    .Where(f => f.currentLeader == null)
+                    .OrderBy(f => (f.transform.position - me.transform.position).sqrMagnitude).FirstOrDefault();
+                var target = rival != null ? rival.transform : free?.transform;
+                if (!me.gameObject.activeSelf || target == null || target.position == me.transform.position)
+                {
+                    s.Run("wait 0.5");
+                    continue;
+                }
+                var way = (target.position - me.transform.position);
+                way.y = 0f;
+                way = way.normalized * 300f;
+                s.Run(FormattableString.Invariant($"drag {way.x:F0} {way.z:F0} 0.5"));
+            }
+        }
+
         [Fact]
         public void MatchCountsMissionsKeepsThemAcrossARestartAndUnlocksTheReward()
         {
-            using var s = AtMenu();
+            using var s = AtMenu(seed: 4);
             MissionSet.Current.SetValue(Mission.Objective.Play3TimesInClassicMode, 2);
             SecurePrefs.SetLong("user_exp", 199);
             s.Run("tap Play");
-            s.Run("wait 8");
+            s.Run("wait 6");
+            Chase(s, 40);
+            Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
+            Assert.True(Progress(Mission.Objective.Gather1000FollowersFromOtherPlayer) >= 1);
 
             // The map's props as the human's circle reaches them (a wall that then tips over).
             var player = GameController.Instance.CurrentPlayer.transform.position;
-            UnityEngine.Object.FindObjectOfType<Tree>().transform.position = player;
+            float trees = Progress(Mission.Objective.HitTree50);
+            UnityEngine.Object.FindObjectsOfType<Tree>().First(t => !t.hitByPlayer).transform.position = player;
             UnityEngine.Object.FindObjectOfType<Chair>().transform.position = player;
             var wall = UnityEngine.Object.FindObjectOfType<Wall>();
             wall.transform.position = player;
             s.Run("wait 0.5");
             wall.transform.localEulerAngles = wall.startRotation + new Vector3(90f, 0f, 0f);
             s.Run("wait 4");
-            Assert.Equal(1f, Progress(Mission.Objective.HitTree50));
+            Assert.Equal(trees + 1, Progress(Mission.Objective.HitTree50));
             Assert.Equal(1f, Progress(Mission.Objective.GrabChair10InClassic));
             Assert.Equal(1f, Progress(Mission.Objective.Destroy10WallsInClassic));
 
-            s.Run("wait 130");
+            // A win opens the chest; closing it lets the result grant the experience (a level up).
+            Chase(s, 80);
+            s.Run("wait 20");
+            s.Run("tap Close");
+            s.Run("wait 5");
+
             s.Restart();
             s.Run("wait 3");
             Assert.Equal(1f, Progress(Mission.Objective.Play20Times));
+            Assert.Equal(1f, Progress(Mission.Objective.Reach1stInClassic));
             Assert.Equal(1f, Progress(Mission.Objective.ReachRankHotshot));
-            Assert.Equal(1f, Progress(Mission.Objective.HitTree50));
+            Assert.Equal(trees + 1, Progress(Mission.Objective.HitTree50));
+            Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
+
+            // Play 3 times in Classic (the 6th outfit of the free list) is owned now, so no mission shows.
             Assert.True(Cosmetics.IsUnlocked("cosmetic_11"));
+            s.Run("tap Cosmetics");
+            s.Run("wait 2");
+            for (int i = 0; i < 5; i++)
+            {
+                s.Run("tap Next");
+                s.Run("wait 0.5");
+            }
+            var screen = s.Run("show");
+            Assert.Contains("Cosmetics", screen.Substring(0, screen.IndexOf('\n')));
+            Assert.DoesNotContain("Mission: Play 3 times in Classic mode", screen);
         }
     }
 }
