@@ -166,7 +166,7 @@ namespace UnityEngine.SceneManagement
                     var data = GetSceneByName(next.name).data;
                     if (data != null)
                     {
-                        Unload(data);
+                        Unload(data, true);
                     }
                 }
                 else
@@ -211,17 +211,29 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(new Scene(data), mode);
         }
 
-        internal static void Unload(SceneData data)
+        /// <summary>
+        /// The scene leaves the loaded scenes now. An asynchronous unload (UnloadSceneAsync) lets
+        /// its objects, as in Unity, still get this frame's messages: they are destroyed at the
+        /// end of the frame. A Single load or a new start destroys them at once.
+        /// </summary>
+        internal static void Unload(SceneData data, bool atEndOfFrame = false)
         {
-            foreach (var root in data.roots.ToArray())
-            {
-                Object.DestroyNow(root);
-            }
             data.isLoaded = false;
             scenes.Remove(data);
             if (active == data)
             {
                 active = scenes.Count > 0 ? scenes[0] : null;
+            }
+            foreach (var root in data.roots.ToArray())
+            {
+                if (atEndOfFrame)
+                {
+                    Object.Destroy(root);
+                }
+                else
+                {
+                    Object.DestroyNow(root);
+                }
             }
             sceneUnloaded?.Invoke(new Scene(data));
         }
