@@ -51,7 +51,7 @@ namespace Host
             EventSamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
 
             controller.buttonBack = (RectTransform)Build.Button("Back", root.transform, controller.Back).transform;
-            controller.panelCoins = (RectTransform)EventCoinPanel(root.transform).transform;
+            controller.panelCoins = (RectTransform)CoinPanel("Coins", root.transform).transform;
 
             controller.panelButtonSkipAndPlay = EventPanel("PanelSkipAndPlay", root.transform);
             Build.Button("Skip", controller.panelButtonSkipAndPlay, controller.SkipMission);
@@ -108,7 +108,7 @@ namespace Host
             EventSamplePlayers(root.transform, out controller.playerMeshes, out controller.playerFaces, out controller.playerCircleRadius);
 
             controller.buttonBack = (RectTransform)Build.Button("Back", root.transform, controller.Back).transform;
-            controller.panelCoins = (RectTransform)EventCoinPanel(root.transform).transform;
+            controller.panelCoins = (RectTransform)CoinPanel("Coins", root.transform).transform;
             controller.buttonPreviousEvent = (RectTransform)Build.Button("Previous", root.transform, controller.PreviousReward).transform;
             controller.buttonNextEvent = (RectTransform)Build.Button("Next", root.transform, controller.NextReward).transform;
             controller.buttonBuy = (RectTransform)Build.Button("Buy", root.transform, controller.BuyReward).transform;
@@ -133,15 +133,6 @@ namespace Host
 
             // The rest (overlay, event timer, price) are blank placeholders.
             Build.Fill(controller);
-        }
-
-        /// <summary>The coin counter that the coins of a reward fly to.</summary>
-        static PanelCoin EventCoinPanel(Transform parent)
-        {
-            var panel = Build.Ui<PanelCoin>("PanelCoin", parent);
-            Build.Ui<Image>("CoinIcon", panel.transform);
-            panel.valueText = Build.Text("Coins", panel.transform);
-            return panel;
         }
     }
 }
