@@ -91,6 +91,31 @@ namespace Follower.Tests
         }
 
         [Fact]
+        public void DailyGiftboxRarelyGivesAnUnownedCoinCosmeticInsteadOfCoins()
+        {
+            // About one opening in a hundred gives a skin: the first seed that rolls it.
+            for (int seed = 1; seed < 400; seed++)
+            {
+                using var s = AtMenu(seed);
+                var owned = Cosmetics.GetAllCosmetics().Where(c => c.isUnlocked()).Select(c => c.id).ToList();
+                s.Run("tap DailyChallenge");
+                s.Run("wait 1.5");
+                s.Run("tap Skip");
+                s.Run("wait 3");
+                var won = Cosmetics.GetAllCosmetics().Where(c => c.isUnlocked() && !owned.Contains(c.id)).ToList();
+                if (UserData.Coins > 0)
+                {
+                    Assert.Empty(won);
+                    continue;
+                }
+                var skin = Assert.Single(won);
+                Assert.Equal(CosmeticsBase.UnlockedType.Coin, skin.unlockType);
+                return;
+            }
+            Assert.Fail("no giftbox gave a cosmetic");
+        }
+
+        [Fact]
         public void ANewMissionBeginsAtTheResetTime()
         {
             using var s = AtMenu();
