@@ -1,5 +1,4 @@
 using Follower;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,7 +27,7 @@ namespace Host
                 idle.transform.localPosition = new Vector3((i - 1) * 1.5f, 0f, 0f);
                 idle.minAnimationTimer = 2f;
                 idle.maxAnimationTimer = 4f;
-                meshes[i] = Build.Fill(Build.Object<PlayerMeshUpdater>("Mesh", idle.transform));
+                meshes[i] = Build.Object<PlayerMeshUpdater>("Mesh", idle.transform);
                 faces[i] = Build.Object<PlayerFaceUpdater>("Face", meshes[i].transform);
                 faces[i].faceRenderer = faces[i].gameObject.AddComponent<MeshRenderer>();
             }
@@ -70,10 +69,6 @@ namespace Host
 
             controller.panelTimer = EventPanel("PanelTimer", root.transform);
             controller.textTimer = Build.Text("Timer", controller.panelTimer);
-            controller.textExpiredIn = Build.Text("ExpiredIn", root.transform, "Expires in");
-            controller.textNextChallengeIn = Build.Text("NextChallengeIn", root.transform, "Next challenge in");
-            controller.textYouGotCoin = Build.Text("YouGotCoin", root.transform, "You got coins");
-            controller.textYouGotSkin = Build.Text("YouGotSkin", root.transform, "You got a new skin");
 
             controller.panelCoinReward = EventPanel("PanelCoinReward", root.transform);
             controller.panelCoinRewardAmount = EventPanel("PanelCoinRewardAmount", controller.panelCoinReward);
@@ -95,7 +90,8 @@ namespace Host
             controller.canvasGroupCoinRewardAmount = controller.panelCoinRewardAmount.gameObject.AddComponent<CanvasGroup>();
             controller.canvasGroupPanelGiftbox = controller.panelGiftbox.gameObject.AddComponent<CanvasGroup>();
 
-            // The rest (overlay, particles, light spot, player image, spawn points, sounds) are blank art.
+            // The rest (overlay, particles, light spot, player image, spawn points, the reward and
+            // countdown captions, sounds) are blank placeholders.
             Build.Fill(controller);
         }
 
