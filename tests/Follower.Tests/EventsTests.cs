@@ -28,7 +28,9 @@ namespace Follower.Tests
         {
             using var s = AtMenu();
             var badge = UnityEngine.Object.FindObjectOfType<BadgeEventLimitedUI>();
-            Assert.Contains("Timer: " + Holiday.NextResetDurationString, s.Run("show"));
+            Assert.Contains("Timer: " + badge.textTimer.text, s.Run("show"));
+            var left = TimeSpan.Parse(badge.textTimer.text) - Holiday.NextResetDurationTimeSpan;
+            Assert.True(Math.Abs(left.TotalSeconds) < 2);
             Assert.False(badge.notificationIcon.activeSelf);
 
             s.Run("tap DailyChallenge");
