@@ -121,12 +121,19 @@ namespace Follower.Tests
         public void ANewMissionBeginsAtTheResetTime()
         {
             using var s = AtMenu();
+            s.Run("tap DailyChallenge");
+            s.Run("wait 1.5");
             Assert.Equal(0, Holiday.DayCount);
-            SecurePrefs.SetLong("holiday_event_next_reset", DateTime.Now.AddMinutes(-1).Ticks);
-            s.Restart();
-            s.Run("wait 3");
+
+            // The clock reaches the reset time a second from now, while the screen is open.
+            typeof(HolidayEventController).GetField("nextResetTicks", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(Holiday, DateTime.Now.AddSeconds(1).Ticks);
+            s.Run("wait 0.5");
+            Assert.Equal(0, Holiday.DayCount);
+            System.Threading.Thread.Sleep(1000);
+            s.Run("wait 1");
             Assert.Equal(1, Holiday.DayCount);
-            Assert.Equal(Mission.Objective.HolidayEventGet3Wins, Holiday.GetCurrentMission().objective);
+            Assert.Contains("Mission: Get 3 wins", s.Run("show"));
             Assert.True(Holiday.NextResetDurationTicks > 0);
         }
 
@@ -208,6 +215,7 @@ namespace Follower.Tests
             Chase(s, 40);
             Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
             Assert.True(Progress(Mission.Objective.Gather1000FollowersFromOtherPlayer) >= 1);
+            Assert.True(Progress(Mission.Objective.Collect50SnowmanInClassic) >= 1);
 
             // The map's props as the human's circle reaches them (a wall that then tips over).
             var player = GameController.Instance.CurrentPlayer.transform.position;
