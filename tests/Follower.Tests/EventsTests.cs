@@ -165,6 +165,19 @@ namespace Follower.Tests
         }
 
         [Fact]
+        public void EventRewardWonShowsCompleteInsteadOfPlay()
+        {
+            using var s = AtMenu();
+            MissionSet.Current.SetValue(Mission.Objective.Collect50SnowmanInClassic, 50);
+            s.Run("tap Event");
+            s.Run("wait 2");
+            var screen = s.Run("show").Replace("\r", "");
+            Assert.Contains("Percentage: 50/50", screen);
+            Assert.Contains("Complete: Complete", screen);
+            Assert.Contains("buttons: Back, Coins\n", screen);
+        }
+
+        [Fact]
         public void WatchAdsMissionCountsTheCosmeticsAd()
         {
             using var s = AtMenu();
