@@ -9,16 +9,16 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>
-        /// A map scene (Level1, Level2, Level3): a walled field of its own size, centred on the
+        /// A map scene (Level1, Level2, Level3, as the map entries name them): a walled field of its own size, centred on the
         /// origin, with the spawn areas LevelController shares out (eight player circles, a grid of
         /// follower areas, five chest circles), the props the missions count (walls, trees, chairs,
         /// corners), and townspeople walking across it.
         /// </summary>
         static void BuildMap(int variant)
         {
-            // Half the width (x) and depth (z) of each map's field.
-            float halfX = new[] { 30f, 35f, 40f }[variant];
-            float halfZ = new[] { 30f, 35f, 30f }[variant];
+            // Half the width (x) and depth (z) of the field: each map its own.
+            float halfX = new[] { 30f, 35f, 40f }[variant % 3];
+            float halfZ = new[] { 30f, 35f, 30f }[variant % 3];
 
             var level = Build.Object<LevelController>("LevelController");
 

@@ -6,16 +6,15 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The map scenes a map entry can name.</summary>
-        static readonly string[] MapScenes = { "Level1", "Level2", "Level3" };
-
         static partial void RegisterMatch()
         {
             EngineLoop.RegisterScene("Game", BuildGame);
-            for (int i = 0; i < MapScenes.Length; i++)
+            // One map scene for each map entry (Level1, the fallback, is the first).
+            var maps = Follower.Map.GetAllMaps();
+            for (int i = 0; i < maps.Count; i++)
             {
                 int variant = i;
-                EngineLoop.RegisterScene(MapScenes[i], () => BuildMap(variant));
+                EngineLoop.RegisterScene(maps[i].mapSceneName, () => BuildMap(variant));
             }
             EngineLoop.RegisterScene("ResultClassic", BuildResultClassic);
             EngineLoop.RegisterScene("ResultSolo", BuildResultSolo);
@@ -43,16 +42,9 @@ namespace Host
             var info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (info == null)
             {
-                throw new MissingFieldException(target.GetType().Name + "." + field);
+                throw new System.MissingFieldException(target.GetType().Name, field);
             }
             info.SetValue(target, value);
-        }
-
-        class MissingFieldException : System.Exception
-        {
-            public MissingFieldException(string message) : base(message)
-            {
-            }
         }
 
         /// <summary>An image under the parent (placeholder art).</summary>
