@@ -85,7 +85,7 @@ namespace Host
             {
                 return "input is disabled";
             }
-            var target = Clickables().LastOrDefault(c => ((Component)c).gameObject.name == name);
+            var target = Clickables().LastOrDefault(c => ((Component)c).gameObject.name == name && Reachable((Component)c));
             if (target == null)
             {
                 return "no active button named " + name;
@@ -103,11 +103,11 @@ namespace Host
         {
             var text = new System.Text.StringBuilder();
             text.AppendLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
-            foreach (var label in InScreenOrder<TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            foreach (var label in InScreenOrder<TMP_Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && Visible(t)))
             {
                 text.AppendLine(label.gameObject.name + ": " + Plain(label.text));
             }
-            foreach (var field in InScreenOrder<TMP_InputField>().Where(f => !string.IsNullOrEmpty(f.text)))
+            foreach (var field in InScreenOrder<TMP_InputField>().Where(f => !string.IsNullOrEmpty(f.text) && Visible(f)))
             {
                 text.AppendLine(field.gameObject.name + ": " + field.text);
             }
@@ -115,13 +115,41 @@ namespace Host
             {
                 text.AppendLine("gui: " + label);
             }
-            var buttons = Clickables().OfType<Button>().Where(b => b.IsInteractable()).Select(b => b.gameObject.name).Distinct();
+            var buttons = Clickables().OfType<Button>().Where(b => b.IsInteractable() && Visible(b) && Reachable(b)).Select(b => b.gameObject.name).Distinct();
             text.AppendLine("buttons: " + string.Join(", ", buttons));
             if (MNPopup.Current != null)
             {
                 text.AppendLine("popup: " + MNPopup.Current.Title + " - " + MNPopup.Current.Message + " [" + string.Join("] [", MNPopup.Current.ActionLabels) + "]");
             }
             return text.ToString();
+        }
+
+        /// <summary>Seen on screen: no object above it is scaled to nothing or faded out by a CanvasGroup.</summary>
+        static bool Visible(Component component)
+        {
+            for (var t = component.transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (t.localScale.x == 0f || t.localScale.y == 0f || (group != null && group.alpha == 0f))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>A finger can reach it: it has a size on screen and no CanvasGroup above it blocks touches.</summary>
+        static bool Reachable(Component component)
+        {
+            for (var t = component.transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (t.localScale.x == 0f || t.localScale.y == 0f || (group != null && !group.blocksRaycasts))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>Rich text as it reads on screen: line breaks as spaces, tags dropped.</summary>

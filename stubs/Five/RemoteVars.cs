@@ -11,14 +11,16 @@ namespace Five
 {
     /// <summary>
     /// Reads values as { "group": { "key": value } } from RemoteVars.json in
-    /// System.AppContext.BaseDirectory, converted with the invariant culture. A missing group or
-    /// key reads as the type's default and is logged.
+    /// System.AppContext.BaseDirectory, converted with the invariant culture. A RemoteVars.json in
+    /// the start's data folder overrides the values it names, as the service may send a player
+    /// other values. A missing group or key reads as the type's default and is logged.
     /// </summary>
     public static class RemoteVars
     {
         public const string FileName = "RemoteVars.json";
 
         private static Dictionary<string, Dictionary<string, string>> values;
+        private static string loadedFor;
 
         public static T Get<T>(string group, string key)
         {
@@ -44,33 +46,44 @@ namespace Five
 
         private static void Load()
         {
-            if (values != null)
+            if (values != null && loadedFor == Application.persistentDataPath)
             {
                 return;
             }
 
             values = new Dictionary<string, Dictionary<string, string>>();
-
+            loadedFor = Application.persistentDataPath;
             string path = Path.Combine(AppContext.BaseDirectory, FileName);
             if (!File.Exists(path))
             {
                 Debug.LogWarning("RemoteVars: " + path + " not found");
                 return;
             }
+            Read(path);
+            string overrides = Path.Combine(Application.persistentDataPath, FileName);
+            if (File.Exists(overrides))
+            {
+                Read(overrides);
+            }
+        }
 
+        private static void Read(string path)
+        {
             using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(path)))
             {
                 foreach (JsonProperty group in document.RootElement.EnumerateObject())
                 {
-                    var groupValues = new Dictionary<string, string>();
+                    if (!values.TryGetValue(group.Name, out var groupValues))
+                    {
+                        groupValues = new Dictionary<string, string>();
+                        values[group.Name] = groupValues;
+                    }
                     foreach (JsonProperty entry in group.Value.EnumerateObject())
                     {
                         groupValues[entry.Name] = entry.Value.ValueKind == JsonValueKind.String
                             ? entry.Value.GetString()
                             : entry.Value.GetRawText();
                     }
-
-                    values[group.Name] = groupValues;
                 }
             }
         }

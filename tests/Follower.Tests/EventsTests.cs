@@ -48,6 +48,7 @@ namespace Follower.Tests
 
             // Refresh (an ad watched) brings the next day's mission.
             s.Run("tap Okay");
+            s.Run("wait 1");
             s.Run("tap Refresh");
             s.Run("wait 1");
             Assert.Contains("Mission: Get 3 wins", s.Run("show"));

@@ -13,9 +13,15 @@ namespace Follower.Tests
         public readonly string DataPath;
         public Game Game { get; private set; }
 
-        public Session(int seed = 1, string dataPath = null)
+        /// <param name="remote">Remote values this player gets instead of the shipped ones, as RemoteVars.json text.</param>
+        public Session(int seed = 1, string dataPath = null, string remote = null)
         {
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "follower-tests", Guid.NewGuid().ToString("N"));
+            if (remote != null)
+            {
+                Directory.CreateDirectory(DataPath);
+                File.WriteAllText(Path.Combine(DataPath, "RemoteVars.json"), remote);
+            }
             UnityEngine.EngineLoop.EchoLog = false;
             Game = new Game(DataPath, seed);
         }

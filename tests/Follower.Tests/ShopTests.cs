@@ -12,9 +12,9 @@ namespace Follower.Tests
     public class ShopTests
     {
         /// <summary>A first launch with the privacy pop-up answered and the coins given.</summary>
-        static Session Started(long coins)
+        static Session Started(long coins, string remote = null)
         {
-            var s = new Session();
+            var s = new Session(remote: remote);
             s.Run("wait 3");
             s.Run("tap AcceptAll");
             UserData.AddCoins(coins);
@@ -36,6 +36,7 @@ namespace Follower.Tests
             Assert.True(Loaded("Cosmetics"));
 
             s.Run("tap Premium");
+            s.Run("wait 1");
             Assert.Contains("Price: 50", s.Run("show"));
             s.Run("tap Buy");
             Assert.Equal(10, UserData.Coins);
@@ -61,6 +62,7 @@ namespace Follower.Tests
             {
                 s.Run("tap Next");
             }
+            s.Run("wait 1");
             string shown = s.Run("show");
             Assert.Contains("Mission: Play 3 times in Classic mode", shown);
             Assert.Contains("Progress: 0/3", shown);
@@ -70,7 +72,9 @@ namespace Follower.Tests
             {
                 s.Run("tap Previous");
             }
+            s.Run("wait 1");
             s.Run("tap WatchAd");
+            s.Run("wait 1");
             Assert.Contains("Progress: 1/25", s.Run("show"));
 
             // The face tab browses faces.
@@ -173,10 +177,11 @@ namespace Follower.Tests
         [Fact]
         public void WheelPaysTheSectionItStopsOnThenSpinAgainAndSkip()
         {
-            using var s = Started(0);
+            using var s = Started(0, "{ \"result_reward_type\": { \"reward_type\": \"0\" } }");
             WinAClassicMatch(s);
-            // The result's free spin (an ad watched) opens the wheel over the menu.
-            s.Run("tap FreeSpin");
+            // The first result's free spin (the tutorial's, no ad) opens the wheel over the menu.
+            s.Run("wait 3");
+            s.Run("tap TutorialFreeSpin");
             s.Run("wait 4");
             Assert.True(Loaded("Menu") && Loaded("Gacha"));
             long won = UserData.Coins;
