@@ -11,9 +11,9 @@ namespace Follower.Tests
     public class MatchTests
     {
         /// <summary>A match of the mode picked in the selector, started with Play and past its warm-up.</summary>
-        static Session Play(string mode = null)
+        static Session Play(string mode = null, string remote = null)
         {
-            var session = new Session();
+            var session = new Session(remote: remote);
             session.Run("wait 2");
             session.Run("tap AcceptAll");
             session.Run("wait 2");
@@ -157,6 +157,26 @@ namespace Follower.Tests
             session.Run("wait 10");
             Assert.Contains("Game", Scenes());
             Assert.True(Human.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EliminationShowsItsKillerAndPlayAgainStartsANewMatch()
+        {
+            using var session = Play(remote: "{ \"result_classic\": { \"type\": \"0\" }, \"result_change_scene_type\": { \"scene_type\": \"1\" } }");
+            Eliminate(session);
+            session.Run("wait 1.5");
+            session.Run("tap NoThanks");
+            session.Run("wait 6");
+            var screen = session.Run("show");
+            Assert.Contains("Lose: GAME OVER", screen);
+            Assert.Contains("KilledBy: Killed by " + Human.killedBy, screen);
+
+            var first = GameController.Instance;
+            session.Run("tap PlayAgain");
+            session.Run("wait 4");
+            Assert.NotEqual(first, GameController.Instance);
+            Assert.True(Human.gameObject.activeSelf);
+            Assert.DoesNotContain("GAME OVER", session.Run("show"));
         }
 
         [Fact]
