@@ -73,7 +73,8 @@ namespace Host
         /// <summary>
         /// Presses what a finger would on the object named NAME: an open popup's action of that
         /// label, else the clickable object of that name in the topmost scene (a button presses
-        /// only if it is interactable). Nothing is pressed while the event system is off.
+        /// only if it is interactable), during one frame. Nothing is pressed while the event
+        /// system is off.
         /// </summary>
         public string Tap(string name)
         {
@@ -94,7 +95,7 @@ namespace Host
             {
                 return name + " is not interactable";
             }
-            target.OnPointerClick(new PointerEventData(EventSystem.current) { position = Input.mousePosition });
+            EngineLoop.Step(() => target.OnPointerClick(new PointerEventData(EventSystem.current) { position = Input.mousePosition }));
             return "tapped " + name;
         }
 

@@ -166,7 +166,7 @@ namespace UnityEngine.SceneManagement
                     var data = GetSceneByName(next.name).data;
                     if (data != null)
                     {
-                        Unload(data, true);
+                        Unload(data);
                     }
                 }
                 else
@@ -211,12 +211,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(new Scene(data), mode);
         }
 
-        /// <summary>
-        /// The scene leaves the loaded scenes now. An asynchronous unload (UnloadSceneAsync) lets
-        /// its objects, as in Unity, still get this frame's messages: they are destroyed at the
-        /// end of the frame. A Single load or a new start destroys them at once.
-        /// </summary>
-        internal static void Unload(SceneData data, bool atEndOfFrame = false)
+        internal static void Unload(SceneData data)
         {
             data.isLoaded = false;
             scenes.Remove(data);
@@ -226,14 +221,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (var root in data.roots.ToArray())
             {
-                if (atEndOfFrame)
-                {
-                    Object.Destroy(root);
-                }
-                else
-                {
-                    Object.DestroyNow(root);
-                }
+                Object.DestroyNow(root);
             }
             sceneUnloaded?.Invoke(new Scene(data));
         }

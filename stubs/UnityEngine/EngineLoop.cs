@@ -123,12 +123,16 @@ namespace UnityEngine
             PlayerPrefs.Reload();
         }
 
-        /// <summary>Runs one frame.</summary>
-        public static void Step()
+        /// <summary>Runs one frame; input (a touch) is handled before the behaviours' Update, as the event system does.</summary>
+        public static void Step(Action input = null)
         {
             SceneManager.ProcessPending();
             Time.Advance(FrameTime);
             RunHooks(Phase.Physics);
+            if (input != null)
+            {
+                Guard(input);
+            }
 
             var snapshot = behaviours.ToArray();
             foreach (var b in snapshot)

@@ -211,9 +211,9 @@ namespace Follower.Tests
                     s.Run("wait 0.5");
                     continue;
                 }
-                var way = (target.position - me.transform.position);
+                var way = target.position - me.transform.position;
                 way.y = 0f;
-                way = way.normalized * 300f;
+                way = UnityEngine.Quaternion.Inverse(GameController.Instance.POV) * way.normalized * 300f;
                 s.Run(FormattableString.Invariant($"drag {way.x:F0} {way.z:F0} 0.5"));
             }
         }

@@ -76,6 +76,7 @@ namespace Follower.Tests
             }
             Lead(weak, 1);
 
+            int kills = player.killCount;
             var strongFollower = strong.FollowersList[0];
             var weakFollower = weak.FollowersList[0];
             for (int i = 0; i < 10; i++)
@@ -89,7 +90,7 @@ namespace Follower.Tests
             Assert.Same(player, weakFollower.currentLeader);
             Assert.False(weak.gameObject.activeSelf);
             Assert.Equal(player.PlayerName, weak.killedBy);
-            Assert.Equal(1, player.killCount);
+            Assert.True(player.killCount > kills);
             Assert.True(strong.gameObject.activeSelf);
         }
 

@@ -87,8 +87,15 @@ namespace Follower.Tests
                     .OrderByDescending(p => p.CurrentLevel).FirstOrDefault();
                 if (bigger == null)
                 {
-                    session.Run("wait 0.3");
-                    continue;
+                    // No rival has outgrown the human yet: the nearest one gathers free followers.
+                    bigger = GameController.Instance.AllPlayers.Where(p => p.IsBot && p.gameObject.activeSelf)
+                        .OrderBy(p => (p.transform.position - Human.transform.position).sqrMagnitude).First();
+                    var free = GameController.Instance.AllFollowers.Where(f => f.currentLeader == null).ToList();
+                    for (int i = 0; i < free.Count && bigger.CurrentLevel <= Human.CurrentLevel; i++)
+                    {
+                        bigger.AddFollower(free[i]);
+                        free[i].currentLeader = bigger;
+                    }
                 }
                 var screen = Quaternion.Inverse(GameController.Instance.POV) * (bigger.transform.position - Human.transform.position).normalized * 100f;
                 session.Run(FormattableString.Invariant($"drag {screen.x:F1} {screen.z:F1} 0.3"));
