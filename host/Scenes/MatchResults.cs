@@ -52,8 +52,8 @@ namespace Host
             two.rewardCoins = ClassicReward("RewardCoins", two.itself, "Coins");
 
             var bottom = Rect("BottomBar", root.transform);
-            ui.buttonFreeSpin = ButtonRect("FreeSpin", bottom, result.FreeSpin);
-            ui.buttonDoubleReward = ButtonRect("DoubleReward", bottom, result.DoubleReward);
+            ui.buttonFreeSpin = SpinButton(ButtonRect("FreeSpin", bottom, result.FreeSpin));
+            ui.buttonDoubleReward = DoubleButton(ButtonRect("DoubleReward", bottom, result.DoubleReward));
             ui.buttonContinue = ButtonRect("Continue", bottom, result.Continue);
             ui.buttonPlayAgain = ButtonRect("PlayAgain", bottom, result.PlayAgain);
 
@@ -140,8 +140,8 @@ namespace Host
             ui.rewardExperience = SoloReward("RewardExperience", root.transform, "Experience");
 
             var bottom = Rect("BottomBar", root.transform);
-            ui.buttonFreeSpin = ButtonRect("FreeSpin", bottom, result.FreeSpin);
-            ui.buttonDoubleReward = ButtonRect("DoubleReward", bottom, result.DoubleReward);
+            ui.buttonFreeSpin = SpinButton(ButtonRect("FreeSpin", bottom, result.FreeSpin));
+            ui.buttonDoubleReward = DoubleButton(ButtonRect("DoubleReward", bottom, result.DoubleReward));
             ui.buttonContinue = ButtonRect("Continue", bottom, result.Continue);
             ui.buttonPlayAgain = ButtonRect("PlayAgain", bottom, result.PlayAgain);
             Build.Fill(result);
@@ -162,6 +162,20 @@ namespace Host
             var chest = root.AddComponent<ChestController>();
             Build.Text("Title", root.transform, "GIFT BOX!");
             Build.Button("Close", root.transform, chest.Close);
+        }
+
+        /// <summary>The free spin button's wheel, turning.</summary>
+        static RectTransform SpinButton(RectTransform button)
+        {
+            button.gameObject.AddComponent<SpinButtonUI>().wheel = Build.Rect(Build.Ui<Image>("Wheel", button));
+            return button;
+        }
+
+        /// <summary>The double reward button's ribbon, shaking.</summary>
+        static RectTransform DoubleButton(RectTransform button)
+        {
+            button.gameObject.AddComponent<DoubleButtonUI>().ribbon = Build.Rect(Build.Ui<Image>("Ribbon", button));
+            return button;
         }
 
         static RectTransform ButtonRect(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
