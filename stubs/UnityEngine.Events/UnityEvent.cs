@@ -43,11 +43,6 @@ namespace UnityEngine.Events
             calls.Clear();
         }
 
-        public int GetPersistentEventCount()
-        {
-            return persistentCalls.Count;
-        }
-
         internal void AddPersistent(Object target, MethodInfo method, object[] arguments)
         {
             persistentCalls.Add(new PersistentCall { target = target, method = method, arguments = arguments });
@@ -125,19 +120,9 @@ namespace UnityEditor.Events
             unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });
         }
 
-        public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument)
-        {
-            unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });
-        }
-
         public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : Object
         {
             unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });
-        }
-
-        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
-        {
-            unityEvent.AddPersistent(Target(call), call.Method, new object[0]);
         }
 
         static Object Target(Delegate call)

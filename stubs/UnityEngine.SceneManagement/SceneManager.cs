@@ -34,8 +34,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => data != null && data.isLoaded;
         public int rootCount => data?.roots.Count ?? 0;
         public int handle => data?.handle ?? 0;
-        public int buildIndex => -1;
-        public string path => data == null ? "" : "Scenes/" + data.name;
 
         public bool IsValid() => data != null;
 
@@ -64,7 +62,6 @@ namespace UnityEngine.SceneManagement
         static SceneData building;
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
 
         public static int sceneCount => scenes.Count;
 
@@ -79,18 +76,6 @@ namespace UnityEngine.SceneManagement
         internal static SceneData SceneForNewObjects()
         {
             return building ?? active;
-        }
-
-        public static Scene GetActiveScene() => new Scene(active);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-            {
-                return false;
-            }
-            active = scene.data;
-            return true;
         }
 
         public static Scene GetSceneAt(int index) => new Scene(scenes[index]);
@@ -115,16 +100,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Queue(sceneName, mode, false);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            return Queue(sceneName, mode, false);
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -223,7 +198,6 @@ namespace UnityEngine.SceneManagement
             {
                 Object.DestroyNow(root);
             }
-            sceneUnloaded?.Invoke(new Scene(data));
         }
     }
 }

@@ -42,78 +42,37 @@ namespace UnityEngine
             return pixels[y * width + x];
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                pixels[y * width + x] = color;
-            }
-        }
-
-        public void Apply()
-        {
-        }
     }
 
     public partial class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
     }
 
     public partial class AudioClip : Object
     {
-        public float length { get; set; }
-    }
-
-    public partial class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public partial class Material : Object
     {
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public Shader shader { get; set; }
 
-        public Material(Shader shader)
+        public Material()
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
             color = source.color;
-            mainTexture = source.mainTexture;
-            shader = source.shader;
         }
-
-        public void SetColor(string propertyName, Color value) => color = value;
-        public Color GetColor(string propertyName) => color;
-        public void SetTexture(string propertyName, Texture value) => mainTexture = value;
-        public void SetFloat(string propertyName, float value) { }
     }
 
     public partial class Mesh : Object
     {
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Color[] colors { get; set; } = new Color[0];
-
-        public void RecalculateBounds()
-        {
-        }
 
         internal Mesh Copy()
         {
-            return new Mesh { name = name, uv = (Vector2[])uv.Clone(), vertices = (Vector3[])vertices.Clone(), triangles = (int[])triangles.Clone(), colors = (Color[])colors.Clone() };
+            return new Mesh { name = name, uv = (Vector2[])uv.Clone() };
         }
     }
 
@@ -158,12 +117,6 @@ namespace UnityEngine
 
         public bool isVisible { get; internal set; }
 
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set { m_SharedMaterial = value; instanceMaterial = null; }
-        }
-
         /// <summary>The first read makes a copy for this object, as Unity does.</summary>
         public Material material
         {
@@ -171,7 +124,7 @@ namespace UnityEngine
             {
                 if (instanceMaterial == null)
                 {
-                    instanceMaterial = m_SharedMaterial == null ? new Material((Shader)null) : new Material(m_SharedMaterial);
+                    instanceMaterial = m_SharedMaterial == null ? new Material() : new Material(m_SharedMaterial);
                     m_SharedMaterial = instanceMaterial;
                 }
                 return instanceMaterial;
@@ -179,22 +132,10 @@ namespace UnityEngine
             set { instanceMaterial = value; m_SharedMaterial = value; }
         }
 
-        public Material[] materials
-        {
-            get { return new[] { material }; }
-            set { material = value.Length > 0 ? value[0] : null; }
-        }
-
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public partial class MeshRenderer : Renderer
     {
-    }
-
-    public partial class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
     }
 
     public partial class SpriteRenderer : Renderer

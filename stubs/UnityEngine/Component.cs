@@ -34,14 +34,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
 
@@ -142,17 +140,10 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutine.Start(this, routine);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var method = FindMessage(GetType(), methodName, 0);
-            return method == null ? null : StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -163,27 +154,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Coroutine.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutine.StopAll(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Coroutine.Delay(time, () =>
-            {
-                if (this != null)
-                {
-                    Call(methodName);
-                }
-            });
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

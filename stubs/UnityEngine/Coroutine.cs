@@ -45,17 +45,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void Delay(float seconds, Action action)
-        {
-            Start(null, DelayRoutine(seconds, action));
-        }
-
-        static IEnumerator DelayRoutine(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action();
-        }
-
         internal void Stop()
         {
             done = true;
@@ -120,8 +109,6 @@ namespace UnityEngine
                     return true;
                 case WaitForSeconds _:
                     return Time.time >= resumeAt - 0.0001f;
-                case WaitForSecondsRealtime _:
-                    return Time.time >= resumeAt - 0.0001f;
                 case Coroutine other:
                     return other.done;
                 case CustomYieldInstruction custom:
@@ -178,10 +165,6 @@ namespace UnityEngine
                 {
                     resumeAt = Time.time + wait.seconds;
                 }
-                else if (current is WaitForSecondsRealtime realtime)
-                {
-                    resumeAt = Time.time + realtime.waitTime;
-                }
                 return;
             }
             done = true;
@@ -196,14 +179,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    public sealed partial class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed partial class WaitForFixedUpdate : YieldInstruction
-    {
     }
 
     public abstract partial class CustomYieldInstruction : IEnumerator
@@ -222,56 +197,13 @@ namespace UnityEngine
         }
     }
 
-    public partial class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-            until = Time.time + time;
-        }
-
-        public override bool keepWaiting => Time.time < until;
-    }
-
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
     public partial class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }

@@ -85,7 +85,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
 
         public Scene scene => new Scene(sceneData);
 
@@ -121,18 +120,6 @@ namespace UnityEngine
             foreach (var go in all)
             {
                 if (!go.isAsset && go.activeInHierarchy && go.name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in all)
-            {
-                if (!go.isAsset && go.activeInHierarchy && go.tag == tag)
                 {
                     return go;
                 }
@@ -251,12 +238,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -328,16 +309,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = cachedTransform; t != null; t = t.parent)
-            {
-                list.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
@@ -367,14 +338,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            SendMessage(methodName, value);
-            foreach (var child in cachedTransform.ChildArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, value);
-            }
-        }
     }
 
     public enum SendMessageOptions

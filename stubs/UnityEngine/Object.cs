@@ -19,7 +19,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID()
         {
@@ -86,23 +85,12 @@ namespace UnityEngine
             return (T)Clone(original, parent);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var clone = (T)Clone(original, null, true, position, rotation);
-            return clone;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, true, position, rotation);
-        }
-
         public static Object Instantiate(Object original)
         {
             return Clone(original, null);
         }
 
-        static Object Clone(Object original, Transform parent, bool place = false, Vector3 position = default, Quaternion rotation = default)
+        static Object Clone(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -123,11 +111,6 @@ namespace UnityEngine
                 root = Cloner.CloneHierarchy(sourceRoot, map);
                 root.name = sourceRoot.name + "(Clone)";
                 root.transform.SetParent(parent, false);
-                if (place)
-                {
-                    root.transform.position = position;
-                    root.transform.rotation = rotation;
-                }
             }
             finally
             {
@@ -144,25 +127,6 @@ namespace UnityEngine
                 return;
             }
             EngineLoop.destroyQueue.Add(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f)
-            {
-                Destroy(obj);
-                return;
-            }
-            Coroutine.Delay(t, () => Destroy(obj));
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         internal static void DestroyNow(Object obj)
@@ -241,16 +205,4 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
 }

@@ -35,11 +35,8 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
         }
 
-        public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteKey(string key) => values.Remove(key);
 
-        public static void DeleteAll() => values.Clear();
 
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
 
