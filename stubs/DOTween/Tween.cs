@@ -374,12 +374,12 @@ namespace DG.Tweening
     internal static class TweenManager
     {
         private static readonly List<Tween> tweens = new List<Tween>();
-        private static int lastFrame;
 
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void RegisterWithEngineLoop()
         {
             EngineLoop.Register(EngineLoop.Phase.AfterUpdate, 100, Update);
+            EngineLoop.WorldStarted += Clear;
         }
 
         internal static Tweener Create<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> evaluate, object target)
@@ -392,7 +392,6 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween)
         {
-            NoteFrame();
             tween.createdFrame = Time.frameCount;
             tweens.Add(tween);
         }
@@ -443,7 +442,6 @@ namespace DG.Tweening
 
         private static void Update()
         {
-            NoteFrame();
             float deltaTime = Time.deltaTime;
             int frame = Time.frameCount;
             foreach (Tween tween in tweens.ToArray())
@@ -471,20 +469,15 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// The frame count going back means the world was started afresh (EngineLoop.Start): the
-        /// old world's tweens are dropped, so none of their callbacks reaches the new one.
+        /// A new start drops the old world's tweens, so none of their callbacks reaches the new one.
         /// </summary>
-        private static void NoteFrame()
+        private static void Clear()
         {
-            if (Time.frameCount < lastFrame)
+            foreach (Tween tween in tweens)
             {
-                foreach (Tween tween in tweens)
-                {
-                    tween.KillInternal();
-                }
-                tweens.Clear();
+                tween.KillInternal();
             }
-            lastFrame = Time.frameCount;
+            tweens.Clear();
         }
 
         private static void Step(Tween tween, float deltaTime)

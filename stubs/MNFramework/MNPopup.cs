@@ -14,6 +14,12 @@ public class MNPopup
     /// </summary>
     public static MNPopup Current { get; private set; }
 
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void CloseOnNewStart()
+    {
+        EngineLoop.WorldStarted += () => Current = null;
+    }
+
     public string Title { get; private set; }
     public string Message { get; private set; }
 

@@ -29,6 +29,9 @@ namespace UnityEngine
         public static IReadOnlyList<string> Log => log;
         /// <summary>Errors and exceptions raised while running messages.</summary>
         public static IReadOnlyList<string> Errors => errors;
+        /// <summary>Raised when a new start clears the world, for stand-ins that keep state of their own.</summary>
+        public static event Action WorldStarted;
+
         /// <summary>Also write each log line to standard error.</summary>
         public static bool EchoLog = true;
 
@@ -121,6 +124,7 @@ namespace UnityEngine
             Random.InitState(seed);
             Application.persistentDataPath = dataPath;
             PlayerPrefs.Reload();
+            WorldStarted?.Invoke();
         }
 
         /// <summary>Runs one frame; input (a touch) is handled before the behaviours' Update, as the event system does.</summary>
