@@ -14,9 +14,9 @@ namespace Follower.Tests
         static string[] Scenes() => Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray();
 
         /// <summary>A first start past the consent screen, with the menu shown.</summary>
-        static Session Menu()
+        static Session Menu(string remote = null)
         {
-            var session = new Session();
+            var session = new Session(remote: remote);
             session.Run("wait 2");
             session.Run("tap AcceptAll");
             session.Run("wait 2");
@@ -149,9 +149,10 @@ namespace Follower.Tests
         [Fact]
         public void LimitedBundleBadgeOpensItsPromoWhosePurchaseIsUnpaid()
         {
-            using var session = Menu();
+            long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            using var session = Menu("{ \"bundle_winter2018\": { \"start\": \"" + (now - 86400) + "\", \"finish\": \"" + (now + 3 * 86400 + 60) + "\" } }");
             var badge = GameObject.Find("Bundle").GetComponent<BadgePromoLimitedUI>();
-            Assert.EndsWith("Day(s)", badge.textTimer.text);
+            Assert.Equal("3 Day(s)", badge.textTimer.text);
             session.Run("tap Bundle");
             session.Run("wait 0.5");
             Assert.Contains("BundleName: Winter Bundle", session.Run("show"));
