@@ -13,7 +13,7 @@ namespace Host
             RegisterEvents();
         }
 
-        /// <summary>Main, Menu, Loading, Settings, GDPR, GameModeSelector, BundlePromoWinter2018.</summary>
+        /// <summary>Main, Menu, Loading, Settings, GDPR, GameModeSelector.</summary>
         static partial void RegisterStart();
 
         /// <summary>Game, the maps, the match prefabs, ResultClassic, ResultSolo, Chest.</summary>

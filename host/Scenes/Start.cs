@@ -18,7 +18,6 @@ namespace Host
             EngineLoop.RegisterScene("Settings", BuildSettings);
             EngineLoop.RegisterScene("GDPR", BuildGDPR);
             EngineLoop.RegisterScene("GameModeSelector", BuildGameModeSelector);
-            EngineLoop.RegisterScene("BundlePromoWinter2018", () => BuildBundlePromo("bundle.winter2018"));
         }
 
         /// <summary>
@@ -220,17 +219,6 @@ namespace Host
                 mode.textMode = Build.Text("Mode", button.transform, names[i]);
                 mode.textDescription = Build.Text("Description", button.transform);
             }
-        }
-    
-        /// <summary>A limited bundle's promo pop-up: its name and coins, Buy and Close.</summary>
-        static void BuildBundlePromo(string bundleId)
-        {
-            var promo = Build.Ui<BundlePromoController>("BundlePromo");
-            promo.bundleId = bundleId;
-            promo.textName = Build.Text("BundleName", promo.transform);
-            promo.textCoins = Build.Text("BundleCoins", promo.transform);
-            Build.Button("Buy", promo.transform, promo.Buy);
-            Build.Button("Close", promo.transform, promo.Close);
         }
     }
 }

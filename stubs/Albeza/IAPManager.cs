@@ -1,5 +1,5 @@
 // Stand-in for the in-app purchase (billing) manager: there is no store here, so purchases are not
-// made and no store price is known. Only a test may set TestPurchaseResult to make one succeed.
+// made (every one is answered unpaid) and no store price is known.
 using System;
 using UnityEngine;
 
@@ -13,14 +13,9 @@ namespace Albeza
             FAILED,
         }
 
-        /// <summary>
-        /// Set only by tests; when null (always, in the start) every purchase fails.
-        /// </summary>
-        public static PurchaseResult? TestPurchaseResult;
-
         public void Purchase(string productId, Action<PurchaseResult> onDone)
         {
-            PurchaseResult result = TestPurchaseResult ?? PurchaseResult.FAILED;
+            PurchaseResult result = PurchaseResult.FAILED;
             Debug.Log("IAPManager: purchase " + productId + " - " + result);
             if (onDone != null)
             {

@@ -49,13 +49,6 @@ namespace UnityEngine
             set { m_OrthographicSize = value; }
         }
 
-        /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         /// <summary>
         /// x, y: 0..1 across the view (bottom-left 0,0); z: distance in front of the camera. A
         /// point behind the camera (z negative) comes out mirrored, as in Unity.

@@ -147,22 +147,15 @@ namespace Follower.Tests
         }
     
         [Fact]
-        public void LimitedBundleBadgeOpensItsPromoWhosePurchaseIsUnpaid()
+        public void WinterBundleCountsAsEndedSoNoBadgeOrPromo()
         {
-            long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            using var session = Menu("{ \"bundle_winter2018\": { \"start\": \"" + (now - 86400) + "\", \"finish\": \"" + (now + 3 * 86400 + 60) + "\" } }");
-            var badge = GameObject.Find("Bundle").GetComponent<BadgePromoLimitedUI>();
-            Assert.Equal("3 Day(s)", badge.textTimer.text);
-            session.Run("tap Bundle");
-            session.Run("wait 0.5");
-            Assert.Contains("BundleName: Winter Bundle", session.Run("show"));
-            session.Run("tap Buy");
-            session.Run("wait 0.5");
-            Assert.Equal(0, SecurePrefs.GetLong("coins"));
-            Assert.False(AppController.Instance.IsBundleBought("bundle.winter2018"));
-            session.Run("tap Close");
-            session.Run("wait 0.5");
-            Assert.Equal(new[] { "Main", "Menu" }, Scenes());
+            using var session = Menu();
+            Assert.Null(GameObject.Find("Bundle"));
+            SecurePrefs.SetInt("rate_total_win", 3);
+            SecurePrefs.SetFloat("LastPromoShown", -200f);
+            session.Restart();
+            session.Run("wait 2");
+            Assert.Equal(-200f, SecurePrefs.GetFloat("LastPromoShown"));
         }
     }
 }
