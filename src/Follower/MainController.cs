@@ -1,3 +1,4 @@
+using Albeza;
 using Five;
 using UnityEngine;
 
@@ -5,7 +6,8 @@ namespace Follower
 {
     /// <summary>
     /// Owner of the background music, in the base scene "Main". The music plays through
-    /// AudioManager; the volume is dimmed during a match's end and put back afterwards.
+    /// AudioManager while the settings' music switch (kept by the SDK) is on; the volume is dimmed
+    /// during a match's end and put back afterwards.
     /// </summary>
     public class MainController : SceneSingleton<MainController>
     {
@@ -37,7 +39,7 @@ namespace Follower
 
         public void PlayBackgroundMusic()
         {
-            if (isPlaying)
+            if (isPlaying || Singleton<AlbezaController>.Instance.IsMuted)
             {
                 return;
             }
@@ -46,13 +48,18 @@ namespace Follower
             AudioManager audioManager = Singleton<AudioManager>.Instance;
             if (audioManager != null)
             {
-                audioManager.Play(backgroundMusic);
+                audioManager.PlayMusic(backgroundMusic);
             }
         }
 
         public void StopBackgroundMusic()
         {
             isPlaying = false;
+            AudioManager audioManager = Singleton<AudioManager>.Instance;
+            if (audioManager != null)
+            {
+                audioManager.StopMusic();
+            }
         }
 
         /// <summary>
@@ -82,6 +89,19 @@ namespace Follower
 
         private void Update()
         {
+            // The music switch takes effect at once: off stops the music, on plays it again.
+            if (isPlaying == Singleton<AlbezaController>.Instance.IsMuted)
+            {
+                if (isPlaying)
+                {
+                    StopBackgroundMusic();
+                }
+                else
+                {
+                    PlayBackgroundMusic();
+                }
+            }
+
             if (volume != targetVolume)
             {
                 volume = Mathf.MoveTowards(volume, targetVolume, Time.deltaTime / fadeDuration);

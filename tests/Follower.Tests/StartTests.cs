@@ -41,7 +41,7 @@ namespace Follower.Tests
         }
 
         [Fact]
-        public void SettingsSwitchSoundAndKeepItAcrossAStart()
+        public void SettingsSwitchSoundOffAcrossAStartAndOnAgain()
         {
             using var session = Menu();
             session.Run("tap Settings");
@@ -51,13 +51,43 @@ namespace Follower.Tests
             session.Run("tap Music");
             Assert.DoesNotContain("value: 开", session.Run("show"));
             Assert.True(Albeza.AlbezaController.Instance.IsSFXMuted);
+            Assert.False(MainController.Instance.isPlaying);
             session.Run("tap Back");
             session.Run("wait 2");
             Assert.Equal(new[] { "Main", "Menu" }, Scenes());
             session.Restart();
             Assert.True(Albeza.AlbezaController.Instance.IsSFXMuted);
             Assert.True(Albeza.AlbezaController.Instance.IsMuted);
+
+            // The daily giftbox's sounds and the music are silent, then play once switched on.
+            session.Run("wait 2");
+            session.Run("tap DailyChallenge");
+            session.Run("wait 1.5");
+            session.Run("tap Skip");
+            session.Run("wait 3");
+            Assert.Contains("AudioManager: muted sfxGiftbox", EngineLoop.Log);
+            Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("AudioManager: play"));
+            session.Run("tap Okay");
+            session.Run("wait 1");
+            session.Run("tap Back");
+            session.Run("wait 1.5");
+            session.Run("tap Settings");
+            session.Run("wait 1");
+            session.Run("tap SFX");
+            session.Run("tap Music");
+            Assert.True(MainController.Instance.isPlaying);
+            session.Run("tap Back");
+            session.Run("wait 2");
+            session.Run("tap DailyChallenge");
+            session.Run("wait 1.5");
+            session.Run("tap Refresh");
+            session.Run("wait 1");
+            session.Run("tap Skip");
+            session.Run("wait 3");
+            Assert.Contains("AudioManager: play sfxGiftbox", EngineLoop.Log);
+            Assert.Contains("AudioManager: play music backgroundMusic", EngineLoop.Log);
         }
+
 
         [Fact]
         public void GdprCustomConsentThenAcceptAllFromThePrivacyButton()
