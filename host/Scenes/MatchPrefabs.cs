@@ -49,7 +49,9 @@ namespace Host
             body.isKinematic = true;
             body.useGravity = false;
             root.AddComponent<SphereCollider>().radius = 0.5f;
-            root.AddComponent<DetectionComponent>();
+            // The serialized buffer has room for every follower a flow spawns (its default count),
+            // so a leader's own crowd never fills it and hides the followers it could take.
+            root.AddComponent<DetectionComponent>().colliders = new Collider[1000];
             root.AddComponent<FollowingPlayerComponent>();
             root.AddComponent<GameObjectEntity>();
 

@@ -196,7 +196,7 @@ namespace Follower.Tests
         /// <summary>Steers the human as a player would: toward the nearest weaker rival, else the nearest free follower.</summary>
         static void Chase(Session s, float seconds)
         {
-            for (float t = 0; t < seconds; t += 0.5f)
+            for (float t = 0; t < seconds && !GameController.Instance.GameEnded; t += 0.5f)
             {
                 var me = GameController.Instance.CurrentPlayer;
                 var rival = UnityEngine.Object.FindObjectsOfType<Player>()
@@ -225,17 +225,19 @@ namespace Follower.Tests
             MissionSet.Current.SetValue(Mission.Objective.Play3TimesInClassicMode, 2);
             SecurePrefs.SetLong("user_exp", 199);
             s.Run("tap Play");
-            s.Run("wait 6");
-            Chase(s, 40);
-            Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
-            Assert.True(Progress(Mission.Objective.Gather1000FollowersFromOtherPlayer) >= 1);
-            Assert.True(Progress(Mission.Objective.Collect50SnowmanInClassic) >= 1);
+            s.Run("wait 10");
+            foreach (var bot in GameController.Instance.AllPlayers.Where(p => p.IsBot))
+            {
+                bot.DisableAllFunctionality();
+            }
 
-            // The map's props as the human's circle reaches them (a wall that then tips over).
+            // With the bots held still: a snowman and the map's props as the human's circle
+            // reaches them (a wall that then tips over).
             var player = GameController.Instance.CurrentPlayer.transform.position;
             float trees = Progress(Mission.Objective.HitTree50);
             UnityEngine.Object.FindObjectsOfType<Tree>().First(t => !t.hitByPlayer).transform.position = player;
             UnityEngine.Object.FindObjectOfType<Chair>().transform.position = player;
+            UnityEngine.Object.FindObjectOfType<SnowmanComponent>().transform.position = player;
             var wall = UnityEngine.Object.FindObjectOfType<Wall>();
             wall.transform.position = player;
             s.Run("wait 0.5");
@@ -244,9 +246,12 @@ namespace Follower.Tests
             Assert.Equal(trees + 1, Progress(Mission.Objective.HitTree50));
             Assert.Equal(1f, Progress(Mission.Objective.GrabChair10InClassic));
             Assert.Equal(1f, Progress(Mission.Objective.Destroy10WallsInClassic));
+            Assert.Equal(1f, Progress(Mission.Objective.Collect50SnowmanInClassic));
 
             // A win opens the chest; closing it lets the result grant the experience (a level up).
-            Chase(s, 80);
+            Chase(s, 120);
+            Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
+            Assert.True(Progress(Mission.Objective.Gather1000FollowersFromOtherPlayer) >= 1);
             s.Run("wait 20");
             s.Run("tap Close");
             s.Run("wait 5");

@@ -95,6 +95,24 @@ namespace Follower.Tests
         }
 
         [Fact]
+        public void ALeaderWithMoreThanTenOwnFollowersInItsCircleStillTakesAFreeOne()
+        {
+            using var session = Match();
+            var player = GameController.Instance.CurrentPlayer;
+            Lead(player, 20);
+            var free = GameController.Instance.AllFollowers.Last(f => f.currentLeader == null);
+            for (int i = 0; i < 10; i++)
+            {
+                foreach (var follower in player.FollowersList.Append(free))
+                {
+                    follower.transform.position = player.transform.position;
+                }
+                session.Game.Wait(EngineLoop.FrameTime);
+            }
+            Assert.Same(player, free.currentLeader);
+        }
+
+        [Fact]
         public void AnEliminatedPlayerRevivesAtAFreeSpawner()
         {
             using var session = Match();
