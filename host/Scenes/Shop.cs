@@ -42,8 +42,8 @@ namespace Host
         }
 
         /// <summary>
-        /// "Skins" (the older hair and clothes shop; nothing in the game opens it): a cell per
-        /// hair and per clothes, each a button that buys or equips it.
+        /// "Skins" (the older hair and clothes shop, opened by the menu's Skins button): a cell per
+        /// hair and per clothes, each a button that buys or equips it, and Back.
         /// </summary>
         static void BuildSkins()
         {
@@ -53,6 +53,7 @@ namespace Host
             controller.panelBody = (RectTransform)Build.Ui("ClothesPanel", root.transform).transform;
             controller.headPrefab = Build.Prefab(() => ShopParts.SkinCell<SkinsHeadItem>("HairCell", "Hair"));
             controller.bodyPrefab = Build.Prefab(() => ShopParts.SkinCell<SkinsBodyItem>("ClothesCell", "Clothes"));
+            Build.Button("Back", root.transform, controller.Back);
             Build.Fill(controller);
         }
 

@@ -41,7 +41,11 @@ namespace Host
             Build.Object<FPSDisplay>("FPSDisplay");
             var fade = Build.Ui<FadeController>("Fade");
             Build.Fill(fade);
-            Build.Fill(Build.Ui<AppController>("AppController"));
+            var app = Build.Ui<AppController>("AppController");
+            app.customPopup = (RectTransform)Build.Ui("customPopup", app.transform).transform;
+            app.customPopupIcon = Build.Ui<Image>("customPopupIcon", app.customPopup);
+            app.customPopupText = Build.Text("customPopupText", app.customPopup);
+            Build.Fill(app);
         }
 
         /// <summary>"Menu": the main menu, its preview player, badges and the buttons to every screen.</summary>
@@ -82,6 +86,8 @@ namespace Host
             Build.Button("Cosmetics", ui.panelButtons, menu.CosmeticSelector);
             Build.Button("Maps", ui.panelButtons, menu.MapsSelector);
             Build.Button("Shop", ui.panelButtons, menu.Shop);
+            var skins = Build.Button("Skins", ui.panelButtons, null);
+            UnityEventTools.AddStringPersistentListener(skins.onClick, AdditiveSceneManager.Instance.ShowScene, "Skins");
             ui.buttonNoAds = Build.Rect(Build.Button("NoAds", ui.bottomBar, null));
 
             ui.panelGDPR = Build.Rect(Build.Ui<Image>("PanelGDPR", canvas));
@@ -91,7 +97,9 @@ namespace Host
             var preview = Build.Object<FollowerIdleAnimationComponent>("Preview");
             var player = Build.Object<PlayerMeshUpdater>("PlayerPreview", preview.transform);
             ui.playerMeshes = new[] { player };
-            ui.playerFaces = new[] { player.gameObject.AddComponent<PlayerFaceUpdater>() };
+            var face = player.gameObject.AddComponent<PlayerFaceUpdater>();
+            face.faceRenderer = Build.Object<MeshRenderer>("skin_1", player.transform);
+            ui.playerFaces = new[] { face };
             ui.playerCircleRadius = Build.Fill(Build.Object<PlayerRadiusDrawer>("Circle", preview.transform));
             Build.Fill(menu);
         }

@@ -86,7 +86,7 @@ namespace Follower {
         }
 
         public void Back() {
-
+            Singleton<AdditiveSceneManager>.Instance.Back();
         }
 
         // Enums ===================

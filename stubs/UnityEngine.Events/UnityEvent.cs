@@ -120,6 +120,11 @@ namespace UnityEditor.Events
             unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });
         }
 
+        public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument)
+        {
+            unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });
+        }
+
         public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : Object
         {
             unityEvent.AddPersistent(Target(call), call.Method, new object[] { argument });

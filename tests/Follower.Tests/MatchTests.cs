@@ -297,6 +297,8 @@ namespace Follower.Tests
             Assert.True(UnityEngine.Object.FindObjectsOfType<SnowmanComponent>().Length < 10);
             Assert.Equal(1f, MissionSet.Current.GetData(Mission.Objective.Collect50SnowmanInClassic).value);
             Assert.Contains("1 Snowman Collected", session.Run("show"));
+            session.Run("wait 2");
+            Assert.DoesNotContain("Snowman Collected", session.Run("show"));
         }
 
         [Fact]

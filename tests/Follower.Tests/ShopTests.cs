@@ -95,19 +95,28 @@ namespace Follower.Tests
             var preview = MenuController.Instance.userInterface.playerMeshes[0].transform;
             Assert.Equal("Hairs/Player/cosmetic_15", preview.Find("hair").GetComponent<MeshFilter>().sharedMesh.name);
             Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+            // The menu's preview shows the equipped face's cell (face_2 is the second), also after a restart.
+            var faceCell = new Vector2(Global.TextureOffset, 0f);
+            Assert.Equal(faceCell, MenuController.Instance.userInterface.playerFaces[0].faceRenderer.material.mainTextureOffset);
+            s.Restart();
+            s.Run("wait 3");
+            Assert.Equal(faceCell, MenuController.Instance.userInterface.playerFaces[0].faceRenderer.material.mainTextureOffset);
         }
 
         [Fact]
         public void SkinsBuyAndEquipAHairAndABody()
         {
             using var s = Started(0);
-            // Nothing in the game opens "Skins"; it is opened over the menu as the menu opens its screens.
-            SceneManager.LoadScene("Skins", LoadSceneMode.Additive);
+            s.Run("tap Skins");
             s.Run("wait 1");
             s.Run("tap Hair");
             s.Run("tap Clothes");
             Assert.True(Skins.IsHeadEquipped("head_01") && Skins.IsHeadUnlocked("head_01"));
             Assert.True(Skins.IsBodyEquipped("body_01") && Skins.IsBodyUnlocked("body_01"));
+            s.Run("tap Back");
+            s.Run("wait 1");
+            Assert.False(Loaded("Skins"));
+            Assert.True(Loaded("Menu"));
         }
 
         [Fact]
