@@ -9,18 +9,12 @@ namespace Five
     {
         public void Play(AudioClip clip)
         {
-            if (!IsSFXMuted(clip))
-            {
-                Debug.Log("AudioManager: play " + ClipName(clip));
-            }
+            LogEffect(ClipName(clip));
         }
 
         public void Play(AudioClip clip, float pitch)
         {
-            if (!IsSFXMuted(clip))
-            {
-                Debug.Log("AudioManager: play " + ClipName(clip) + " at pitch " + pitch.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            }
+            LogEffect(ClipName(clip) + " at pitch " + pitch.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void PlayMusic(AudioClip clip)
@@ -33,15 +27,10 @@ namespace Five
             Debug.Log("AudioManager: stop music");
         }
 
-        private static bool IsSFXMuted(AudioClip clip)
+        private static void LogEffect(string sound)
         {
             AlbezaController albeza = Singleton<AlbezaController>.Instance;
-            if (albeza == null || !albeza.IsSFXMuted)
-            {
-                return false;
-            }
-            Debug.Log("AudioManager: muted " + ClipName(clip));
-            return true;
+            Debug.Log("AudioManager: " + (albeza != null && albeza.IsSFXMuted ? "muted " : "play ") + sound);
         }
 
         private static string ClipName(AudioClip clip)
