@@ -710,7 +710,7 @@ namespace Follower
 						// Only the z angle of this look rotation is kept so the marker spins in
 						// the screen plane toward the target.
 						Quaternion quat = Quaternion.LookRotation(viewportPoint, Vector3.forward);
-						navigationUI.transform.rotation = Quaternion.Euler(navigationUI.transform.rotation.x, navigationUI.transform.rotation.y, quat.eulerAngles.z);
+						navigationUI.transform.rotation = Quaternion.Euler(navigationUI.transform.rotation.eulerAngles.x, navigationUI.transform.rotation.eulerAngles.y, quat.eulerAngles.z);
 						navigationUI.gameObject.SetActive(true);
 					}
 					else
@@ -923,8 +923,8 @@ namespace Follower
 			Debug.Log("!$! ClassicFlowController HideKillAnnouncementCoroutine =====================================");
 			float animationDuration = 0.25f;
 	        float totalSequenceDelay = 0;
-	        Sequence sequence = DOTween.Sequence();
 	        yield return new WaitForSeconds(2f);
+	        Sequence sequence = DOTween.Sequence();
 	        foreach (TextMeshProUGUI textMesh in killAnnouncementTextTitles)
 	        {
 				sequence.Insert(totalSequenceDelay, Utility.Hide(textMesh.gameObject, textMesh.rectTransform.DOScale(0f, animationDuration / 2f)));
@@ -1005,7 +1005,7 @@ namespace Follower
 
 		/// <summary>
 		/// Tries spawn areas in order and revives at the first with no Player-layer collider
-		/// inside; if none is free, the player stays down and gameStopped stays true.
+		/// inside; if none is free, the player stays down and the round ends.
 		/// </summary>
 		public void Revive()
 		{
@@ -1028,10 +1028,11 @@ namespace Follower
 				}
 			}
 
-			// If the round ended while the popup was open, it is closed out without offering
-			// another revive.
-			if (gameEnded)
+			// If the round ended while the popup was open, or no spawn area was free, it is closed
+			// out without offering another revive.
+			if (gameEnded || gameStopped)
 			{
+				bypassEndSoundAndDelay = true;
 				EndGame(true);
 			}
 		}
@@ -1067,8 +1068,8 @@ namespace Follower
 					Debug.Log("!$! ClassicFlowController EndGame ==========================================");
                     AudioManager.Instance.Play(sfxLose);
                     // gameStopped blocks UpdateKillToEndGame and the timeout from calling EndGame
-                    // again while the popup is open; Revive clears it only when a free spawn point
-                    // is found.
+                    // again while the popup is open; Revive clears it when a free spawn point is
+                    // found, and otherwise ends the round.
                     gameStopped = true;
 					isRevivable = false;
 					float duration = 5;

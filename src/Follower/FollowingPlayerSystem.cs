@@ -101,13 +101,13 @@ namespace Follower
                 var followersCount = filter.data[i].player.FollowersList.Count;
                 if (followersCount <= 0) continue;
 
-                // Temp arrays are allocated per leader each frame and disposed at the end of the
-                // same iteration.
-                followersPosition = new NativeArray<float2>(followersCount, Allocator.Temp);
-                followersVelocity = new NativeArray<float2>(followersCount, Allocator.Temp);
-                targetsPosition = new NativeArray<float2>(followersCount, Allocator.Temp);
-                followersSeed = new NativeArray<float>(followersCount, Allocator.Temp);
-                isColliderEnabled = new NativeArray<int>(followersCount, Allocator.Temp);
+                // TempJob arrays, which a scheduled job may use, are allocated per leader each
+                // frame and disposed at the end of the same iteration.
+                followersPosition = new NativeArray<float2>(followersCount, Allocator.TempJob);
+                followersVelocity = new NativeArray<float2>(followersCount, Allocator.TempJob);
+                targetsPosition = new NativeArray<float2>(followersCount, Allocator.TempJob);
+                followersSeed = new NativeArray<float>(followersCount, Allocator.TempJob);
+                isColliderEnabled = new NativeArray<int>(followersCount, Allocator.TempJob);
 
                 float angle = 0;
                 // The first ring holds 11 slots at radius 0.7, and each later ring is 0.4 wider

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -2956,9 +2957,10 @@ namespace Follower
             playerBaseSpeed = RemoteVars.Get<float>("player_speed", "base");
             var levelSpeedString = RemoteVars.Get<string>("player_speed", "level");
             // The remote value is a comma-separated list with one multiplier per level, for
-            // example "1,1.1,1.2". SpawnPlayer indexes it for every entry of levelUpData, so it
-            // needs at least that many values.
-            playerLevelSpeed = levelSpeedString.Split(',').Select(float.Parse).ToArray();
+            // example "1,1.1,1.2", read with the invariant culture whatever the device's locale.
+            // SpawnPlayer indexes it for every entry of levelUpData, so it needs at least that
+            // many values.
+            playerLevelSpeed = levelSpeedString.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 
             // In constant-speed modes every level gets the first value. For example, "1,1.1,1.2"
             // becomes 1,1,1.
@@ -3521,7 +3523,7 @@ namespace Follower
                 allFollowers.Add(follower);
 
                 // Follower meshes face opposite to the camera yaw, rotated a further 180 degrees.
-                followerMesh.transform.rotation = Quaternion.Euler(followerMesh.transform.rotation.x, pov.eulerAngles.y - 180f, followerMesh.transform.rotation.z);
+                followerMesh.transform.rotation = Quaternion.Euler(followerMesh.transform.rotation.eulerAngles.x, pov.eulerAngles.y - 180f, followerMesh.transform.rotation.eulerAngles.z);
 
                 followersCount++;
 

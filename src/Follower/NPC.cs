@@ -212,14 +212,15 @@ namespace Follower
                 {
                     case StateID.Runaway:
                         // On this map the fleeing point is corrected by the level controller;
-                        // elsewhere a ray toward the point is used to redirect along an axis when
-                        // it hits the object named "Borders".
+                        // elsewhere the NPC flees to the point, redirected along an axis when a
+                        // ray toward it hits the object named "Borders".
                         if (mapSceneName == "Level2")
                         {
                             position = (Vector3)destinationPosition;
                             position = LevelController.Instance.AvailablePath(position, transform.position);                            
                         } else
                         {
+                            position = (Vector3)destinationPosition;
                             Vector3 dir = (Vector3)destinationPosition - transform.position;
                             float m;
                             Ray ray = new Ray(transform.position, dir);
@@ -692,7 +693,7 @@ namespace Follower
                         if (pathIndex < Path.corners.Length)
                         {
                             float diff = (Path.corners[PathIndex] - transform.position).sqrMagnitude;
-                            if (diff < magnitudeTreshold)
+                            if (diff < magnitudeTreshold * magnitudeTreshold)
                             {
                                 pathIndex++;
                                 // Past the last corner the path is done, which also completes the

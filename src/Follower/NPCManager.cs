@@ -51,11 +51,11 @@ namespace Follower
                 NPC npc = npcs[j];
                 if (npc != null)
                 {
-                    // Uses a random start point from the percentage-sorted list when npcTargets is
-                    // shorter than the NPC index, otherwise the last entry of npcTargets. Easy
+                    // Uses a random start point from the percentage-sorted list when npcTargets has
+                    // no entry for the NPC's index, otherwise the NPC's own entry. Easy
                     // picks from the upper four-fifths of the sorted list, Normal from the upper
                     // nine-tenths, and other levels from the first tenth.
-                    if (npcTargets.Length < j)
+                    if (npcTargets.Length <= j)
                     {
                         int maxPositionCount = positions.Count;
                         int Target = Random.Range(0, maxPositionCount / 10);
@@ -72,7 +72,7 @@ namespace Follower
 
                     } else
                     {
-                        npc.TargetSpawnPosition = positions[npcTargets[npcTargets.Length - 1]].center;
+                        npc.TargetSpawnPosition = positions[npcTargets[j]].center;
                     }
                     
                     npc.InitialStart();

@@ -295,6 +295,7 @@ namespace Follower
         void UpdateRateToEndGame()
         {
             if (gameEnded) return;
+            if (player == null) return;
 
             if (player.FollowersCount >= totalFollowersCount)
             {
@@ -551,7 +552,7 @@ namespace Follower
 
         public override float GetWinRate()
         {
-            return Five.SecurePrefs.GetFloat("acc_solo");
+            return Five.SecurePrefs.GetFloat("wr_solo_play");
         }
 
 

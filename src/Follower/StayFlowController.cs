@@ -636,7 +636,7 @@ namespace Follower
                         Quaternion rotation = Quaternion.LookRotation(playerViewportPosition, Vector3.forward);
                         // Only the z angle of the direction is used, so the arrow spins flat on
                         // the screen.
-                        cNavigationUI.transform.rotation = Quaternion.Euler(cNavigationUI.transform.rotation.x, cNavigationUI.transform.rotation.y, rotation.eulerAngles.z);
+                        cNavigationUI.transform.rotation = Quaternion.Euler(cNavigationUI.transform.rotation.eulerAngles.x, cNavigationUI.transform.rotation.eulerAngles.y, rotation.eulerAngles.z);
                         cNavigationUI.gameObject.SetActive(true);
                     }
                     else

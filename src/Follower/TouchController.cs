@@ -14,6 +14,7 @@ namespace Follower {
 
         void Start()
         {
+            dpi = Screen.dpi;
             if (dpi == 0f || float.IsNaN(dpi))
             {
                 dpi = 96f;

@@ -50,8 +50,8 @@ namespace Follower
         void OnBecameVisible()
         {
             // The layer change is applied to all children as well, so their colliders follow the
-            // same on-screen state.
-            gameObject.SetLayerRecursively(LayerMask.NameToLayer("Default"));
+            // same on-screen state; a tipped wall stays out of player collision.
+            gameObject.SetLayerRecursively(LayerMask.NameToLayer(isEnabled ? "Default" : "IgnorePlayerCollision"));
             
             if (rb != null)
             {

@@ -88,12 +88,14 @@ namespace Follower
 
         /// <summary>
         /// Takes the angle relative to the start angle and wraps it to about -180 to 180: for
-        /// example 350 minus 0 gives -10, which is within 45 and so the wall counts as upright.
+        /// example 350 minus 0 gives -10, and 5 minus 350 gives 15, both within 45, so the wall
+        /// counts as upright.
         /// </summary>
         private void CheckAngle(float angle, float angleInitial, Wall wallData, GameObject wallObject, float dt)
         {
             angle -= angleInitial;
             angle = angle > 180f ? angle - 360f : angle;
+            angle = angle < -180f ? angle + 360f : angle;
 
             if (angle < -angleTreshold || angle > angleTreshold)
             {

@@ -60,9 +60,8 @@ namespace Follower
             int targetIndex = (spawnerIndex + spawners.Length / 2) % spawners.Length;
 
             Vector3 spawnPosition = spawners[spawnerIndex].transform.position;
-            // Both bounds are -maxOffsetSpawnPosition, so the x offset is always exactly
-            // -maxOffsetSpawnPosition.
-            spawnPosition += Vector3.right * Random.Range(-maxOffsetSpawnPosition, -maxOffsetSpawnPosition);
+            // The x offset is drawn between the minimum and maximum offsets.
+            spawnPosition += Vector3.right * Random.Range(minOffsetSpawnPosition, maxOffsetSpawnPosition);
 
             float wandererJourneyLength = 41.5f;
             Vector3 wandererDirection = Vector3.forward;

@@ -62,6 +62,8 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
+        /// <summary>No device here: its density is unknown, which Unity reports as 0.</summary>
+        public static float dpi => 0f;
     }
 
     /// <summary>One pointer (mouse button 0 / one finger), moved by the start's commands.</summary>

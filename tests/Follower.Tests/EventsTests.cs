@@ -255,13 +255,15 @@ namespace Follower.Tests
             s.Run("wait 20");
             s.Run("tap Close");
             s.Run("wait 5");
+            // The chase may hit more trees on its way.
+            float treesHit = Progress(Mission.Objective.HitTree50);
 
             s.Restart();
             s.Run("wait 3");
             Assert.Equal(1f, Progress(Mission.Objective.Play20Times));
             Assert.Equal(1f, Progress(Mission.Objective.Reach1stInClassic));
             Assert.Equal(1f, Progress(Mission.Objective.ReachRankHotshot));
-            Assert.Equal(trees + 1, Progress(Mission.Objective.HitTree50));
+            Assert.Equal(treesHit, Progress(Mission.Objective.HitTree50));
             Assert.True(Progress(Mission.Objective.Get50EliminationsInTotal) >= 1);
 
             // Play 3 times in Classic (the 6th outfit of the free list) is owned now, so no mission shows.

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Follower;
 using UnityEngine;
@@ -110,6 +111,28 @@ namespace Follower.Tests
                 session.Game.Wait(EngineLoop.FrameTime);
             }
             Assert.Same(player, free.currentLeader);
+        }
+
+        [Fact]
+        public void EachBotHeadsForItsOwnTargetAndSpeedsReadTheSameOnADeviceOfAnyLocale()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using var session = Match();
+                Assert.Equal(1.05f, GameController.Instance.CurrentPlayer.levelUpData[1].percentageFromBaseSpeed);
+                var targets = GameController.Instance.AllPlayers.Where(p => p.IsBot)
+                    .Select(p => (Vector3)typeof(NPC).GetField("targetSpawnPosition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(p.GetComponent<NPC>()))
+                    .ToList();
+                var areas = LevelController.Instance.followersSpawnerPosition;
+                Assert.Equal(areas[0].center, targets[0]);
+                Assert.Equal(areas[1].center, targets[1]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

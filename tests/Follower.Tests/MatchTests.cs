@@ -220,6 +220,22 @@ namespace Follower.Tests
                 Assert.True(GameController.Instance.GameEnded);
                 Assert.False(Human.gameObject.activeSelf);
             }
+            using (var session = Play())
+            {
+                // Every spawn area has a player in it: no revive, and the round ends.
+                Eliminate(session);
+                session.Run("wait 1.5");
+                foreach (var area in LevelController.Instance.playersSpawnerPosition)
+                {
+                    var rival = new GameObject("Rival") { layer = LayerMask.NameToLayer("Player") };
+                    rival.AddComponent<SphereCollider>();
+                    rival.transform.position = area.center;
+                }
+                session.Run("tap ReviveByAd");
+                session.Run("wait 1");
+                Assert.False(Human.gameObject.activeSelf);
+                Assert.True(GameController.Instance.GameEnded);
+            }
         }
 
         [Fact]
@@ -311,8 +327,13 @@ namespace Follower.Tests
             Assert.True(wall.hitByPlayer);
             Assert.Equal(LayerMask.NameToLayer("Default"), wall.gameObject.layer);
             wall.transform.localRotation *= Quaternion.Euler(60f, 0f, 0f);
+            // A wall that rests at 350 degrees and leans to 2 is upright.
+            var leaning = UnityEngine.Object.FindObjectsOfType<Wall>().First(w => w != wall);
+            leaning.startRotation.x = 350f;
+            leaning.transform.localRotation = Quaternion.Euler(2f, leaning.transform.localEulerAngles.y, 0f);
             session.Run("wait 2.5");
             Assert.False(wall.gameObject.activeSelf);
+            Assert.True(leaning.gameObject.activeSelf);
             Assert.Equal(1f, MissionSet.Current.GetData(Mission.Objective.Destroy10WallsInClassic).value);
 
             Steer(session, Nearest<Follower.Tree>().transform.position, 1f);
