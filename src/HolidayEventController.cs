@@ -198,9 +198,9 @@ public class HolidayEventController : Singleton<HolidayEventController>
                         this.dayCount = 0;
                     }
 
-                    // The hour check here uses a literal 10, not resetHour. Past that hour the
-                    // next reset is tomorrow; before it, the reset is today.
-                    if (DateTime.Now.Hour >= 10)
+                    // Past today's reset time the next reset is tomorrow; before it, the reset is
+                    // today.
+                    if (DateTime.Now >= DateTime.Today.AddHours(this.resetHour).AddMinutes(this.resetMinute).AddSeconds(this.resetSecond))
                     {
                         this.nextResetTicks = DateTime.Today
                             .AddDays(1)

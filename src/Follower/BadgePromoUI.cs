@@ -104,7 +104,10 @@ namespace Follower
                 sb.Append(second);
             }
 
-            textTimer.text = sb.ToString();
+            if (textTimer != null)
+            {
+                textTimer.text = sb.ToString();
+            }
         }
 
         protected override void Enable()

@@ -81,6 +81,7 @@ namespace Follower
 			{
 				AndroidJavaObject unityActivity = new AndroidJavaClass("org.roid.sharp.ILBridge");
 				unityActivity.CallStatic("mediaLoadInter");
+				unityActivity.Dispose();
 			}
 		}
 		
@@ -120,10 +121,9 @@ namespace Follower
 						}
 						else
 						{
-							// If every reward of a multi-reward event is unlocked, nothing matches
-							// here and eventIndex keeps whatever value it had from the previous
-							// Show.
-							if (!Cosmetics.IsUnlocked(eventData.subEvents[j].rewardId))
+							// If every reward of a multi-reward event is unlocked, the event's last
+							// reward is shown.
+							if (!Cosmetics.IsUnlocked(eventData.subEvents[j].rewardId) || j == eventData.subEvents.Length - 1)
 							{
 								foundLockedEvent = true;
 								eventIndex = Mathf.Max(0, allSubEvents.Count - 1);

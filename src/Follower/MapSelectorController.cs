@@ -316,9 +316,10 @@ namespace Follower
                 Map.EquipMap(currentMap.id);
                 
                 // The map content isn't re-animated after a purchase; only the buttons and bubble
-                // change state.
+                // change state, and the menu refreshes its map view as EquipMap has it do.
                 UpdateMapUI(false);
                 UpdateButtonAndBubbleUI(true);
+                SceneSingleton<MenuController>.Instance.SetMapMenu();
             }
             else
             {

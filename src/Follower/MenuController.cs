@@ -15,7 +15,7 @@ namespace Follower
     {
         // User interface reference.
         public UserInterface userInterface;
-        private float lastPromoShown = -10000f;
+        private long lastPromoShown = -10000;
 
         public GameObject[] maps;
 
@@ -121,6 +121,7 @@ namespace Follower
 
             AndroidJavaClass ass = new AndroidJavaClass("org.roid.sharp.ILBridge");
             ass.CallStatic("mediaLoadBannerLoop", false);
+            ass.Dispose();
 
             foreach (Transform t in GetComponentsInChildren<Transform>())
             {
@@ -290,16 +291,14 @@ namespace Follower
         public void ShowPromoPopupIfAvailable()
         {
             bool done = false;
-            // Time.time restarts at zero each app launch, while the stored value persists, so a
-            // value saved late in a long session can make the 180-second gap check fail until
-            // Time.time passes it again.
-            lastPromoShown = Five.SecurePrefs.GetFloat("LastPromoShown");
+            // The stored value is the clock's time in seconds, so the gap holds across app launches.
+            lastPromoShown = Five.SecurePrefs.GetLong("LastPromoShown");
 
             // Promos need at least a second session, at least three recorded wins, and 180 seconds
             // since the last promo was queued.
             if (Five.SecurePrefs.GetInt("session_id") >= 2
                 && Five.SecurePrefs.GetInt("rate_total_win") >= 3
-                && Time.time - lastPromoShown > 180f
+                && System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond - lastPromoShown > 180
             )
             {
                 // Filters in place with a manual index: only advance when nothing is removed, so
@@ -337,8 +336,8 @@ namespace Follower
                 // does not restart the 180-second wait.
                 if (done)
                 {
-                    lastPromoShown = Time.time;
-                    Five.SecurePrefs.SetFloat("LastPromoShown", lastPromoShown);
+                    lastPromoShown = System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond;
+                    Five.SecurePrefs.SetLong("LastPromoShown", lastPromoShown);
                 }
             }
         }

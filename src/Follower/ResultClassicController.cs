@@ -63,6 +63,7 @@ namespace Follower
 
 			var temp = new AndroidJavaClass("org.roid.sharp.ILBridge");
 			temp.CallStatic("mediaLoadInter");
+			temp.Dispose();
 		}
 
 		public void ShowUserInterface()

@@ -109,6 +109,7 @@ namespace Follower {
                     if (random < 5) {
                         AndroidJavaClass jc = new AndroidJavaClass("org.roid.sharp.ILBridge");
                         jc.CallStatic("mediaLoadInter");
+                        jc.Dispose();
                     }
                 }
             }
@@ -232,8 +233,8 @@ namespace Follower {
                 return t;
             }
             /// <summary>
-            /// The sound panel and back button leave together in half the duration, then the
-            /// background fades over a full duration. The returned t is the total wait the caller
+            /// The sound and data panels and the back button leave together in half the duration,
+            /// then the background fades over a full duration. The returned t is the total wait the caller
             /// should use.
             /// </summary>
             public override float Hide () {
@@ -241,6 +242,7 @@ namespace Follower {
                 var sequence = DOTween.Sequence();
 
                 sequence.Insert(t, panelSound.self.gameObject.Hide(panelSound.self.DOScale(0, animationDuration / 2)));
+                sequence.Insert(t, panelData.self.gameObject.Hide(panelData.self.DOScale(0, animationDuration / 2)));
                 // The back button returns to the same off-screen spot used in Initialize.
                 sequence.Insert(t, backButton.gameObject.Hide(backButton.DOMove(originalPositionBackButton + Vector3.left * Screen.width * 2, animationDuration / 2)));
                 t += animationDuration / 2;

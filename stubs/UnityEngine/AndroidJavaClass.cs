@@ -2,7 +2,7 @@
 // here, so calls do nothing but write to the log.
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         protected readonly string className;
 
@@ -14,6 +14,11 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Debug.Log("Android bridge: " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ") - no Java VM, ignored");
+        }
+
+        /// <summary>No Java VM: there is no reference to release.</summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -125,6 +125,11 @@ namespace Follower.Tests
             s.Run("tap DailyChallenge");
             s.Run("wait 1.5");
             Assert.Equal(0, Holiday.DayCount);
+            // A daily reset time other than ten o'clock: half an hour from now, or half an hour
+            // ago before ten.
+            var reset = DateTime.Now.AddMinutes(DateTime.Now.Hour >= 10 ? 30 : -30);
+            Holiday.resetHour = reset.Hour;
+            Holiday.resetMinute = reset.Minute;
 
             // The clock reaches the reset time a second from now, while the screen is open.
             typeof(HolidayEventController).GetField("nextResetTicks", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
@@ -136,6 +141,7 @@ namespace Follower.Tests
             Assert.Equal(1, Holiday.DayCount);
             Assert.Contains("Mission: Get 3 wins", s.Run("show"));
             Assert.True(Holiday.NextResetDurationTicks > 0);
+            Assert.True(Holiday.NextResetDurationTicks <= TimeSpan.TicksPerDay);
         }
 
         [Fact]
