@@ -292,13 +292,14 @@ namespace Follower
         {
             bool done = false;
             // The stored value is the clock's time in seconds, so the gap holds across app launches.
+            long now = System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond;
             lastPromoShown = Five.SecurePrefs.GetLong("LastPromoShown");
 
             // Promos need at least a second session, at least three recorded wins, and 180 seconds
             // since the last promo was queued.
             if (Five.SecurePrefs.GetInt("session_id") >= 2
                 && Five.SecurePrefs.GetInt("rate_total_win") >= 3
-                && System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond - lastPromoShown > 180
+                && now - lastPromoShown > 180
             )
             {
                 // Filters in place with a manual index: only advance when nothing is removed, so
@@ -336,7 +337,7 @@ namespace Follower
                 // does not restart the 180-second wait.
                 if (done)
                 {
-                    lastPromoShown = System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond;
+                    lastPromoShown = now;
                     Five.SecurePrefs.SetLong("LastPromoShown", lastPromoShown);
                 }
             }
