@@ -67,7 +67,7 @@ namespace Follower
         public const string UserEquippedBody = "user_equipped_body";
 
         public const string UserBestSoloScore = "user_best_solo_score";
-        public const string userBestClassicScore = "user_best_classic_score";
+        public const string UserBestClassicScore = "user_best_classic_score";
         public const string UserCoins = "coins";
         public const string UserLastValidDate = "user_last_valid_date";
         public const string UserTotalLoginInTicks = "user_total_login_in_ticks"; //Total played days

@@ -43,9 +43,7 @@ namespace Follower
 				}
 				else
 				{
-	            	var xp = Experience;
-	            	int levels = (int)xp / 200;
-	            	return levels;
+	            	return (int)Experience / Global.ExpRequirement;
 				}
 	        }
 	    }
@@ -71,7 +69,7 @@ namespace Follower
 					}
 					return experienceRequiredData[Level];
 				}
-				return 200;
+				return Global.ExpRequirement;
 			}
         }
 
@@ -129,8 +127,8 @@ namespace Follower
 			else // doesnt actually level up, but it looks like there are levels.
 			{
 	            long experiencePremod = Experience;
-	            int levelPremod = (int)experiencePremod / 200;
-	            int levelPostmod = (int)(experiencePremod + experience) / 200;
+	            int levelPremod = (int)experiencePremod / Global.ExpRequirement;
+	            int levelPostmod = (int)(experiencePremod + experience) / Global.ExpRequirement;
 
 	            if( levelPremod < levelPostmod )
 	            {
