@@ -16,10 +16,6 @@ public class FadeController : Singleton<FadeController>
 
     [SerializeField] private CanvasGroup canvasGroup;
 
-    public FadeController()
-    {
-    }
-
     protected override void Awake()
     {
         base.Awake();

@@ -59,16 +59,16 @@ namespace Albeza
 			if (targetCamera == null)
 				return;
 
-			float currentHeight = targetCamera.aspect;
+			float currentAspect = targetCamera.aspect;
 			float ratio = viewSize.x / viewSize.y;
 
 			// If the screen is narrower than the view area, the size is raised so the full width
 			// fits. For a 16x9 view on a 0.5 aspect screen, the size is 9 × (16/9) / 0.5 / 2 = 16.
 			// Otherwise the height fits: 9 / 2 = 4.5.
-			if (currentHeight < ratio) {
+			if (currentAspect < ratio) {
 				targetCamera.orthographicSize = viewSize.y * ratio * (1f / targetCamera.aspect) * 0.5f;
 			} else {
-				targetCamera.orthographicSize = viewSize.y * currentHeight * (1f / targetCamera.aspect) * 0.5f;
+				targetCamera.orthographicSize = viewSize.y * currentAspect * (1f / targetCamera.aspect) * 0.5f;
 			}
 		}
 	}

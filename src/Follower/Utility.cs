@@ -215,11 +215,11 @@ namespace Follower
         /// </summary>
         public static Quaternion SetToZeroRotation(this Transform transform)
         {
-            Quaternion vec = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
+            Quaternion rotation = new Quaternion(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z, transform.localRotation.w);
 
             transform.localRotation = Quaternion.identity;
 
-            return vec;
+            return rotation;
         }
     }
 }
