@@ -58,17 +58,17 @@ namespace Follower
                     if (npcTargets.Length <= j)
                     {
                         int maxPositionCount = positions.Count;
-                        int Target = Random.Range(0, maxPositionCount / 10);
+                        int targetIndex = Random.Range(0, maxPositionCount / 10);
                         switch (npc.Difficulty)
                         {
                             case Difficulty.Easy:
-                                Target = Random.Range(maxPositionCount / 5, maxPositionCount);
+                                targetIndex = Random.Range(maxPositionCount / 5, maxPositionCount);
                                 break;
                             case Difficulty.Normal:
-                                Target = Random.Range(maxPositionCount / 10, maxPositionCount);
+                                targetIndex = Random.Range(maxPositionCount / 10, maxPositionCount);
                                 break;
                         }
-                        npc.TargetSpawnPosition = positionsSortedByPercentage[Target].center;
+                        npc.TargetSpawnPosition = positionsSortedByPercentage[targetIndex].center;
 
                     } else
                     {
