@@ -32,17 +32,17 @@ namespace Follower {
             // Drags before SetPlayer has supplied a player are ignored.
             if (player == null) return;
 
-            var d = data as PointerEventData;
-            initialPosition = d.position;
+            var pointerData = data as PointerEventData;
+            initialPosition = pointerData.position;
         }
 
         public void OnDrag(BaseEventData data)
         {
             if (player == null) return;
 
-            var d = data as PointerEventData;
+            var pointerData = data as PointerEventData;
             // The pixel offset divided by dpi gives inches, so 48 px at 96 dpi is 0.5 inch.
-            var distance = (d.position - initialPosition) / dpi;
+            var distance = (pointerData.position - initialPosition) / dpi;
             var direction = distance.normalized;
             // The stick is capped at maxDistanceInInch, so with the 0.3 default a 0.5 inch drag
             // counts as 0.3.
