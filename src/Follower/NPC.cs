@@ -198,12 +198,12 @@ namespace Follower
                     float randomPathFromPlayer = 10f;
                     x = UnityEngine.Random.Range(-randomPathFromPlayer, randomPathFromPlayer);
                     z = UnityEngine.Random.Range(-randomPathFromPlayer, randomPathFromPlayer);
-                    Vector3 tmpPosition = Vector3.zero;
+                    Vector3 playerPosition = Vector3.zero;
                     if (GameController.Instance != null)
                     {
-                        tmpPosition = GameController.Instance.CurrentPlayer.transform.position;
+                        playerPosition = GameController.Instance.CurrentPlayer.transform.position;
                     }
-                    position = new Vector3(tmpPosition.x, 0f, tmpPosition.z);
+                    position = new Vector3(playerPosition.x, 0f, playerPosition.z);
                 }
             }
             else
