@@ -83,13 +83,13 @@ public class ChaseState : FSMState
             return;
         }
 
-        FollowerComponent closestPlayer = npc.NearbyMagnet;
+        FollowerComponent closestMagnet = npc.NearbyMagnet;
 
         // Only a NullReferenceException is swallowed. GoTo below still runs on whatever path is
         // already set.
         try
         {
-            npc.GetPath(closestPlayer.transform.position);
+            npc.GetPath(closestMagnet.transform.position);
         }
         catch (System.NullReferenceException)
         {

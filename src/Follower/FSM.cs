@@ -12,25 +12,25 @@ namespace Follower
         /// </summary>
         public static Condition GetCondition(this NPC npc)
         {
-            FollowerComponent closestPlayer = npc.NearbyMagnet;
+            FollowerComponent closestMagnet = npc.NearbyMagnet;
 
             if (npc != null)
             {
                 try
                 {
-                    if (closestPlayer == null)
+                    if (closestMagnet == null)
                     {
                         return Condition.NoTarget;
                     }
                     else
                     {
-                        if (closestPlayer.currentLeader == null)
+                        if (closestMagnet.currentLeader == null)
                         {
                             return Condition.TargetFollowerStandalone;
                         }
                         else
                         {
-                            if (closestPlayer.currentLeader == npc.PlayerInstance)
+                            if (closestMagnet.currentLeader == npc.PlayerInstance)
                             {
                                 return Condition.TargetFollowerSelf;
                             }
@@ -40,12 +40,12 @@ namespace Follower
                                 // none gets PlayerFollowerNo whatever the target holds.
                                 if (npc.PlayerInstance.FollowersCount > 0)
                                 {
-                                    if (closestPlayer.currentLeader.FollowersCount > 0)
+                                    if (closestMagnet.currentLeader.FollowersCount > 0)
                                     {
                                         // Same, Fewer and More compare CurrentLevel, not follower
                                         // counts. The counts only decide whether both sides have
                                         // any followers at all.
-                                        if (closestPlayer.currentLeader.CurrentLevel == npc.PlayerInstance.CurrentLevel)
+                                        if (closestMagnet.currentLeader.CurrentLevel == npc.PlayerInstance.CurrentLevel)
                                         {
                                             return Condition.TargetPlayerFollowerSame;
                                         }
@@ -53,7 +53,7 @@ namespace Follower
                                         {
                                             // Fewer means the target's leader is at a lower level
                                             // than this NPC's player.
-                                            if (closestPlayer.currentLeader.CurrentLevel < npc.PlayerInstance.CurrentLevel)
+                                            if (closestMagnet.currentLeader.CurrentLevel < npc.PlayerInstance.CurrentLevel)
                                             {
                                                 return Condition.TargetPlayerFollowerFewer;
                                             }
