@@ -1,5 +1,3 @@
-using UnityEngine;
-
 using Follower;
 
 public class PatrolState : FSMState
