@@ -40,7 +40,6 @@ namespace Follower
         public void GoTo(float magnitudeTreshold)
         {
             Vector3 targetDirection = Vector3.zero;
-            Quaternion targetRotation = Quaternion.identity;
 
             // If no path was found, corners is empty. The wanderer then keeps its velocity and is
             // never destroyed here.
