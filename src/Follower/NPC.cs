@@ -222,7 +222,7 @@ namespace Follower
                         {
                             position = (Vector3)destinationPosition;
                             Vector3 dir = (Vector3)destinationPosition - transform.position;
-                            float m;
+                            float slideDistance;
                             Ray ray = new Ray(transform.position, dir);
 
                             RaycastHit hit;
@@ -232,18 +232,18 @@ namespace Follower
                                 
                                 if (objectHit.gameObject.name == "Borders")
                                 {
-                                    m = 0.0f;
+                                    slideDistance = 0.0f;
                                     // Picks the larger horizontal component of the flee direction
                                     // and moves along the other axis, so the NPC slides along the
                                     // border instead of running into it.
                                     if (dir.x * dir.x > dir.z * dir.z)
                                     {
-                                        m = dir.x;
-                                        position = Vector3.forward * m;
+                                        slideDistance = dir.x;
+                                        position = Vector3.forward * slideDistance;
                                     } else
                                     {
-                                        m = dir.z;
-                                        position = Vector3.right * m;
+                                        slideDistance = dir.z;
+                                        position = Vector3.right * slideDistance;
                                     }
                                 }
                             }
