@@ -1,5 +1,3 @@
-using UnityEngine;
-
 using Follower;
 
 public class ChaseState : FSMState
@@ -83,13 +81,13 @@ public class ChaseState : FSMState
             return;
         }
 
-        FollowerComponent closestPlayer = npc.NearbyMagnet;
+        FollowerComponent closestMagnet = npc.NearbyMagnet;
 
         // Only a NullReferenceException is swallowed. GoTo below still runs on whatever path is
         // already set.
         try
         {
-            npc.GetPath(closestPlayer.transform.position);
+            npc.GetPath(closestMagnet.transform.position);
         }
         catch (System.NullReferenceException)
         {
