@@ -1,5 +1,4 @@
 using UnityEngine;
-using Unity.Entities;
 
 namespace Follower
 {

@@ -1,6 +1,4 @@
 using Unity.Entities;
-using UnityEngine;
-using Unity.Jobs;
 
 namespace Follower
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Follower;
-
 namespace Follower.Item
 {
     [RequireComponent(typeof(Rigidbody))]
