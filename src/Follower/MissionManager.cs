@@ -1,5 +1,4 @@
 using Five;
-using UnityEngine;
 
 namespace Follower
 {
@@ -7,11 +6,9 @@ namespace Follower
     {
         public void PlayGame()
         {
-            var f = GameController.Instance.GetFlow;
-
             // Classic mode is detected by the runtime type name, so renaming that flow class
             // silently stops all classic-only progress.
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.Play3TimesInClassicMode, 1);
             }
@@ -23,9 +20,7 @@ namespace Follower
 
         public void PlayerDestroyWall()
         {
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.Destroy10WallsInClassic, 1);
             }
@@ -35,18 +30,14 @@ namespace Follower
         {
             MissionSet.Current.Increment(Mission.Objective.HitTree50, 1);
             
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
             }
         }
 
         public void PlayerDragChair()
         {
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.GrabChair10InClassic, 1);
             }
@@ -63,9 +54,7 @@ namespace Follower
 
         public void PlayerGetFollower()
         {
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.Reach700FollowersInClassic, 1);
             }
@@ -73,9 +62,7 @@ namespace Follower
 
         public void PlayerKill()
         {
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.Get5KillsInClassic, 1);
             }
@@ -86,9 +73,7 @@ namespace Follower
 
         public void PlayerRankFirst()
         {
-            var f = GameController.Instance.GetFlow;
-
-            if (f.GetType().Name == "ClassicFlowController")
+            if (GameController.Instance.GetFlow.GetType().Name == "ClassicFlowController")
             {
                 MissionSet.Current.Increment(Mission.Objective.Reach1stInClassic, 1);
                 MissionSet.Current.Increment(Mission.Objective.Get15WinsInClassic, 1);
