@@ -17,15 +17,15 @@ namespace Follower
             // Only the first human touch counts; bots pass through without claiming the corner.
             if (isEnabled && !hitByPlayer)
             {
-                var p = other.gameObject.GetComponent<Player>();
+                var otherPlayer = other.gameObject.GetComponent<Player>();
 
-                if (p != null)
+                if (otherPlayer != null)
                 {
-                    hitByPlayer = !p.IsBot;
+                    hitByPlayer = !otherPlayer.IsBot;
 
                     if (hitByPlayer)
                     {
-                        player = p;
+                        player = otherPlayer;
                         // Disabling both the item and its collider makes the claim permanent, so
                         // later triggers never reassign the player.
                         isEnabled = false;

@@ -1,4 +1,3 @@
-using Five;
 using UnityEngine;
 
 namespace Follower
@@ -13,14 +12,13 @@ namespace Follower
             // either way it is given the tree's root object and Rigidbody.
             if (transform.childCount > 0)
             {
-                var g = transform.GetChild(0).gameObject;
-                var p = g.AddComponent(typeof(PhysicsHandlerChild)) as PhysicsHandlerChild;
-                p.Initialize(gameObject, rb);
+                var handler = transform.GetChild(0).gameObject.AddComponent(typeof(PhysicsHandlerChild)) as PhysicsHandlerChild;
+                handler.Initialize(gameObject, rb);
             }
             else
             {
-                var p = gameObject.AddComponent(typeof(PhysicsHandlerChild)) as PhysicsHandlerChild;
-                p.Initialize(gameObject, rb);
+                var handler = gameObject.AddComponent(typeof(PhysicsHandlerChild)) as PhysicsHandlerChild;
+                handler.Initialize(gameObject, rb);
             }
         }
     }
