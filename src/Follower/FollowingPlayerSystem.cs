@@ -69,13 +69,13 @@ namespace Follower
                     magnitudeForOffset = 0f;
                 }
 
-                var result = followersSeed[i] * followerBaseSpeed;
+                var speed = followersSeed[i] * followerBaseSpeed;
 
                 // If the follower sits exactly on its target, the direction is zero and normalize
                 // gives NaN; the magnitude is 0 in that case, but NaN times 0 is still NaN.
                 var dir = math.normalize(offsetDirection) * magnitudeForOffset;
 
-                followersVelocity[i] += new float2(dir.x * result, dir.y * result);
+                followersVelocity[i] += new float2(dir.x * speed, dir.y * speed);
 
                 // Damping by 0.8 each frame keeps the velocity bounded rather than building up
                 // indefinitely.
@@ -123,10 +123,10 @@ namespace Follower
                 {
                     // Small jitter so slots do not form a perfect grid; it is redrawn every frame,
                     // so targets shift slightly each frame.
-                    float randomStep = UnityEngine.Random.Range(-0.1f, 0.1f);
-                    float randomStep2 = UnityEngine.Random.Range(-0.1f, 0.1f);
+                    float jitterX = UnityEngine.Random.Range(-0.1f, 0.1f);
+                    float jitterZ = UnityEngine.Random.Range(-0.1f, 0.1f);
 
-                    targetsPosition[j] = new float2(filter.data[i].player.transform.position.x + Mathf.Sin(angle) * radius + randomStep, filter.data[i].player.transform.position.z + Mathf.Cos(angle) * radius + randomStep2);
+                    targetsPosition[j] = new float2(filter.data[i].player.transform.position.x + Mathf.Sin(angle) * radius + jitterX, filter.data[i].player.transform.position.z + Mathf.Cos(angle) * radius + jitterZ);
                     
                     var follower = filter.data[i].player.FollowersList[j];
                     
@@ -184,15 +184,15 @@ namespace Follower
 
                         follower.col.enabled = calculateJob.isColliderEnabled[k] == 1 ? true : false;
 
-                        var gameObjectLook = follower.transform.GetChild(0);
+                        var lookTransform = follower.transform.GetChild(0);
 
-                        if (gameObjectLook != null && filter.data[i].player.CurrentDirection != Vector3.zero)
+                        if (lookTransform != null && filter.data[i].player.CurrentDirection != Vector3.zero)
                         {
                             var targetRotation = Quaternion.LookRotation(filter.data[i].player.CurrentDirection, Vector3.up);
 
                             // Only yaw is taken from the leader's heading, which keeps the child's
                             // existing tilt.
-                            gameObjectLook.rotation = Quaternion.Euler(gameObjectLook.eulerAngles.x, targetRotation.eulerAngles.y, gameObjectLook.eulerAngles.z);
+                            lookTransform.rotation = Quaternion.Euler(lookTransform.eulerAngles.x, targetRotation.eulerAngles.y, lookTransform.eulerAngles.z);
                         }
                     }
                 }

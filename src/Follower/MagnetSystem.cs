@@ -45,24 +45,24 @@ namespace Follower
                         // Buffer slots may be null, and scanning ends at the first one.
                         if (foundCollider == null) break;
 
-                        var tempFollower = foundCollider.GetComponent<FollowerComponent>();
+                        var follower = foundCollider.GetComponent<FollowerComponent>();
 
-                        if (tempFollower != null)
+                        if (follower != null)
                         {
-                            bool tempFollowerHasLeader = tempFollower.currentLeader != null;
+                            bool followerHasLeader = follower.currentLeader != null;
 
                             bool isMagnetizable = false;
 
                             // A follower with a leader can be taken in Stay mode, or otherwise
                             // only by a leader of strictly higher level; free followers can always
                             // be taken.
-                            if (tempFollowerHasLeader)
+                            if (followerHasLeader)
                             {
                                 if (GameController.gameMode == GameController.GameMode.Stay)
                                 {
                                     isMagnetizable = true;
                                 }
-                                else if(detection.currentLeader.CurrentLevel > tempFollower.currentLeader.CurrentLevel)
+                                else if(detection.currentLeader.CurrentLevel > follower.currentLeader.CurrentLevel)
                                 {
                                     isMagnetizable = true;
                                 }
@@ -74,13 +74,13 @@ namespace Follower
 
                             // Skips followers already with this leader, so a leader never takes
                             // its own followers.
-                            if (isMagnetizable && tempFollower.currentLeader != detection.currentLeader)
+                            if (isMagnetizable && follower.currentLeader != detection.currentLeader)
                             {
                                 GameObject heart = null;
                                 // A heart shows when the human player takes a follower from no one
                                 // or from a bot, and a broken heart shows when a bot takes one
                                 // from a human.
-                                if (tempFollower.currentLeader == null || tempFollower.currentLeader.IsBot)
+                                if (follower.currentLeader == null || follower.currentLeader.IsBot)
                                 {
                                     if (!filter.detectionData[i].currentLeader.IsBot)
                                     {
@@ -88,40 +88,40 @@ namespace Follower
                                     }
                                 }
 
-                                if (filter.detectionData[i].currentLeader.IsBot && tempFollower.currentLeader != null && !tempFollower.currentLeader.IsBot)
+                                if (filter.detectionData[i].currentLeader.IsBot && follower.currentLeader != null && !follower.currentLeader.IsBot)
                                 {
                                     heart = SceneSingleton<Spawner>.Instance.Spawn("broken_heart");
                                 }
 
                                 if (heart != null)
                                 {
-                                    heart.transform.SetParent(tempFollower.transform);
+                                    heart.transform.SetParent(follower.transform);
                                     heart.transform.localPosition = Vector3.up * 1.5f;
                                 }
 
                                 // The new leader adds the follower before the old leader removes
                                 // it, and currentLeader still points to the old leader until it is
                                 // reassigned further down.
-                                detection.currentLeader.AddFollower(tempFollower);
+                                detection.currentLeader.AddFollower(follower);
 
-                                if (tempFollowerHasLeader)
+                                if (followerHasLeader)
                                 {
                                     if (!filter.detectionData[i].currentLeader.IsBot)
                                     {
                                         SceneSingleton<MissionManager>.Instance.PlayerGetFollowerFromOtherPlayer();
                                     }
 
-                                    tempFollower.currentLeader.RemoveFollower(tempFollower);
+                                    follower.currentLeader.RemoveFollower(follower);
                                     GameFlowController flow = SceneSingleton<GameController>.Instance.GetFlow;
                                     // Only an active leader can be eliminated, so a leader that
                                     // was already disabled is not killed twice.
-                                    if (tempFollower.currentLeader.gameObject.activeSelf && tempFollower.currentLeader.FollowersCount <= 0)
+                                    if (follower.currentLeader.gameObject.activeSelf && follower.currentLeader.FollowersCount <= 0)
                                     {
-                                        tempFollower.currentLeader.killedBy = filter.detectionData[i].currentLeader.PlayerName;
+                                        follower.currentLeader.killedBy = filter.detectionData[i].currentLeader.PlayerName;
 
-                                        filter.detectionData[i].currentLeader.KillPlayer(tempFollower.currentLeader);
+                                        filter.detectionData[i].currentLeader.KillPlayer(follower.currentLeader);
 
-                                        tempFollower.currentLeader.KillPlayer();
+                                        follower.currentLeader.KillPlayer();
 
                                         if (filter.detectionData[i] != null)
                                         {
@@ -129,7 +129,7 @@ namespace Follower
 
                                             if (!filter.detectionData[i].currentLeader.IsBot)
                                             {
-                                                var playerName = tempFollower.currentLeader.PlayerName;
+                                                var playerName = follower.currentLeader.PlayerName;
                                                 var kills = filter.detectionData[i].currentLeader.killCount;
 
                                                 if (GameController.gameMode == GameController.GameMode.Classic)
@@ -150,16 +150,16 @@ namespace Follower
                                 {
                                     // Gives the follower an initial push toward its new leader at
                                     // the base speed of 1.
-                                    tempFollower.rb.velocity = (detection.currentLeader.transform.position - tempFollower.transform.position).normalized * followerBaseSpeed;
+                                    follower.rb.velocity = (detection.currentLeader.transform.position - follower.transform.position).normalized * followerBaseSpeed;
                                 }
                                 // The follower is made dynamic and solid so FollowingPlayerSystem
                                 // moves it through its velocity.
-                                tempFollower.rb.isKinematic = false;
-                                tempFollower.col.isTrigger = false;
+                                follower.rb.isKinematic = false;
+                                follower.col.isTrigger = false;
 
                                 if (filter.detectionData[i] != null)
                                 {
-                                    tempFollower.currentLeader = filter.detectionData[i].currentLeader;
+                                    follower.currentLeader = filter.detectionData[i].currentLeader;
 
                                     if (!filter.detectionData[i].currentLeader.IsBot)
                                     { 
