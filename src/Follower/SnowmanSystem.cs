@@ -49,10 +49,10 @@ namespace Follower
             {
                 if (filter.data[i] != null && filter.data[i].gameObject.activeSelf)
                 {
-                    var snowmanB = filter.data[i];
+                    var snowman = filter.data[i];
                     var player = gameController.CurrentPlayer;
 
-                    var sqrDistance = (snowmanB.transform.position - player.transform.position).sqrMagnitude;
+                    var sqrDistance = (snowman.transform.position - player.transform.position).sqrMagnitude;
                     if (sqrDistance < (player.CurrentRadius * player.CurrentRadius))
                     {
                         //Trigger Mission Here
@@ -61,19 +61,19 @@ namespace Follower
                             MissionSet.Current.Increment(Mission.Objective.Collect50SnowmanInClassic, 1);
                             // Shows missionData's value and target, which are assumed to reflect
                             // the increment made just above.
-                            Singleton<AppController>.Instance.QueueCustomPopup(snowmanB.icon, "1 Snowman Collected <br> " + missionData.value + "/" + missionData.target);
+                            Singleton<AppController>.Instance.QueueCustomPopup(snowman.icon, "1 Snowman Collected <br> " + missionData.value + "/" + missionData.target);
                         }
 
                         // The snowman is deactivated, not destroyed, so the active check above
                         // skips it from then on.
-                        snowmanB.gameObject.SetActive(false);
+                        snowman.gameObject.SetActive(false);
 
                         var go = SceneSingleton<Spawner>.Instance.Spawn("snowman_explode");
                         go.transform.SetParent(SceneSingleton<GameController>.Instance.transform);
-                        go.transform.position = snowmanB.transform.position + (Vector3.up * 1.36f);
+                        go.transform.position = snowman.transform.position + (Vector3.up * 1.36f);
                         go.transform.localScale = Vector3.one;
 
-                        Singleton<AudioManager>.Instance.Play(snowmanB.sfxExplode);
+                        Singleton<AudioManager>.Instance.Play(snowman.sfxExplode);
 
                         break;
                     }

@@ -49,21 +49,21 @@ namespace Follower
                     var wall = filter.data[i];
 
                     var player = gameController.CurrentPlayer;
-                    float wallRotationAxis = 0f;
+                    float startAngle = 0f;
 
                     switch (wall.direction)
                     {
                         case Wall.Direction.x:
-                            wallRotationAxis = wall.startRotation.x;
-                            CheckAngle(wall.transform.localEulerAngles.x, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            startAngle = wall.startRotation.x;
+                            CheckAngle(wall.transform.localEulerAngles.x, startAngle, wall, wall.transform.gameObject, dt);
                             break;
                         case Wall.Direction.y:
-                            wallRotationAxis = wall.startRotation.y;
-                            CheckAngle(wall.transform.localEulerAngles.y, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            startAngle = wall.startRotation.y;
+                            CheckAngle(wall.transform.localEulerAngles.y, startAngle, wall, wall.transform.gameObject, dt);
                             break;
                         case Wall.Direction.z:
-                            wallRotationAxis = wall.startRotation.z;
-                            CheckAngle(wall.transform.localEulerAngles.z, wallRotationAxis, wall, wall.transform.gameObject, dt);
+                            startAngle = wall.startRotation.z;
+                            CheckAngle(wall.transform.localEulerAngles.z, startAngle, wall, wall.transform.gameObject, dt);
                             break;
                     }
 
@@ -127,13 +127,13 @@ namespace Follower
 
             if (wallObject.activeSelf)
             {
-                var data = wallObject.GetComponent<Wall>();
+                var wall = wallObject.GetComponent<Wall>();
                 // The mission counts only walls the player hit, and only when the wall is still
                 // active.
-                if (data != null && data.isHitByPlayer == true)
+                if (wall != null && wall.isHitByPlayer == true)
                 {
                     missionManager.PlayerDestroyWall();
-                    data.isEnabled = false;
+                    wall.isEnabled = false;
                 }
             }
 
