@@ -2,12 +2,9 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
-
-using Follower;
 
 namespace Follower
 {
@@ -119,20 +116,20 @@ namespace Follower
                 ShowPromoPopupIfAvailable();
             });
 
-            AndroidJavaClass ass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-            ass.CallStatic("mediaLoadBannerLoop", false);
-            ass.Dispose();
+            AndroidJavaClass bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+            bridge.CallStatic("mediaLoadBannerLoop", false);
+            bridge.Dispose();
 
-            foreach (Transform t in GetComponentsInChildren<Transform>())
+            foreach (Transform child in GetComponentsInChildren<Transform>())
             {
-                Debug.Log("!$! **************************** " + t.name);
+                Debug.Log("!$! **************************** " + child.name);
 
-                foreach (Transform tt in t.GetComponentsInChildren<Transform>())
+                foreach (Transform descendant in child.GetComponentsInChildren<Transform>())
                 {
-                    Debug.Log("!$! &&&&&&  " + tt.name);
+                    Debug.Log("!$! &&&&&&  " + descendant.name);
                 }
 
-                Debug.Log("!$! end **************************** " + t.name);
+                Debug.Log("!$! end **************************** " + child.name);
             }
 
             Debug.Log("!$! end MenuController Start ====================================================================");
@@ -290,7 +287,7 @@ namespace Follower
 
         public void ShowPromoPopupIfAvailable()
         {
-            bool done = false;
+            bool queued = false;
             // The stored value is the clock's time in seconds, so the gap holds across app launches.
             long now = System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerSecond;
             lastPromoShown = Five.SecurePrefs.GetLong("LastPromoShown");
@@ -330,12 +327,12 @@ namespace Follower
 
                     PromoInfo promoInfo = promoInfoList[lastPromoIndex];
                     actions.Enqueue(new PromoAction(promoInfo.sceneName));
-                    done = true;
+                    queued = true;
                 }
 
                 // The timestamp only moves when a promo was actually queued, so a blocked check
                 // does not restart the 180-second wait.
-                if (done)
+                if (queued)
                 {
                     lastPromoShown = now;
                     Five.SecurePrefs.SetLong("LastPromoShown", lastPromoShown);
@@ -483,11 +480,11 @@ namespace Follower
             Debug.Log("!$! MenuController LoadGameScene ===================================");
 
             // The typed tag wins; an empty field falls back to the name loaded in OnEnable.
-            var txt = userInterface.PlayerTagValue();
-            if (string.IsNullOrEmpty(txt)){
-                txt = playerName;
+            var enteredName = userInterface.PlayerTagValue();
+            if (string.IsNullOrEmpty(enteredName)){
+                enteredName = playerName;
             }
-            Five.SecurePrefs.SetString("player_name", txt);
+            Five.SecurePrefs.SetString("player_name", enteredName);
             Five.Singleton<Albeza.AlbezaController>.Instance.SaveProgress();
 
             FadeController.Show(delegate
@@ -607,13 +604,13 @@ namespace Follower
                 {
                     itself.GetComponentInChildren<TMP_Text>().text = "开始";
 
-                    var GameModeValue = Five.SecurePrefs.GetInt("user_game_mode");
+                    var gameMode = Five.SecurePrefs.GetInt("user_game_mode");
                     // Modes other than 0 and 1 leave the best-score text as it was.
-                    if (GameModeValue == 0)
+                    if (gameMode == 0)
                     {
                         highScoreValue.text = "经典模式-最佳: " + Five.Extensions.Format(Five.SecurePrefs.GetLong("user_best_classic_score"));
                     }
-                    else if (GameModeValue == 1)
+                    else if (gameMode == 1)
                     {
                         highScoreValue.text = "单人模式-最佳:" + Five.Extensions.Format(Five.SecurePrefs.GetFloat("user_best_solo_score"));
                     }
@@ -748,32 +745,32 @@ namespace Follower
 
                 float delay = base.Show();
 
-                Sequence seqeunce = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence();
 
-                seqeunce.Insert(delay, title.gameObject.Show(title.DOScale(originalScaleTitle * 1.15f, this.animationDuration)));
+                sequence.Insert(delay, title.gameObject.Show(title.DOScale(originalScaleTitle * 1.15f, this.animationDuration)));
                 // The title overshoots to 115% and then settles back over 0.1 s; the top bar
                 // starts with the settle.
                 delay += this.animationDuration;
-                seqeunce.Insert(delay, title.gameObject.Show(title.DOScale(originalScaleTitle, 0.1f)));
+                sequence.Insert(delay, title.gameObject.Show(title.DOScale(originalScaleTitle, 0.1f)));
 
-                seqeunce.Insert(delay, topBar.itself.gameObject.Show(topBar.itself.DOLocalMove(originalPositionTopBar, animationDuration)).OnComplete(delegate
+                sequence.Insert(delay, topBar.itself.gameObject.Show(topBar.itself.DOLocalMove(originalPositionTopBar, animationDuration)).OnComplete(delegate
                 {
                     // Players appear only after the top bar lands.
                     ShowPlayers();
                 }));
 
                 delay += 0.05f;
-                seqeunce.Insert(delay, welcomeText.gameObject.Show(welcomeText.DOFade(originalColorWelcomeText.a, animationDuration / 2)));
-                seqeunce.Insert(delay, leftBar.gameObject.Show(leftBar.DOAnchorPos(originalPositionLeftBar, this.animationDuration)));
-                seqeunce.Insert(delay, rightBar.gameObject.Show(rightBar.DOAnchorPos(originalPositionRightBar, this.animationDuration)));
+                sequence.Insert(delay, welcomeText.gameObject.Show(welcomeText.DOFade(originalColorWelcomeText.a, animationDuration / 2)));
+                sequence.Insert(delay, leftBar.gameObject.Show(leftBar.DOAnchorPos(originalPositionLeftBar, this.animationDuration)));
+                sequence.Insert(delay, rightBar.gameObject.Show(rightBar.DOAnchorPos(originalPositionRightBar, this.animationDuration)));
 
                 delay += 0.1f;
-                seqeunce.Insert(delay, playerTag.itself.gameObject.Show(playerTag.itself.DOScale(originalScalePlayerTag, this.animationDuration)));
+                sequence.Insert(delay, playerTag.itself.gameObject.Show(playerTag.itself.DOScale(originalScalePlayerTag, this.animationDuration)));
                 delay += animationDuration / 2;
-                seqeunce.Insert(delay, playButton.itself.gameObject.Show(playButton.itself.DOScale(originalScalePlayButton, this.animationDuration)));
+                sequence.Insert(delay, playButton.itself.gameObject.Show(playButton.itself.DOScale(originalScalePlayButton, this.animationDuration)));
 
                 delay += animationDuration / 2;
-                seqeunce.Insert(delay, bottomBar.gameObject.Show(bottomBar.DOAnchorPos(originalPositionBottomBar, this.animationDuration)).OnComplete(() =>
+                sequence.Insert(delay, bottomBar.gameObject.Show(bottomBar.DOAnchorPos(originalPositionBottomBar, this.animationDuration)).OnComplete(() =>
                 {
                     Five.Singleton<Albeza.AlbezaController>.Instance.EnableInput();
                 }));
