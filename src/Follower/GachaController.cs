@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -67,7 +66,7 @@ namespace Follower
             buttonSpin.transform.DOComplete();
             buttonSpin.transform.DOScale(0, 0.2f);
 
-            float tickTime = 0;
+            float degreesSinceTick = 0;
             float lastRotation = wheel.transform.eulerAngles.z;
 
             float rotation = Random.Range(0f, 360f);
@@ -83,25 +82,25 @@ namespace Follower
                 var deltaRotation = Mathf.Abs(angle.z - lastRotation);
 
                 lastRotation = wheel.transform.rotation.eulerAngles.z;
-                tickTime += deltaRotation;
+                degreesSinceTick += deltaRotation;
 
                 // Play a tick for every 50 degrees of accumulated turning, so ticks slow down as
                 // the wheel eases out.
-                if (tickTime >= 50)
+                if (degreesSinceTick >= 50)
                 {
                     Singleton<AudioManager>.Instance.Play(soundSpin, Random.Range(0.5f, 1));
-                    tickTime = 0;
+                    degreesSinceTick = 0;
                 }
             });
 
-            int sectionLength = 6;
+            int sectionCount = 6;
             // 360 / 6 is exact, giving 60 degrees per section.
-            float sectionAngle = 360 / sectionLength;
+            float sectionAngle = 360 / sectionCount;
 
             // The result is decided from the random values before the wheel stops. For example,
             // start 100 and offset 290 give 390 % 360 = 30, floor(30 / 60) = 0 and index 6 - 0 - 1
             // = 5, which pays 5 coins.
-            int index = (sectionLength - Mathf.FloorToInt(((startRotation + rotation) % 360 / sectionAngle))) - 1;
+            int index = (sectionCount - Mathf.FloorToInt(((startRotation + rotation) % 360 / sectionAngle))) - 1;
             coins = 0;
             switch (index)
             {
