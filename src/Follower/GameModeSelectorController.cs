@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using DG.Tweening;
 using Five;
 using System;
@@ -48,8 +47,7 @@ public class GameModeSelectorController : SceneSingleton<GameModeSelectorControl
         {
             this.Initialize();
 
-            int _gameModeInteger = SecurePrefs.GetInt("user_game_mode");
-            this.gameModeUIController.Initialize(_gameModeInteger);
+            this.gameModeUIController.Initialize(SecurePrefs.GetInt("user_game_mode"));
 
             float _duration = 0f;
 
