@@ -1,8 +1,6 @@
-using DG.Tweening;
 using Five;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

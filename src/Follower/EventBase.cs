@@ -1,4 +1,3 @@
-using Five;
 using UnityEngine;
 
 namespace Follower

@@ -1,7 +1,4 @@
-using System;
-using UnityEngine;
 using Five;
-using Albeza;
 
 namespace Follower
 {
