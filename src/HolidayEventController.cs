@@ -490,31 +490,31 @@ public class HolidayEventController : Singleton<HolidayEventController>
             case 12:
                 string _currentMapId = SecurePrefs.GetString("user_map_scene_name");
 
-                string _div_mapsString = SecurePrefs.GetString("holiday_event_mission_win_different_map");
+                string _differentMapsString = SecurePrefs.GetString("holiday_event_mission_win_different_map");
                 // The stored list is comma separated. An empty string splits to one empty entry,
                 // so the first join starts with a leading comma; Contains keeps each map counted
                 // once.
-                List<string> _div_maps = _div_mapsString
+                List<string> _differentMaps = _differentMapsString
                     .Split(new char[] { ',' })
                     .ToList()
                     ;
 
-                if (!_div_maps.Contains(_currentMapId))
+                if (!_differentMaps.Contains(_currentMapId))
                 {
-                    _div_maps.Add(_currentMapId);
+                    _differentMaps.Add(_currentMapId);
 
-                    string _div_mapsValue = string.Empty;
-                    for (int _i = 0; _i < _div_maps.Count; _i++)
+                    string _differentMapsValue = string.Empty;
+                    for (int _i = 0; _i < _differentMaps.Count; _i++)
                     {
-                        _div_mapsValue += _div_maps[_i];
+                        _differentMapsValue += _differentMaps[_i];
 
-                        if (_i < _div_maps.Count - 1)
+                        if (_i < _differentMaps.Count - 1)
                         {
-                            _div_mapsValue += ",";
+                            _differentMapsValue += ",";
                         }
                     }
 
-                    SecurePrefs.SetString("holiday_event_mission_win_different_map", _div_mapsValue);
+                    SecurePrefs.SetString("holiday_event_mission_win_different_map", _differentMapsValue);
                     Albeza.AlbezaController.Instance.SaveProgress();
 
                     // Progress increases only for a map not seen before today.
@@ -565,30 +565,30 @@ public class HolidayEventController : Singleton<HolidayEventController>
         switch (this.MissionNumber)
         {
             case 2:
-                string _div_skinsString = SecurePrefs.GetString("holiday_event_mission_play_different_skin");
-                List<string> _div_skins = _div_skinsString
+                string _differentSkinsString = SecurePrefs.GetString("holiday_event_mission_play_different_skin");
+                List<string> _differentSkins = _differentSkinsString
                     .Split(new char[] { ',' })
                     .ToList()
                 ;
 
                 // Same distinct-id list as for maps; an id that was already recorded adds no
                 // progress.
-                if (!_div_skins.Contains(skinId))
+                if (!_differentSkins.Contains(skinId))
                 {
-                    _div_skins.Add(skinId);
+                    _differentSkins.Add(skinId);
 
-                    string _div_skinsValue = string.Empty;
-                    for (int _i = 0; _i < _div_skins.Count; _i++)
+                    string _differentSkinsValue = string.Empty;
+                    for (int _i = 0; _i < _differentSkins.Count; _i++)
                     {
-                        _div_skinsValue += _div_skins[_i];
+                        _differentSkinsValue += _differentSkins[_i];
 
-                        if (_i < _div_skins.Count - 1)
+                        if (_i < _differentSkins.Count - 1)
                         {
-                            _div_skinsValue += ",";
+                            _differentSkinsValue += ",";
                         }
                     }
 
-                    SecurePrefs.SetString("holiday_event_mission_play_different_skin", _div_skinsValue);
+                    SecurePrefs.SetString("holiday_event_mission_play_different_skin", _differentSkinsValue);
                     Albeza.AlbezaController.Instance.SaveProgress();
 
                     MissionSet.Current.Increment(Mission.Objective.HolidayEventPlayWith3DifferentSkins);
@@ -656,28 +656,28 @@ public class HolidayEventController : Singleton<HolidayEventController>
         switch (this.MissionNumber)
         {
             case 10:
-                string _div_circlesString = SecurePrefs.GetString("holiday_event_mission_play_different_circle");
-                List<string> _div_circles = _div_circlesString
+                string _differentCirclesString = SecurePrefs.GetString("holiday_event_mission_play_different_circle");
+                List<string> _differentCircles = _differentCirclesString
                     .Split(new char[] { ',' })
                     .ToList()
                 ;
 
-                if (!_div_circles.Contains(circleId))
+                if (!_differentCircles.Contains(circleId))
                 {
-                    _div_circles.Add(circleId);
+                    _differentCircles.Add(circleId);
 
-                    string _div_circlesValue = string.Empty;
-                    for (int _i = 0; _i < _div_circles.Count; _i++)
+                    string _differentCirclesValue = string.Empty;
+                    for (int _i = 0; _i < _differentCircles.Count; _i++)
                     {
-                        _div_circlesValue += _div_circles[_i];
+                        _differentCirclesValue += _differentCircles[_i];
 
-                        if (_i < _div_circles.Count - 1)
+                        if (_i < _differentCircles.Count - 1)
                         {
-                            _div_circlesValue += ",";
+                            _differentCirclesValue += ",";
                         }
                     }
 
-                    SecurePrefs.SetString("holiday_event_mission_play_different_circle", _div_circlesValue);
+                    SecurePrefs.SetString("holiday_event_mission_play_different_circle", _differentCirclesValue);
                     Albeza.AlbezaController.Instance.SaveProgress();
 
                     MissionSet.Current.Increment(Mission.Objective.HolidayEventPlayWith5DifferentCircleColor);
@@ -709,6 +709,6 @@ public class HolidayEventController : Singleton<HolidayEventController>
     /// </summary>
     public void SkipCurrentMission()
     {
-        int _newDay = this.NewDay;
+        _ = this.NewDay;
     }
 }
