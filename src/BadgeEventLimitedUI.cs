@@ -36,16 +36,14 @@ public class BadgeEventLimitedUI : BadgeUI
 
         // Polled every frame, so the badge follows the event turning on or off without extra
         // wiring.
-        bool isActive = Singleton<HolidayEventController>.Instance.IsActive;
-
-        if (isActive)
+        if (Singleton<HolidayEventController>.Instance.IsActive)
         {
             Enable();
 
             textTimer.text = Singleton<HolidayEventController>.Instance.NextResetDurationString;
 
             // Status 1 is the only value that shows the notification icon.
-            if (Singleton<HolidayEventController>.Instance.MissionStatus == 1)
+            if (Singleton<HolidayEventController>.Instance.MissionStatus == Follower.MissionStatus.Claimable)
             {
                 notificationIcon.SetActive(true);
             }
