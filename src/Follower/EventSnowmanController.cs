@@ -39,12 +39,12 @@ namespace Follower
 
             for (int i = 0; i < totalSpawn; i++)
             {
-                int randomPosition = Random.Range(0, snowmansPosition.Count);
+                int randomIndex = Random.Range(0, snowmansPosition.Count);
 
                 var go = GameObject.Instantiate(prefab);
                 // A random point in the area's circle, laid flat on the XZ plane.
-                Vector2 ransomCircle = Random.insideUnitCircle * snowmansPosition[randomPosition].radius;
-                go.transform.position = snowmansPosition[randomPosition].center + new Vector3(ransomCircle.x, 0, ransomCircle.y);
+                Vector2 randomCircle = Random.insideUnitCircle * snowmansPosition[randomIndex].radius;
+                go.transform.position = snowmansPosition[randomIndex].center + new Vector3(randomCircle.x, 0, randomCircle.y);
                 go.transform.rotation = Quaternion.identity;
                 go.transform.localScale = Vector3.one * 0.5f;
                 go.SetActive(true);
@@ -54,7 +54,7 @@ namespace Follower
                 SceneSingleton<GameController>.Instance.AddToInstantiatedList(go);
 
                 //remove to prevent duplicate
-                snowmansPosition.RemoveAt(randomPosition);
+                snowmansPosition.RemoveAt(randomIndex);
             }
         }
     }
