@@ -309,7 +309,7 @@ namespace Follower
             textMission.text = MissionSet.Current.ToString(currentMission.objective);
             sliderPercentage.value = 0f;
             // The slider shows value divided by target. For example, 3 of 4 fills to 0.75.
-            sliderPercentage.DOValue((float)currentMission.value/(float)currentMission.target, 0.25f);
+            sliderPercentage.DOValue(currentMission.value/currentMission.target, 0.25f);
 
             panelGiftbox.transform.DOScale(1f, 0.25f).SetEase(Ease.OutBack);
             canvasGroupPanelGiftbox.DOFade(1f, 0.25f);
@@ -372,10 +372,10 @@ namespace Follower
 
         public void PlayNow()
         {
-            var mission = HolidayEventController.Instance.GetCurrentMission().objective;
+            var objective = HolidayEventController.Instance.GetCurrentMission().objective;
             // The target game mode is saved before leaving, so the loading scene starts the mode
             // this mission needs.
-            SecurePrefs.SetInt("user_game_mode", (int)MissionSet.Current.GetMission(mission).targetGameMode);
+            SecurePrefs.SetInt("user_game_mode", (int)MissionSet.Current.GetMission(objective).targetGameMode);
             AlbezaController.Instance.SaveProgress();
             // This flag tells Back's final callback to load the loading scene instead of returning
             // to the menu.
@@ -420,7 +420,7 @@ namespace Follower
             // the skin branch roughly once in a hundred openings.
             var isSkinPrize = Random.Range(0f, 1f) <= chanceToGetSkins;
 
-            var unownCosmetics = new List<CosmeticsItem>();
+            var unownedCosmetics = new List<CosmeticsItem>();
             if (isSkinPrize)
             {
                 var cosmetics = Cosmetics.GetAllCosmetics();
@@ -429,7 +429,7 @@ namespace Follower
                     var cosmetic = cosmetics[i];
                     if (cosmetic.unlockType == CosmeticsBase.UnlockedType.Coin && !cosmetic.isUnlocked())
                     {
-                        unownCosmetics.Add(cosmetic);
+                        unownedCosmetics.Add(cosmetic);
                     }
                 }
             }
@@ -440,18 +440,18 @@ namespace Follower
 
             // A skin roll still pays coins when every coin-unlockable cosmetic is already owned,
             // so the giftbox never comes up empty.
-            if (isSkinPrize && unownCosmetics.Count > 0)
+            if (isSkinPrize && unownedCosmetics.Count > 0)
             {
-                var selectedCosmetic = Random.Range(0, unownCosmetics.Count);
-                ShowSkinReward(unownCosmetics[selectedCosmetic].id, delay);
+                var selectedIndex = Random.Range(0, unownedCosmetics.Count);
+                ShowSkinReward(unownedCosmetics[selectedIndex].id, delay);
                 Tracker.Instance.Log("player.getCosmetic", new Dictionary<string, object>[]
                 {
                     Tracker.PayloadBasic(),
-                    AppController.PayloadCosmetic(unownCosmetics[selectedCosmetic].id, "daily_challenge"),
+                    AppController.PayloadCosmetic(unownedCosmetics[selectedIndex].id, "daily_challenge"),
                 });
                 // The unlock is written and saved at once, not when the animation reaches it, so
                 // leaving mid-animation still keeps the skin.
-                SecurePrefs.SetBool("user_cosmetic_" + unownCosmetics[selectedCosmetic].id, true);
+                SecurePrefs.SetBool("user_cosmetic_" + unownedCosmetics[selectedIndex].id, true);
                 AlbezaController.Instance.SaveProgress();
             }
             else
@@ -627,14 +627,14 @@ namespace Follower
 
                 // The index is copied into a local so each OnComplete closure keeps its own
                 // player.
-                var cosmeticIndex = i;
+                var playerIndex = i;
 
                 mesh.transform.localScale = allPlayerOriginalScale[i];
                 mesh.transform.DOLocalMove(allPlayerOriginalPos[i], 0.25f)
                     .OnComplete(() =>
                     {
-                        var idleComponent = allPlayerIdleComponent[cosmeticIndex];
-                        var originalIdleData = originalIdleComponentValues[cosmeticIndex];
+                        var idleComponent = allPlayerIdleComponent[playerIndex];
+                        var originalIdleData = originalIdleComponentValues[playerIndex];
                         // The saved idle settings are restored before idle is turned back on.
                         idleComponent.minAnimationTimer = originalIdleData.minTimer;
                         idleComponent.maxAnimationTimer = originalIdleData.maxTimer;
@@ -657,8 +657,7 @@ namespace Follower
 
             for (var i = 0; i < allPlayerIdleComponent.Count; i++)
             {
-                var idleComponent = allPlayerIdleComponent[i];
-                idleComponent.systemEnabled = false;
+                allPlayerIdleComponent[i].systemEnabled = false;
             }
 
             for (var i = 0; i < playerMeshes.Length; i++)
