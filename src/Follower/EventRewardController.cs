@@ -79,9 +79,9 @@ namespace Follower
 			// and 2 pass.
 			if (Random.Range(0,10) < 3)
 			{
-				AndroidJavaObject unityActivity = new AndroidJavaClass("org.roid.sharp.ILBridge");
-				unityActivity.CallStatic("mediaLoadInter");
-				unityActivity.Dispose();
+				AndroidJavaObject bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+				bridge.CallStatic("mediaLoadInter");
+				bridge.Dispose();
 			}
 		}
 		
@@ -340,8 +340,7 @@ namespace Follower
 		
 		void UpdatePlayerMesh (string id)
 		{
-			var type = Cosmetics.GetType(id);
-			if (type != Cosmetics.CosmeticType.Cosmetics)
+			if (Cosmetics.GetType(id) != Cosmetics.CosmeticType.Cosmetics)
 			{
 				return;
 			}
@@ -354,8 +353,7 @@ namespace Follower
 		
 		void UpdatePlayerCircle (string id)
 		{
-			var type = Cosmetics.GetType(id);
-			if (type != Cosmetics.CosmeticType.Circle)
+			if (Cosmetics.GetType(id) != Cosmetics.CosmeticType.Circle)
 			{
 				return;
 			}
@@ -365,8 +363,7 @@ namespace Follower
 		
 		void UpdatePlayerFace (string id)
 		{
-			var type = Cosmetics.GetType(id);
-			if (type != Cosmetics.CosmeticType.Faces)
+			if (Cosmetics.GetType(id) != Cosmetics.CosmeticType.Faces)
 			{
 				return;
 			}
@@ -393,19 +390,19 @@ namespace Follower
 				mesh.transform.localScale = Vector3.zero;
 				
 				// A per-iteration copy so each callback restores its own character.
-				var cosmeticIndex = i;
+				var playerIndex = i;
 				
 				mesh.transform.localScale = allPlayerOriginalScale[i];
 				
 				// The characters drop by playerAnimationYOffset back to their recorded rest
 				// position. Only then are the saved idle timers and power restored.
 				mesh.transform.DOLocalMove(allPlayerOriginalPos[i], 0.25f).OnComplete(() => {
-					var original = allPlayerIdleComponent[cosmeticIndex];
-					var data = originalIdleComponentValues[cosmeticIndex];
-					original.minAnimationTimer = data.minTimer;
-					original.maxAnimationTimer = data.maxTimer;
-					original.jumpPower = data.power;
-					original.systemEnabled = true;
+					var idleComponent = allPlayerIdleComponent[playerIndex];
+					var idleData = originalIdleComponentValues[playerIndex];
+					idleComponent.minAnimationTimer = idleData.minTimer;
+					idleComponent.maxAnimationTimer = idleData.maxTimer;
+					idleComponent.jumpPower = idleData.power;
+					idleComponent.systemEnabled = true;
 				});
 			}
 		}
@@ -475,8 +472,7 @@ namespace Follower
 			// Idle is stopped so it cannot fight the shrink tweens.
 			for(int i = 0;i < allPlayerIdleComponent.Count; i++)
 			{
-				var idleComponent = allPlayerIdleComponent[i];
-				idleComponent.systemEnabled = false;
+				allPlayerIdleComponent[i].systemEnabled = false;
 			}
 			
 			for (int i = 0; i < playerMeshes.Length; ++i)
@@ -484,41 +480,36 @@ namespace Follower
 				playerMeshes[i].transform.DOScale(0f, 0.25f).SetDelay(0.05f).SetEase(Ease.InBack);
 			}
 			
-			var panelScale = panelBubble.transform.localScale;
 			// Elements already at zero scale, such as hidden or never-shown ones, are skipped so
 			// they don't animate.
-			if (panelScale.x > 0)
+			if (panelBubble.transform.localScale.x > 0)
 			{
 				panelBubble.transform.DOKill();
 				panelBubble.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack);
 				canvasGroupBubble.DOFade(0f, 0.25f);
 			}
 			
-			var playScale = buttonPlay.transform.localScale;
-			if (playScale.x > 0)
+			if (buttonPlay.transform.localScale.x > 0)
 			{
 				buttonPlay.transform.DOKill();
 				buttonPlay.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack);
 				canvasGroupButtonPlay.DOFade(0f, 0.25f);
 			}
 			
-			var buyScale = buttonBuy.transform.localScale;
-			if (buyScale.x > 0)
+			if (buttonBuy.transform.localScale.x > 0)
 			{
 				buttonBuy.transform.DOKill();
 				buttonBuy.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack);
 				canvasGroupButtonBuy.DOFade(0f, 0.25f);
 			}
 			
-			var completeScale = textComplete.transform.localScale;
-			if (completeScale.x > 0)
+			if (textComplete.transform.localScale.x > 0)
 			{
 				textComplete.transform.DOKill();
 				textComplete.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack);
 			}
 			
-			var checkmarkScale = buttonCheckmark.transform.localScale;
-			if (checkmarkScale.x > 0)
+			if (buttonCheckmark.transform.localScale.x > 0)
 			{
 				buttonCheckmark.transform.DOKill();
 				buttonCheckmark.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack);
