@@ -180,9 +180,9 @@ public class HolidayEventController : Singleton<HolidayEventController>
     {
         get
         {
-            // While a completed mission has not been redeemed (status 1), the day does not
+            // While a completed mission has not been redeemed (Claimable), the day does not
             // advance, so the prize can still be claimed.
-            if (this.MissionStatus != 1)
+            if (this.MissionStatus != Follower.MissionStatus.Claimable)
             {
                 if (DateTime.Now.Ticks > this.nextResetTicks)
                 {
@@ -233,7 +233,7 @@ public class HolidayEventController : Singleton<HolidayEventController>
     protected void ResetSecurePrefs()
     {
         // Mission Number 0 Follower/Missionset mission_number_holiday_event_play_3_games
-        SecurePrefs.SetInt("holiday_event_mission_status", 0);
+        SecurePrefs.SetInt("holiday_event_mission_status", Follower.MissionStatus.Incomplete);
 
         // Mission Number 2 Follower/Missionset mission_number_holiday_event_play_with_3_different_skins
         SecurePrefs.SetString("holiday_event_mission_play_different_skin", string.Empty);
@@ -352,20 +352,20 @@ public class HolidayEventController : Singleton<HolidayEventController>
         // ignored here.
         if (mission.GetData().objective == this.GetCurrentMission().objective)
         {
-            SecurePrefs.SetInt("holiday_event_mission_status", 1);
+            SecurePrefs.SetInt("holiday_event_mission_status", Follower.MissionStatus.Claimable);
             Albeza.AlbezaController.Instance.SaveProgress();
         }
     }
 
     /// <summary>
-    /// Status moves 0 to 1 to 2 only in this order; redeeming without a completed mission does
-    /// nothing.
+    /// Status moves Incomplete to Claimable to Expired only in this order; redeeming without a
+    /// completed mission does nothing.
     /// </summary>
     public void RedeemPrize()
     {
-        if (this.MissionStatus == 1)
+        if (this.MissionStatus == Follower.MissionStatus.Claimable)
         {
-            SecurePrefs.SetInt("holiday_event_mission_status", 2);
+            SecurePrefs.SetInt("holiday_event_mission_status", Follower.MissionStatus.Expired);
             Albeza.AlbezaController.Instance.SaveProgress();
         }
     }

@@ -137,7 +137,7 @@ namespace Follower
 
         private void ShowDailyChallenge()
         {
-            if (Five.Singleton<HolidayEventController>.Instance.MissionStatus == 1)
+            if (Five.Singleton<HolidayEventController>.Instance.MissionStatus == MissionStatus.Claimable)
             {
                 actions.Enqueue(new Five.ActionQueue.Action
                 {
