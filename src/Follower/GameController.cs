@@ -38,7 +38,7 @@ namespace Follower
 
         public UnityEvent OnInitialized = new UnityEvent();
 
-        [HeaderAttribute("GAME COMPONENTS")]
+        [Header("GAME COMPONENTS")]
         public GameObject chestPrefab;
         public Transform directionalLight;
 
@@ -2922,8 +2922,7 @@ namespace Follower
 
             // The saved integer is cast straight to GameMode. Any value other than Solo or Stay
             // falls to the classic flow below.
-            int gameModeIndex = SecurePrefs.GetInt("user_game_mode");
-            gameMode = (GameMode)gameModeIndex;
+            gameMode = (GameMode)SecurePrefs.GetInt("user_game_mode");
 
             string flowPath = "GameModes/classic";
             switch (gameMode)
@@ -3088,8 +3087,7 @@ namespace Follower
                 for (int i = 0; i < flow.TotalPlayers(); i++)
                 {
                     int randomIndex = UnityEngine.Random.Range(0, positionsCache.Count);
-                    Vector3 trueRespawnPos = positionsCache[randomIndex].center;
-                    trueSpawnPos.Add(trueRespawnPos);
+                    trueSpawnPos.Add(positionsCache[randomIndex].center);
                     positionsCache.RemoveAt(randomIndex);
                 }
             }
