@@ -3066,7 +3066,7 @@ namespace Follower
                 // This is the angle step between players. For 4 players it is 2π/4, which is 90°
                 // apart. Sin drives x and cos drives z, so the first player sits at +z from the
                 // centre.
-                float update = Mathf.PI * 2f / flow.TotalPlayers();
+                float angleStep = Mathf.PI * 2f / flow.TotalPlayers();
 
                 for (int i = 0; i < flow.TotalPlayers(); i++)
                 {
@@ -3077,7 +3077,7 @@ namespace Follower
 
                     trueSpawnPos.Add(circlePos);
 
-                    angle += update;
+                    angle += angleStep;
                 }
             }
             else
@@ -3333,7 +3333,7 @@ namespace Follower
                     faceUpdater.UpdateFace(faceId);
                 }
 
-                MeshFilter bodyMesh = playerMesh.transform.Find("skin_1").GetComponent<MeshFilter>();
+                MeshFilter meshFilter = playerMesh.transform.Find("skin_1").GetComponent<MeshFilter>();
 
                 GameObject hairGO = null;
                 if (hairPrefab != null)
@@ -3343,14 +3343,14 @@ namespace Follower
                     // A hairColorIndex of -1 keeps the hair prefab's own UVs and colour.
                     if (hairColorIndex != -1)
                     {
-                        bodyMesh = null;
-                        bodyMesh = hairGO.GetComponent<MeshFilter>();
+                        meshFilter = null;
+                        meshFilter = hairGO.GetComponent<MeshFilter>();
 
-                        if (bodyMesh != null)
+                        if (meshFilter != null)
                         {
                             // Reading MeshFilter.mesh makes a per-object copy of the mesh, so the
                             // UV edit recolours only this hair.
-                            Mesh clonedMesh = bodyMesh.mesh;
+                            Mesh clonedMesh = meshFilter.mesh;
                             var uvs = clonedMesh.uv;
                             for (int i = 0; i < uvs.Length; i++)
                             {
@@ -3433,7 +3433,7 @@ namespace Follower
                     followerMesh.transform.GetChild(i).transform.localScale = Vector3.one;
                 }
 
-                MeshFilter bodyMesh = followerMesh.transform.Find("skin_1").GetComponent<MeshFilter>();
+                MeshFilter meshFilter = followerMesh.transform.Find("skin_1").GetComponent<MeshFilter>();
 
                 var faceUpdater = followerMesh.transform.GetComponent<PlayerFaceUpdater>();
                 if (faceUpdater != null)
@@ -3447,11 +3447,11 @@ namespace Follower
                 hair.transform.localPosition = Vector3.zero;
                 hair.transform.localScale = Vector3.one;
 
-                bodyMesh = null;
-                bodyMesh = hair.GetComponent<MeshFilter>();
-                if (bodyMesh != null)
+                meshFilter = null;
+                meshFilter = hair.GetComponent<MeshFilter>();
+                if (meshFilter != null)
                 {
-                    Mesh clonedMesh = bodyMesh.mesh;
+                    Mesh clonedMesh = meshFilter.mesh;
                     var uvs = clonedMesh.uv;
                     // This is the same 8×8 atlas mapping as for player hair. With hairColorIndex
                     // 0, it gives the centre of the first cell, (0.0625, 0.0625).
@@ -3469,24 +3469,24 @@ namespace Follower
                 clothe.transform.localScale = Vector3.one;
 
                 int randomIndex = UnityEngine.Random.Range(0, positions.Count);
-                LevelController.FollowersSpawnerPosition initialCircle = positions[randomIndex];
+                LevelController.FollowersSpawnerPosition spawnArea = positions[randomIndex];
 
                 // A uniform point in a width × height rectangle around the spawner centre, in XZ.
-                float xQuad = UnityEngine.Random.Range(initialCircle.center.x - (initialCircle.width / 2f), initialCircle.center.x + (initialCircle.width / 2f));
-                float yQuad = UnityEngine.Random.Range(initialCircle.center.z - (initialCircle.height / 2f), initialCircle.center.z + (initialCircle.height / 2f));
+                float spawnX = UnityEngine.Random.Range(spawnArea.center.x - (spawnArea.width / 2f), spawnArea.center.x + (spawnArea.width / 2f));
+                float spawnZ = UnityEngine.Random.Range(spawnArea.center.z - (spawnArea.height / 2f), spawnArea.center.z + (spawnArea.height / 2f));
 
                 // The incremented copy is written back so the list keeps the new count. Once a
                 // spawner reaches its maximum it is dropped, and later followers go elsewhere.
-                initialCircle.currentFollowersCount += 1;
-                positions[randomIndex] = initialCircle;
+                spawnArea.currentFollowersCount += 1;
+                positions[randomIndex] = spawnArea;
 
-                if (initialCircle.currentFollowersCount >= initialCircle.maxFollowersCount)
+                if (spawnArea.currentFollowersCount >= spawnArea.maxFollowersCount)
                 {
-                    positions.Remove(initialCircle);
+                    positions.Remove(spawnArea);
                 }
 
                 follower.gameObject.SetActive(true);
-                follower.transform.position = new Vector3(xQuad, 0, yQuad);
+                follower.transform.position = new Vector3(spawnX, 0, spawnZ);
                 // A per-follower random value in [0.5, 1], set once at spawn.
                 follower.seed = UnityEngine.Random.Range(0.5f, 1f);
 
@@ -3505,11 +3505,11 @@ namespace Follower
                     if (playerStartsWithFollower)
                     {
                         allPlayers[followersCount].AddFollower(follower, false);
-                        Vector3 insideCirle = UnityEngine.Random.insideUnitCircle * allPlayers[followersCount].CurrentRadius;
-                        insideCirle = new Vector3(insideCirle.x, 0f, insideCirle.y);
+                        Vector3 insideCircle = UnityEngine.Random.insideUnitCircle * allPlayers[followersCount].CurrentRadius;
+                        insideCircle = new Vector3(insideCircle.x, 0f, insideCircle.y);
                         // The starting follower is placed inside its leader's radius and pushed
                         // toward the leader at base speed.
-                        follower.transform.position = allPlayers[followersCount].transform.position + insideCirle;
+                        follower.transform.position = allPlayers[followersCount].transform.position + insideCircle;
                         follower.rb.velocity = (allPlayers[followersCount].transform.position - follower.rb.transform.position).normalized * followerBaseSpeed;
                         follower.rb.isKinematic = false;
                         follower.col.isTrigger = false;
