@@ -3145,15 +3145,15 @@ namespace Follower
                 // Two or more wins in a row add one hard bot, up to a cap of 4, and reset the
                 // streak. Two losses remove one, down to 0. The adjusted count is saved for the
                 // next match.
-                if (winStreak >= 2)
+                if (winStreak >= Global.UpdateDifficultyWinStreak)
                 {
-                    hardBotCount = Mathf.Min(hardBotCount + 1, 4);
+                    hardBotCount = Mathf.Min(hardBotCount + 1, Global.MaxHardBot);
                     SecurePrefs.SetInt("win_streak", 0);
                 }
 
-                if (loseStreak >= 2)
+                if (loseStreak >= Global.UpdateDifficultyLoseStreak)
                 {
-                    hardBotCount = Mathf.Max(hardBotCount - 1, 0);
+                    hardBotCount = Mathf.Max(hardBotCount - 1, Global.MinHardBot);
                     SecurePrefs.SetInt("lose_streak", 0);
                 }
 
