@@ -3357,7 +3357,7 @@ namespace Follower
                                 // Every vertex points at the centre of one cell in an 8×8 colour
                                 // atlas, where each cell is 0.125 wide. Index 10 gives column 10 %
                                 // 8 = 2, so u = 0.3125, and row 10 / 8 = 1, so v = 0.1875.
-                                uvs[i] = new Vector2((float)(hairColorIndex % 8) * 0.125f + 0.0625f, (Mathf.FloorToInt((float)(hairColorIndex / 8)) * 0.125f) + 0.0625f);
+                                uvs[i] = new Vector2((hairColorIndex % Global.PaletteMaxCount) * Global.TextureOffset + 0.0625f, (Mathf.FloorToInt(hairColorIndex / Global.PaletteMaxCount) * Global.TextureOffset) + 0.0625f);
                             }
                             clonedMesh.uv = uvs;
                         }
@@ -3457,7 +3457,7 @@ namespace Follower
                     // 0, it gives the centre of the first cell, (0.0625, 0.0625).
                     for (int i = 0; i < uvs.Length; i++)
                     {
-                        uvs[i] = new Vector2((float)(hairColorIndex % 8) * 0.125f + 0.0625f, (Mathf.FloorToInt((float)(hairColorIndex / 8)) * 0.125f) + 0.0625f);
+                        uvs[i] = new Vector2((hairColorIndex % Global.PaletteMaxCount) * Global.TextureOffset + 0.0625f, (Mathf.FloorToInt(hairColorIndex / Global.PaletteMaxCount) * Global.TextureOffset) + 0.0625f);
                     }
                     clonedMesh.uv = uvs;
                 }
