@@ -1,35 +1,15 @@
 using Five;
-
 using Albeza;
-
-
 using System;
-
 using System.Collections;
-
 using System.Collections.Generic;
-
 using DG.Tweening;
-
-
-
-
 using UnityEngine;
-
-using UnityEngine.Events;
-
 using UnityEngine.SceneManagement;
-
 using UnityEngine.UI;
-
-
-
 using TMPro;
 
-
-
 namespace Follower
-
 {
 
 	public class ClassicFlowController : GameFlowController
