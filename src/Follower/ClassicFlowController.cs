@@ -253,13 +253,13 @@ namespace Follower
 			sequence.Insert(0, panelWarmUp.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
 			sequence.Insert(0, canvasGroupWarmUp.DOFade(1, 0.1f));
 
-			Sequence npcSequence = DOTween.Sequence();
-			npcSequence.Insert(0.05f, panelTutorial.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
-			npcSequence.Insert(0.05f, canvasGroupTutorial.DOFade(1, 0.1f));
-			npcSequence.Insert(0.1f, iconArrow.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
-			npcSequence.Insert(0.1f, canvasGroupArrow.DOFade(1, 0.1f));
-			npcSequence.Insert(0.15f, iconHand.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
-			npcSequence.Insert(0.15f, canvasGroupHand.DOFade(1, 0.1f));
+			Sequence tutorialSequence = DOTween.Sequence();
+			tutorialSequence.Insert(0.05f, panelTutorial.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
+			tutorialSequence.Insert(0.05f, canvasGroupTutorial.DOFade(1, 0.1f));
+			tutorialSequence.Insert(0.1f, iconArrow.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
+			tutorialSequence.Insert(0.1f, canvasGroupArrow.DOFade(1, 0.1f));
+			tutorialSequence.Insert(0.15f, iconHand.transform.DOScale(1, 0.3f).SetEase(Ease.OutBack));
+			tutorialSequence.Insert(0.15f, canvasGroupHand.DOFade(1, 0.1f));
 				
 
 			// Counts down from warmUpTimer while players stay disabled, pulsing the text roughly
@@ -676,16 +676,16 @@ namespace Follower
 
 						// Maps viewport 0..1 to -1..1 around the screen centre, e.g. viewport
 						// (1.5, 0.5) becomes (2, 0).
-						Vector2 v = new Vector2(viewportPoint.x - 0.5f, viewportPoint.y - 0.5f) * 2;
-						float m = Mathf.Max(Mathf.Abs(v.x), Mathf.Abs(v.y));
+						Vector2 delta = new Vector2(viewportPoint.x - 0.5f, viewportPoint.y - 0.5f) * 2;
+						float highestValue = Mathf.Max(Mathf.Abs(delta.x), Mathf.Abs(delta.y));
 
 						// Dividing by the larger axis puts the point on a square edge, then 2.5
 						// shrinks it to ±0.4; after re-centring it stays within 0.1..0.9 of the
 						// viewport. Example: (2, 0) becomes (0.4, 0), then (0.9, 0.5).
-						v /= (m * 2.5f);
-						v += new Vector2(0.5f, 0.5f);
+						delta /= (highestValue * 2.5f);
+						delta += new Vector2(0.5f, 0.5f);
 
-						navigationUI.transform.position = CameraController.Instance.MainCamera.ViewportToScreenPoint(v);
+						navigationUI.transform.position = CameraController.Instance.MainCamera.ViewportToScreenPoint(delta);
 
 						// Only the z angle of this look rotation is kept so the marker spins in
 						// the screen plane toward the target.
@@ -998,11 +998,11 @@ namespace Follower
 
 			for (int i = 0; i < playersSpawnerPosition.Count; i++)
 			{
-				LevelController.PlayerSpawnerPosition p = playersSpawnerPosition[i];
-				int num = Physics.OverlapSphereNonAlloc(p.center, p.radius, colliders, layerMask);
-				if(num == 0)
+				LevelController.PlayerSpawnerPosition spawnerPosition = playersSpawnerPosition[i];
+				int overlapCount = Physics.OverlapSphereNonAlloc(spawnerPosition.center, spawnerPosition.radius, colliders, layerMask);
+				if(overlapCount == 0)
 				{
-					player.Revive(p.center);
+					player.Revive(spawnerPosition.center);
 					gameStopped = false;
 					break;
 				}
@@ -1221,13 +1221,13 @@ namespace Follower
 
 			//wnr
 			int numPlayed = SecurePrefs.AddInt("classic_play", 1);
-			int ntp = SecurePrefs.GetInt("acc_classic");
+			int previousWinCount = SecurePrefs.GetInt("acc_classic");
 
-			int nwin = playerIsWin ? ntp + 1 : ntp;
-			SecurePrefs.SetInt("acc_classic", nwin);
+			int winCount = playerIsWin ? previousWinCount + 1 : previousWinCount;
+			SecurePrefs.SetInt("acc_classic", winCount);
 
-			float wr = (float)nwin / numPlayed;
-			SecurePrefs.SetFloat("wr_classic_play", wr);
+			float winRate = (float)winCount / numPlayed;
+			SecurePrefs.SetFloat("wr_classic_play", winRate);
 
 			if (playerIsWin)
 			{
