@@ -69,7 +69,7 @@ namespace Follower
         private bool isPanelEndTimerFadingOut;
         private float warmUpTimerAnimationCounter;
         private float endTimerAnimationCounter;
-        private int[] expCoin;
+        private int[] rewardThresholds;
         private int bestScore;
         private float totalGameTimer;
         private int followerCountForHighestReward;
@@ -159,10 +159,10 @@ namespace Follower
             var scoreData = Five.RemoteVars.Get<string>("solo_reward", "exp_coin");
             // int.Parse throws on any entry that is not an integer, for example a stray space or
             // an empty item between commas.
-            expCoin = scoreData.Split(',').Select(int.Parse).ToArray();
+            rewardThresholds = scoreData.Split(',').Select(int.Parse).ToArray();
             // The last threshold is the follower count that earns the top reward. It is also the
             // denominator of GetProgress.
-            followerCountForHighestReward = expCoin[Mathf.Max(0, expCoin.Length - 1)];
+            followerCountForHighestReward = rewardThresholds[Mathf.Max(0, rewardThresholds.Length - 1)];
         }
 
         public override void InitializeAfterPlayerSpawned(Player player, List<Player> allPlayers)
@@ -312,10 +312,10 @@ namespace Follower
             // the last branch repeats every frame from then on.
             if (gameTimer <= showTimeLeftAt[showTimeLeftIndex])
             {
-                bool lastTime = false;
+                bool isLastEndTimer = false;
                 if (showTimeLeftIndex == showTimeLeftAt.Length - 1)
                 {
-                    lastTime = true;
+                    isLastEndTimer = true;
                 }
                 if (showTimeLeftIndex + 1 < showTimeLeftAt.Length)
                 {
@@ -325,7 +325,7 @@ namespace Follower
                 // A threshold that is not the last shows the remaining seconds once, for
                 // showTimeDuration, and then hides the panel. It is skipped if the panel is still
                 // visible from an earlier threshold.
-                if (!lastTime)
+                if (!isLastEndTimer)
                 {
                     if (!panelEndTimer.gameObject.activeSelf)
                     {
@@ -458,24 +458,24 @@ namespace Follower
             // gain experience
             var experienceGain = 2;
             var coinGain = 2;
-            // The thresholds in expCoin are read as ascending follower counts, and at least three
+            // The rewardThresholds are read as ascending follower counts, and at least three
             // are needed. With {100, 200, 300}, 150 followers earns 5, and 300 or more earns 20.
-            if (player.FollowersCount < expCoin[0])
+            if (player.FollowersCount < rewardThresholds[0])
             {
                 experienceGain = 2;
                 coinGain = 2;
             }
-            else if (player.FollowersCount >= expCoin[0] && player.FollowersCount < expCoin[1])
+            else if (player.FollowersCount >= rewardThresholds[0] && player.FollowersCount < rewardThresholds[1])
             {
                 experienceGain = 5;
                 coinGain = 5;
             }
-            else if (player.FollowersCount >= expCoin[1] && player.FollowersCount < expCoin[2])
+            else if (player.FollowersCount >= rewardThresholds[1] && player.FollowersCount < rewardThresholds[2])
             {
                 experienceGain = 10;
                 coinGain = 10;
             }
-            else if (player.FollowersCount >= expCoin[2])
+            else if (player.FollowersCount >= rewardThresholds[2])
             {
                 experienceGain = 20;
                 coinGain = 20;
@@ -526,7 +526,7 @@ namespace Follower
             }
             else
             {
-                ShowResultScreen(GetProgress, experienceGain, coinGain, endDelay, expCoin);
+                ShowResultScreen(GetProgress, experienceGain, coinGain, endDelay, rewardThresholds);
             }
 
             Albeza.Tracker.Instance.Log("player.endGame", Albeza.Tracker.PayloadBasic(), AppController.PayloadEndGame(coinGain, 1, player.killCount));
@@ -546,7 +546,7 @@ namespace Follower
             while (ChestController.Instance == null) yield return null;
             ChestController.Instance.InitializeAndShow(() =>
             {
-                ShowResultScreen(GetProgress, experienceGain, coinGain, 0, expCoin);
+                ShowResultScreen(GetProgress, experienceGain, coinGain, 0, rewardThresholds);
             });
         }
 
@@ -556,16 +556,16 @@ namespace Follower
         }
 
 
-        private void ShowResultScreen(float progress, int experienceGain, int coinGain, float delay, int[] expCoin)
+        private void ShowResultScreen(float progress, int experienceGain, int coinGain, float delay, int[] rewardThresholds)
         {
-            StartCoroutine(ShowResultScreenCoroutine(progress, experienceGain, coinGain,delay, expCoin));
+            StartCoroutine(ShowResultScreenCoroutine(progress, experienceGain, coinGain,delay, rewardThresholds));
         }
 
-        IEnumerator ShowResultScreenCoroutine(float progress, int experienceGain, int coinGain, float delay, int[] expCoin)
+        IEnumerator ShowResultScreenCoroutine(float progress, int experienceGain, int coinGain, float delay, int[] rewardThresholds)
         {
             yield return Wait.For(delay);
             MainController.Instance.DimBackgroundMusic(false);
-            ResultSoloController.Instance.InitializeUserInterface(player.FollowersCount, progress, experienceGain, coinGain, expCoin);
+            ResultSoloController.Instance.InitializeUserInterface(player.FollowersCount, progress, experienceGain, coinGain, rewardThresholds);
             ResultSoloController.Instance.ShowUserInterface(allInstantiatedObject);
         }
 
