@@ -211,7 +211,7 @@ namespace Follower
 
                 // Rank slots beyond the number of players stay inactive. UpdateRank skips inactive
                 // slots, which keeps its index inside the sorted list.
-                if (i >= (allPlayers).Count)
+                if (i >= allPlayers.Count)
                 {
                     break;
                 }
@@ -324,10 +324,10 @@ namespace Follower
                     // theirs, so all names look the same size on screen. For example, with the
                     // player's scale at 2, a rival at 4 and a name scale of 1, the rival's name
                     // gets 0.5.
-                    var w = player.textName.transform.localScale.x * (player.transform.localScale.x / allPlayers[i].transform.localScale.x);
-                    var v = player.backgroundName.transform.localScale.x * (player.transform.localScale.x / allPlayers[i].transform.localScale.x);
-                    allPlayers[i].textName.transform.localScale = w * Vector3.one;
-                    allPlayers[i].backgroundName.transform.localScale = v * Vector3.one;
+                    var textNameScale = player.textName.transform.localScale.x * (player.transform.localScale.x / allPlayers[i].transform.localScale.x);
+                    var textNameBackgroundScale = player.backgroundName.transform.localScale.x * (player.transform.localScale.x / allPlayers[i].transform.localScale.x);
+                    allPlayers[i].textName.transform.localScale = textNameScale * Vector3.one;
+                    allPlayers[i].backgroundName.transform.localScale = textNameBackgroundScale * Vector3.one;
                 }
             }
         }
@@ -340,14 +340,14 @@ namespace Follower
             var isEndGame = false;
             // The round ends as soon as the human is inactive.
             if (!player.gameObject.activeSelf) isEndGame = true;
-            var kill = 0;
+            var inactivePlayerCount = 0;
             for (var i = 0; i < allPlayers.Count; i++)
             {
                 // This counts inactive players, the human included, so the check below ends the
                 // round when only one player is left.
-                if (!allPlayers[i].gameObject.activeSelf) kill++;
+                if (!allPlayers[i].gameObject.activeSelf) inactivePlayerCount++;
             }
-            if (kill == totalPlayers - 1) isEndGame = true;
+            if (inactivePlayerCount == totalPlayers - 1) isEndGame = true;
             if (isEndGame) EndGame();
         }
 
@@ -548,8 +548,8 @@ namespace Follower
             if (!isPlayerOnTopRanks)
             {
                 // IndexOf is zero-based, so 1 is added to get the position shown on screen.
-                int rank = allPlayersSortByScore.IndexOf(player);
-                playerRank.Set(rank + 1, player.FollowersCount, player.PlayerName, player.IsBot, player.RankColor);
+                int index = allPlayersSortByScore.IndexOf(player);
+                playerRank.Set(index + 1, player.FollowersCount, player.PlayerName, player.IsBot, player.RankColor);
 
                 if (!playerRank.IsShowing)
                 {
@@ -718,11 +718,11 @@ namespace Follower
 
             // Set to zero
             killAnnouncementBackground.SetToTransparent();
-            foreach (var textMeshProUGUI in killAnnouncementTextTitles)
+            foreach (var textMesh in killAnnouncementTextTitles)
             {
-                textMeshProUGUI.rectTransform.SetToZeroScale();
+                textMesh.rectTransform.SetToZeroScale();
                 // count is one-based and must be between 1 and the length of killAnnouncements.
-                textMeshProUGUI.text = killAnnouncements[count - 1];
+                textMesh.text = killAnnouncements[count - 1];
             }
             killAnnouncementTextValue.SetToTransparent();
             killAnnouncementTextValue.text = "You eliminated " + killedPlayerName;
@@ -744,16 +744,16 @@ namespace Follower
                 sequence.Insert(totalSequenceDelay, killAnnouncementBackground.gameObject.Show(killAnnouncementBackground.DOFade(1.0f, animationDuration)));
                 totalSequenceDelay += animationDuration;
 
-                foreach (TextMeshProUGUI textMeshProUGUI2 in killAnnouncementTextTitles)
+                foreach (TextMeshProUGUI textMesh in killAnnouncementTextTitles)
                 {
-                    Debug.Log("!$! AnnounceKill ===textMeshProUGUI2====" + textMeshProUGUI2.text);
-                    sequence.Insert(totalSequenceDelay, textMeshProUGUI2.gameObject.Show(textMeshProUGUI2.rectTransform.DOScale(1.2f, animationDuration / 2.0f)));
+                    Debug.Log("!$! AnnounceKill ===textMeshProUGUI2====" + textMesh.text);
+                    sequence.Insert(totalSequenceDelay, textMesh.gameObject.Show(textMesh.rectTransform.DOScale(1.2f, animationDuration / 2.0f)));
                 }
                 totalSequenceDelay += animationDuration / 2.0f;
 
-                foreach (TextMeshProUGUI textMeshProUGUI3 in killAnnouncementTextTitles)
+                foreach (TextMeshProUGUI textMesh in killAnnouncementTextTitles)
                 {
-                    sequence.Insert(totalSequenceDelay, textMeshProUGUI3.gameObject.Show(textMeshProUGUI3.rectTransform.DOScale(1.0f, animationDuration / 2.0f)));
+                    sequence.Insert(totalSequenceDelay, textMesh.gameObject.Show(textMesh.rectTransform.DOScale(1.0f, animationDuration / 2.0f)));
                 }
                 sequence.Insert(totalSequenceDelay, killAnnouncementTextValue.gameObject.Show(killAnnouncementTextValue.DOFade(1.0f, animationDuration)));
                 totalSequenceDelay += animationDuration / 2.0f;
@@ -761,9 +761,9 @@ namespace Follower
                 totalSequenceDelay += 2.0f;
 
                 // Hide
-                foreach (TextMeshProUGUI textMeshProUGUI in killAnnouncementTextTitles)
+                foreach (TextMeshProUGUI textMesh in killAnnouncementTextTitles)
                 {
-                    sequence.Insert(totalSequenceDelay, textMeshProUGUI.gameObject.Hide(textMeshProUGUI.rectTransform.DOScale(0f, animationDuration / 2.0f)));
+                    sequence.Insert(totalSequenceDelay, textMesh.gameObject.Hide(textMesh.rectTransform.DOScale(0f, animationDuration / 2.0f)));
                 }
                 sequence.Insert(totalSequenceDelay, killAnnouncementTextValue.gameObject.Hide(killAnnouncementTextValue.DOFade(0f, animationDuration / 2.0f)));
                 totalSequenceDelay += animationDuration / 2.0f;
@@ -789,9 +789,9 @@ namespace Follower
             // The sequence is created before the wait, but the hide steps are only added after two
             // seconds.
             yield return new WaitForSeconds(2.0f);
-            foreach (TextMeshProUGUI textMeshProUGUI in killAnnouncementTextTitles)
+            foreach (TextMeshProUGUI textMesh in killAnnouncementTextTitles)
             {
-                sequence.Insert(totalSequenceDelay, textMeshProUGUI.gameObject.Hide(textMeshProUGUI.rectTransform.DOScale(0f, animationDuration / 2.0f)));
+                sequence.Insert(totalSequenceDelay, textMesh.gameObject.Hide(textMesh.rectTransform.DOScale(0f, animationDuration / 2.0f)));
             }
             sequence.Insert(totalSequenceDelay, killAnnouncementTextValue.gameObject.Hide(killAnnouncementTextValue.DOFade(0f, animationDuration / 2.0f)));
             totalSequenceDelay += animationDuration / 2.0f;
@@ -823,8 +823,8 @@ namespace Follower
                 break;
             }
 
-            var exp = 1;
-            var coin = 2;
+            var experienceGain = 1;
+            var coinGain = 2;
             for (var i = 0; i < players.Length; i++)
             {
                 if (players[i].IsBot) continue;
@@ -833,40 +833,40 @@ namespace Follower
                 switch (i)
                 {
                     case 0:
-                        exp = 20;
-                        coin = 20;
+                        experienceGain = 20;
+                        coinGain = 20;
                         break;
                     case 1:
-                        exp = 10;
-                        coin = 10;
+                        experienceGain = 10;
+                        coinGain = 10;
                         break;
                     case 2:
-                        exp = 5;
-                        coin = 5;
+                        experienceGain = 5;
+                        coinGain = 5;
                         break;
                     case 3:
-                        exp = 2;
-                        coin = 3;
+                        experienceGain = 2;
+                        coinGain = 3;
                         break;
                     case 4:
-                        exp = 2;
-                        coin = 3;
+                        experienceGain = 2;
+                        coinGain = 3;
                         break;
                     case 5:
-                        exp = 1;
-                        coin = 2;
+                        experienceGain = 1;
+                        coinGain = 2;
                         break;
                     case 6:
-                        exp = 1;
-                        coin = 2;
+                        experienceGain = 1;
+                        coinGain = 2;
                         break;
                     case 7:
-                        exp = 1;
-                        coin = 2;
+                        experienceGain = 1;
+                        coinGain = 2;
                         break;
                     default:
-                        exp = 1;
-                        coin = 2;
+                        experienceGain = 1;
+                        coinGain = 2;
                         break;
                 }
                 break;
@@ -909,12 +909,12 @@ namespace Follower
                 SecurePrefs.SetLong("user_best_classic_score", player.FollowersCount);
             }
             var plays = SecurePrefs.AddInt("classic_play", 1);
-            var acc = SecurePrefs.GetInt("acc_classic");
-            var accV = isPlayerWin ? acc + 1 : acc;
-            SecurePrefs.SetInt("acc_classic", accV);
+            var previousWinCount = SecurePrefs.GetInt("acc_classic");
+            var winCount = isPlayerWin ? previousWinCount + 1 : previousWinCount;
+            SecurePrefs.SetInt("acc_classic", winCount);
             // For example, 3 wins over 4 plays is a rate of 0.75. The play count is increased
             // first, so it is never zero here.
-            var winRate = (float)accV / (float)plays;
+            var winRate = (float)winCount / plays;
             SecurePrefs.SetFloat("wr_classic_play", winRate);
             // Set after the stats are stored, so this runs once per round and the timer and kill
             // checks stop firing.
@@ -925,11 +925,11 @@ namespace Follower
             }
             
             // Added to a separate running coin total apart from the coins balance.
-            SecurePrefs.AddLong("tk_coin", coin);
+            SecurePrefs.AddLong("tk_coin", coinGain);
             Singleton<AlbezaController>.Instance.SaveProgress();
-            ShowResultScreen(isPlayerWin, exp, coin);
+            ShowResultScreen(isPlayerWin, experienceGain, coinGain);
             
-            Singleton<Tracker>.Instance.Log("player.endGame", Tracker.PayloadBasic(), AppController.PayloadEndGame(coin, rank, player.killCount));
+            Singleton<Tracker>.Instance.Log("player.endGame", Tracker.PayloadBasic(), AppController.PayloadEndGame(coinGain, rank, player.killCount));
             // Whole seconds played, rounded down: 120 − 37.4 = 82.6 gives 82.
             int playTime = Mathf.FloorToInt(totalGameTimer - gameTimer);
             if (isPlayerWin) Singleton<Tracker>.Instance.Log("player.battleWin", Tracker.PayloadBasic(), AppController.PayloadBattle(isPlayerWin), AppController.PayloadPlaytimeGame(playTime));
