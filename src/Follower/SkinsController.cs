@@ -29,22 +29,22 @@ namespace Follower {
 
             // Instantiate heads
             foreach (SkinsHead skin in heads) {
-                SkinsHeadItem skinsFaststakNodeItem = Instantiate(headPrefab, panelHead).GetComponent<SkinsHeadItem>();
-                skinsFaststakNodeItem.Init(skin.id);
+                SkinsHeadItem headItem = Instantiate(headPrefab, panelHead).GetComponent<SkinsHeadItem>();
+                headItem.Init(skin.id);
                 // Activated explicitly in case the prefab is saved inactive.
-                skinsFaststakNodeItem.gameObject.SetActive(true);
+                headItem.gameObject.SetActive(true);
                 // Every item calls back into ResetStates on click, so its cost grows with the
                 // number of skins.
-                skinsFaststakNodeItem.onClick.AddListener(ResetStates);
-                headItems.Add(skinsFaststakNodeItem);
+                headItem.onClick.AddListener(ResetStates);
+                headItems.Add(headItem);
             }
             // Instantiate bodies
             foreach (SkinsBody skin in bodies) {
-                SkinsBodyItem skinsFoodItem = Instantiate(bodyPrefab, panelBody).GetComponent<SkinsBodyItem>();
-                skinsFoodItem.Init(skin.id);
-                skinsFoodItem.gameObject.SetActive(true);
-                skinsFoodItem.onClick.AddListener(ResetStates);
-                bodyItems.Add(skinsFoodItem);
+                SkinsBodyItem bodyItem = Instantiate(bodyPrefab, panelBody).GetComponent<SkinsBodyItem>();
+                bodyItem.Init(skin.id);
+                bodyItem.gameObject.SetActive(true);
+                bodyItem.onClick.AddListener(ResetStates);
+                bodyItems.Add(bodyItem);
             }
         }
 
