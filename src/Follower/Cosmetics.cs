@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /**
@@ -254,12 +253,12 @@ namespace Follower
         public static Parts GetCosmeticPrefab(string id)
         {
             if (!cosmeticsDict.ContainsKey(id)) return null;
-            Parts myParts = new Parts()
+            Parts parts = new Parts()
             {
                 head = Resources.Load<GameObject>("Hairs/Player/" + id),
                 body = Resources.Load<GameObject>("Clothes/Player/" + id)
             };
-            return myParts;
+            return parts;
         }
 
         /// <summary>
@@ -287,21 +286,21 @@ namespace Follower
             {
                 //get color from palette
                 int index = item.index;
-                // Despite the names, row is the horizontal cell and col the vertical cell. Integer
-                // division already floors index / 8.
-                int row = index % 8;
-                int col = Mathf.FloorToInt(index / 8);
-                int pW = palette.width;
-                int pH = palette.height;
+                // Integer division already floors index / 8.
+                int cellX = index % 8;
+                int cellY = Mathf.FloorToInt(index / 8);
+                int paletteWidth = palette.width;
+                int paletteHeight = palette.height;
                 // Cell size comes from integer division, so on a palette not divisible by 8 the
                 // leftover pixels on the right and top are never sampled.
-                int cw = pW / 8;
-                int ch = pH / 8;
-                // Worked example: index 9 on a 256x256 palette gives row 1 and col 1, a cell of
-                // 32, so X = 32 + 16 = 48 and Y = 48. GetPixel counts Y from the bottom edge.
-                int X = Mathf.FloorToInt(row * cw + cw / 2f);
-                int Y = Mathf.FloorToInt(col * ch + ch / 2f);
-                color = palette.GetPixel(X, Y);
+                int cellWidth = paletteWidth / 8;
+                int cellHeight = paletteHeight / 8;
+                // Worked example: index 9 on a 256x256 palette gives cellX 1 and cellY 1, a cell of
+                // 32, so pixelX = 32 + 16 = 48 and pixelY = 48. GetPixel counts y from the bottom
+                // edge.
+                int pixelX = Mathf.FloorToInt(cellX * cellWidth + cellWidth / 2f);
+                int pixelY = Mathf.FloorToInt(cellY * cellHeight + cellHeight / 2f);
+                color = palette.GetPixel(pixelX, pixelY);
             }
 
             return color;
@@ -319,15 +318,15 @@ namespace Follower
             {
                 //get color from palette
                 int index = item.index;
-                int row = index % 8;
-                int col = Mathf.FloorToInt(index / 8);
-                int pW = palette.width;
-                int pH = palette.height;
-                int cw = pW / 8;
-                int ch = pH / 8;
-                int X = Mathf.FloorToInt(row * cw + cw / 2f);
-                int Y = Mathf.FloorToInt(col * ch + ch / 2f);
-                color = palette.GetPixel(X, Y);
+                int cellX = index % 8;
+                int cellY = Mathf.FloorToInt(index / 8);
+                int paletteWidth = palette.width;
+                int paletteHeight = palette.height;
+                int cellWidth = paletteWidth / 8;
+                int cellHeight = paletteHeight / 8;
+                int pixelX = Mathf.FloorToInt(cellX * cellWidth + cellWidth / 2f);
+                int pixelY = Mathf.FloorToInt(cellY * cellHeight + cellHeight / 2f);
+                color = palette.GetPixel(pixelX, pixelY);
                 // Opacity is a percentage: 50 gives alpha 0.5 and 100 gives fully opaque. The
                 // sampled pixel's own alpha is discarded.
                 color = new Color(color.r, color.g, color.b, 1 * (item.opacity /100f));
