@@ -104,8 +104,8 @@ namespace Follower
             }
             for (int i = 0; i < allCircles.Count;)
             {
-                CircleItems cosmeticsItem = allCircles[i];
-                if (cosmeticsItem.isLockHidden && !cosmeticsItem.isUnlocked())
+                CircleItems circleItem = allCircles[i];
+                if (circleItem.isLockHidden && !circleItem.isUnlocked())
                 {
                     allCircles.RemoveAt(i);
                     continue;
@@ -114,8 +114,8 @@ namespace Follower
             }
             for (int i = 0; i < allFaces.Count;)
             {
-                FaceItems cosmeticsItem = allFaces[i];
-                if (cosmeticsItem.isLockHidden && !cosmeticsItem.isUnlocked())
+                FaceItems faceItem = allFaces[i];
+                if (faceItem.isLockHidden && !faceItem.isUnlocked())
                 {
                     allFaces.RemoveAt(i);
                     continue;
@@ -138,8 +138,8 @@ namespace Follower
                 }
             }
 #if UNITY_ANDROID
-            AndroidJavaClass atvUtility = new AndroidJavaClass("org.roid.sharp.ILBridge");
-            atvUtility.CallStatic("mediaLoadInter");
+            AndroidJavaClass bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+            bridge.CallStatic("mediaLoadInter");
 #endif
         }
 
@@ -389,13 +389,13 @@ namespace Follower
             UpdatePlayerFace(equippedFace);
             UpdatePlayerCircle(equippedCircle);
 
-            bool b = true;
+            bool searchPremium = true;
             for (int i = 0; i < allCosmeticsFree.Count; i++)
             {
                 CosmeticsItem cosmeticsItem = allCosmeticsFree[i];
                 if (cosmeticsItem.id == equippedCosmetic)
                 {
-                    b = false;
+                    searchPremium = false;
                     selectedCosmeticData = new SelectedCosmeticData()
                     {
                         type = CosmeticsBase.RarityType.Free,
@@ -407,7 +407,7 @@ namespace Follower
                 }
             }
 
-            if (b)
+            if (searchPremium)
             {
                 for (int i = 0; i < allCosmeticsPremium.Count; i++)
                 {
@@ -521,13 +521,13 @@ namespace Follower
             }
             string equippedCosmetic = Five.SecurePrefs.GetString("user_equipped_cosmetic");
 
-            bool b = false;
+            bool found = false;
             for (int i = 0; i < allCosmeticsFree.Count; i++)
             {
                 CosmeticsItem cosmeticsItem = allCosmeticsFree[i];
                 if (cosmeticsItem.id == equippedCosmetic)
                 {
-                    b = true;
+                    found = true;
                     selectedCosmeticData = new SelectedCosmeticData()
                     {
                         type = CosmeticsBase.RarityType.Free,
@@ -537,7 +537,7 @@ namespace Follower
                     break;
                 }
             }
-            if (!b)
+            if (!found)
             {
                 selectedCosmeticData = new SelectedCosmeticData()
                 {
@@ -562,13 +562,13 @@ namespace Follower
             }
             string equippedCosmetic = Five.SecurePrefs.GetString("user_equipped_cosmetic");
 
-            bool b = false;
+            bool found = false;
             for (int i = 0; i < allCosmeticsPremium.Count; i++)
             {
                 CosmeticsItem cosmeticsItem = allCosmeticsPremium[i];
                 if (cosmeticsItem.id == equippedCosmetic)
                 {
-                    b = true;
+                    found = true;
                     selectedCosmeticData = new SelectedCosmeticData()
                     {
                         type = CosmeticsBase.RarityType.Premium,
@@ -578,7 +578,7 @@ namespace Follower
                     break;
                 }
             }
-            if (!b)
+            if (!found)
             {
                 selectedCosmeticData = new SelectedCosmeticData()
                 {
@@ -739,13 +739,13 @@ namespace Follower
                 allPlayerIdleComponent[i].systemEnabled = false;
                 playerMeshUpdater.transform.localPosition = allPlayerOriginalPos[i] + Vector3.up * playerAnimationYOffset;
                 playerMeshUpdater.transform.localScale = Vector3.zero;
-                int cosmeticIndex = i;
+                int playerIndex = i;
 
                 playerMeshUpdater.transform.localScale = allPlayerOriginalScale[i];
                 playerMeshUpdater.transform.DOLocalMove(allPlayerOriginalPos[i], 0.25f).OnComplete(() =>
                 {
-                    FollowerIdleAnimationComponent followerIdleAnimationComponent = allPlayerIdleComponent[cosmeticIndex];
-                    IdleData idleData = originalIdleComponentValues[cosmeticIndex];
+                    FollowerIdleAnimationComponent followerIdleAnimationComponent = allPlayerIdleComponent[playerIndex];
+                    IdleData idleData = originalIdleComponentValues[playerIndex];
                     followerIdleAnimationComponent.minAnimationTimer = idleData.minTimer;
                     followerIdleAnimationComponent.maxAnimationTimer = idleData.maxTimer;
                     followerIdleAnimationComponent.jumpPower = idleData.power;
@@ -968,7 +968,6 @@ namespace Follower
             Debug.Log("!$! CosmeticsController WatchAd =================================");
             Five.Singleton<AppController>.Instance.IncrementWatchAdsMission();
             CosmeticsBase cosmeticsBase;
-            string category = string.Empty;
             if (typeIndex == 0)
             {
                 cosmeticsBase = selectedCosmeticData.selectedList[selectedCosmeticData.index];
@@ -998,8 +997,7 @@ namespace Follower
 
             for (int i = 0; i < allPlayerIdleComponent.Count; i++)
             {
-                FollowerIdleAnimationComponent followerIdleAnimationComponent = allPlayerIdleComponent[i];
-                followerIdleAnimationComponent.systemEnabled = false;
+                allPlayerIdleComponent[i].systemEnabled = false;
             }
             for (int i = 0; i < playerMeshes.Length; i++)
             {
@@ -1059,15 +1057,13 @@ namespace Follower
             {
                 Five.Singleton<AlbezaController>.Instance.EnableInput();
                 Five.Singleton<AdditiveSceneManager>.Instance.Back();
-                MenuController menuController = Five.SceneSingleton<MenuController>.Instance;
-                menuController.ShowUserInterface();
+                Five.SceneSingleton<MenuController>.Instance.ShowUserInterface();
             });
         }
 
         private void OnWatchFreeCoinFromShop()
         {
             CosmeticsBase cosmeticsBase;
-            string category = string.Empty;
             if (typeIndex == 0)
             {
                 cosmeticsBase = selectedCosmeticData.selectedList[selectedCosmeticData.index];
