@@ -1,4 +1,3 @@
-using UnityEngine;
 using SecurePrefs = Five.SecurePrefs;
 
 namespace Follower

@@ -1,4 +1,3 @@
-using Five;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
