@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Five;
 using UnityEngine;
 
 namespace Follower

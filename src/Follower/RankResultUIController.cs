@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Five;
-
 using UnityEngine;
 
 namespace Follower

@@ -1,6 +1,5 @@
 using Five;
 using UnityEngine;
-using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
 
