@@ -60,9 +60,9 @@ namespace Follower
 			int type = isUsingNewResult ? 2 : 1;
 			userInterface.Initialize(experienceGain, coinGain, type, allPlayersSortByScore);
 
-			var temp = new AndroidJavaClass("org.roid.sharp.ILBridge");
-			temp.CallStatic("mediaLoadInter");
-			temp.Dispose();
+			var bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+			bridge.CallStatic("mediaLoadInter");
+			bridge.Dispose();
 		}
 
 		public void ShowUserInterface()
@@ -326,11 +326,11 @@ namespace Follower
 			protected void InitializeOne(List<Player> allPlayers)
 			{
 				int rank = 0;
-				foreach (var t in allPlayers.ToArray())
+				foreach (var player in allPlayers.ToArray())
 				{
-					if (!t.IsBot)
+					if (!player.IsBot)
 					{
-						rank = allPlayers.IndexOf(t) + 1;
+						rank = allPlayers.IndexOf(player) + 1;
 						break;
 					}
 				}
@@ -338,9 +338,9 @@ namespace Follower
 				// rank is the 1-based index of the first non-bot in the list, so subtracting one
 				// gets that player back. If every player is a bot, rank stays 0 and the index
 				// becomes -1.
-				var myPlayer = allPlayers.ToArray()[rank - 1];
-				var killedBy = myPlayer.killedBy;
-				var totalKill = myPlayer.killCount;
+				var humanPlayer = allPlayers.ToArray()[rank - 1];
+				var killedBy = humanPlayer.killedBy;
+				var totalKill = humanPlayer.killCount;
 				typeOne.Initialize(experienceGain, coinGain, rank == 1, rank, totalKill, killedBy);
 			}
 
@@ -888,20 +888,19 @@ namespace Follower
 					rankResultUIController.Initialize(allPlayers);
 
 					int rank = 0;
-					foreach (var t in allPlayers.ToArray())
+					foreach (var player in allPlayers.ToArray())
 					{
-						if (!t.IsBot)
+						if (!player.IsBot)
 						{
-							rank = allPlayers.IndexOf(t) + 1;
+							rank = allPlayers.IndexOf(player) + 1;
 							break;
 						}
 					}
 					
 					// Same lookup as in TypeOne: rank - 1 is the index of the first non-bot entry.
 					// This relies on the caller passing the list already sorted by score.
-					var player = allPlayers.ToArray()[rank - 1];
-					_ = player.killedBy;
-					var totalKill = player.killCount;
+					var humanPlayer = allPlayers.ToArray()[rank - 1];
+					var totalKill = humanPlayer.killCount;
 
 					// Builds rich text such as "2<sup>nd</sup> Rank". Every rank above 3 gets
 					// "th", so 21 shows as "21th".
