@@ -522,9 +522,6 @@ namespace Follower
 			{
 				Initialize();
 				
-				var playerExperience = UserData.Experience;
-				var playerCoin = UserData.Coins;
-
 				float totalSequenceDelay = 0f;
 
 				var sequence = DOTween.Sequence();

@@ -252,7 +252,6 @@ namespace Follower
 				// Read here, before SpawnExperience runs later in the sequence and adds the gain
 				// to UserData.
 				long experienceCurrent = UserData.Experience;
-				long coinCurrent = UserData.Coins;
 				// Labels are refreshed on every Show because the one-time Initialize set them to
 				// +0.
 				rewardCoins.Initialize(this.coinGain);
