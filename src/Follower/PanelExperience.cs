@@ -117,7 +117,7 @@ namespace Follower
 				levelValue.text = (playerLevel + 1).Format();
 				// In this mode, stored experience is the progress inside the current level, not a
 				// lifetime total.
-				sliderProgress.value = (float)((float)experiencePlayer / (float)levelRequirement);
+				sliderProgress.value = (float)experiencePlayer / (float)levelRequirement;
 				textExperience.text = experiencePlayer + "/" + levelRequirement;
             }
             else

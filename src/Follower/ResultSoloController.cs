@@ -432,7 +432,7 @@ namespace Follower
 						for (var i = 0; i < countPoints; i++)
 						{
 							var progressValue = pointProgressValues[i];
-							var fillAmount = (float)((float)progressValue / (float)maxValue);
+							var fillAmount = (float)progressValue / (float)maxValue;
 							// Shifting by 0.5 maps a fill of 0 to the left edge and 1 to the right
 							// edge, given a centred pivot.
 							var fillAmountNormal = fillAmount - 0.5f;
