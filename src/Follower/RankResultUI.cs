@@ -34,12 +34,12 @@ namespace Follower
             initialized = true;
         }
 
-        public void Initialize(Transform parent, int rankNumber, int score, string name, bool isDead, Color colorBackground, Color colorText)
+        public void Initialize(Transform parent, int rankNumber, int score, string playerName, bool isDead, Color colorBackground, Color colorText)
         {
             Initialize();
             gameObject.transform.SetParent(parent);
             numberValue.text = rankNumber.Format();
-            nameValue.text = name;
+            nameValue.text = playerName;
             scoreValue.text = score.Format();
             // The winner badge wins over the dead badge, even for a first place that is dead.
             if (rankNumber == 1)

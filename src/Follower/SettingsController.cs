@@ -106,9 +106,9 @@ namespace Follower {
                     
                     var random = UnityEngine.Random.Range (0, 10);
                     if (random < 5) {
-                        AndroidJavaClass jc = new AndroidJavaClass("org.roid.sharp.ILBridge");
-                        jc.CallStatic("mediaLoadInter");
-                        jc.Dispose();
+                        AndroidJavaClass bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+                        bridge.CallStatic("mediaLoadInter");
+                        bridge.Dispose();
                     }
                 }
             }
@@ -216,12 +216,12 @@ namespace Follower {
                 
                 // Because this is a local false, only the GDPR check decides whether the data
                 // panel appears.
-                var _isEditor = false;
-                var _isGDPRApplicable = Singleton<AlbezaController>.Instance.IsGDPRApplicable;
+                var isEditor = false;
+                var isGDPRApplicable = Singleton<AlbezaController>.Instance.IsGDPRApplicable;
                 
                 // The data panel is activated or deactivated on every Show, so it follows the
                 // current GDPR state.
-                if (_isEditor || _isGDPRApplicable) {
+                if (isEditor || isGDPRApplicable) {
                     panelData.self.gameObject.SetActive(true);
                     sequence.Insert(t, panelData.self.gameObject.Show(panelData.self.DOScale(originalScalePanelData, animationDuration)));
                     t += animationDuration / 2;
