@@ -482,17 +482,17 @@ namespace Follower
 					sequence.InsertCallback(totalSequenceDelay + 1.5f, () =>
 					{
 						// Play again
-						RectTransform buttonRewardToBeShown = buttonContinue;
-						Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+						RectTransform buttonChangeScene = buttonContinue;
+						Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 						// A remote value of 1 shows Play Again, which reloads the Game scene. Any
 						// other value shows Continue, which returns to the menu.
 						if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 						{
-							buttonRewardToBeShown = buttonPlayAgain;
-							originalButtonRewardScale = originalScaleButtonPlayAgain;
+							buttonChangeScene = buttonPlayAgain;
+							originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 						}
 
-						sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+						sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 						totalSequenceDelay += animationDuration / 2f;
 					});
 				}
@@ -502,14 +502,14 @@ namespace Follower
 					
 					// Play again
 					totalSequenceDelay += 2f;
-					RectTransform buttonRewardToBeShown = buttonContinue;
-					Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+					RectTransform buttonChangeScene = buttonContinue;
+					Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 					if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 					{
-						buttonRewardToBeShown = buttonPlayAgain;
-						originalButtonRewardScale = originalScaleButtonPlayAgain;
+						buttonChangeScene = buttonPlayAgain;
+						originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 					}
-					sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+					sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 					totalSequenceDelay += animationDuration / 2f;
 				}
 
@@ -608,15 +608,15 @@ namespace Follower
 					sequence.InsertCallback(totalSequenceDelay + 1.5f, () =>
 					{
 						// Play again
-						RectTransform buttonRewardToBeShown = buttonContinue;
-						Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+						RectTransform buttonChangeScene = buttonContinue;
+						Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 						if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 						{
-							buttonRewardToBeShown = buttonPlayAgain;
-							originalButtonRewardScale = originalScaleButtonPlayAgain;
+							buttonChangeScene = buttonPlayAgain;
+							originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 						}
 
-						sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+						sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 						totalSequenceDelay += animationDuration / 2f;
 					});
 				}
@@ -626,14 +626,14 @@ namespace Follower
 					
 					// Play again
 					totalSequenceDelay += 2f;
-					RectTransform buttonRewardToBeShown = buttonContinue;
-					Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+					RectTransform buttonChangeScene = buttonContinue;
+					Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 					if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 					{
-						buttonRewardToBeShown = buttonPlayAgain;
-						originalButtonRewardScale = originalScaleButtonPlayAgain;
+						buttonChangeScene = buttonPlayAgain;
+						originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 					}
-					sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+					sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 					totalSequenceDelay += animationDuration / 2f;
 				}
 
