@@ -473,10 +473,10 @@ namespace Follower
 						{
 							// Uses the shorter of the two arrays so neither index runs past its
 							// end.
-							var anchoredPositionMin = anchoredPositions.Length >= values.Length ? values.Length : anchoredPositions.Length;
+							var countMin = anchoredPositions.Length >= values.Length ? values.Length : anchoredPositions.Length;
 							for (var i = 0; i < points.Length; i++)
 							{
-								if (i < anchoredPositionMin)
+								if (i < countMin)
 								{
 									points[i].itself.gameObject.SetActive(true);
 									points[i].Initialize(anchoredPositions[i], values[i]);
