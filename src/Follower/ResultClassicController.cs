@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using Five;
@@ -61,9 +60,9 @@ namespace Follower
 			int type = isUsingNewResult ? 2 : 1;
 			userInterface.Initialize(experienceGain, coinGain, type, allPlayersSortByScore);
 
-			var temp = new AndroidJavaClass("org.roid.sharp.ILBridge");
-			temp.CallStatic("mediaLoadInter");
-			temp.Dispose();
+			var bridge = new AndroidJavaClass("org.roid.sharp.ILBridge");
+			bridge.CallStatic("mediaLoadInter");
+			bridge.Dispose();
 		}
 
 		public void ShowUserInterface()
@@ -327,11 +326,11 @@ namespace Follower
 			protected void InitializeOne(List<Player> allPlayers)
 			{
 				int rank = 0;
-				foreach (var t in allPlayers.ToArray())
+				foreach (var player in allPlayers.ToArray())
 				{
-					if (!t.IsBot)
+					if (!player.IsBot)
 					{
-						rank = allPlayers.IndexOf(t) + 1;
+						rank = allPlayers.IndexOf(player) + 1;
 						break;
 					}
 				}
@@ -339,9 +338,9 @@ namespace Follower
 				// rank is the 1-based index of the first non-bot in the list, so subtracting one
 				// gets that player back. If every player is a bot, rank stays 0 and the index
 				// becomes -1.
-				var myPlayer = allPlayers.ToArray()[rank - 1];
-				var killedBy = myPlayer.killedBy;
-				var totalKill = myPlayer.killCount;
+				var humanPlayer = allPlayers.ToArray()[rank - 1];
+				var killedBy = humanPlayer.killedBy;
+				var totalKill = humanPlayer.killCount;
 				typeOne.Initialize(experienceGain, coinGain, rank == 1, rank, totalKill, killedBy);
 			}
 
@@ -483,17 +482,17 @@ namespace Follower
 					sequence.InsertCallback(totalSequenceDelay + 1.5f, () =>
 					{
 						// Play again
-						RectTransform buttonRewardToBeShown = buttonContinue;
-						Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+						RectTransform buttonChangeScene = buttonContinue;
+						Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 						// A remote value of 1 shows Play Again, which reloads the Game scene. Any
 						// other value shows Continue, which returns to the menu.
 						if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 						{
-							buttonRewardToBeShown = buttonPlayAgain;
-							originalButtonRewardScale = originalScaleButtonPlayAgain;
+							buttonChangeScene = buttonPlayAgain;
+							originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 						}
 
-						sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+						sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 						totalSequenceDelay += animationDuration / 2f;
 					});
 				}
@@ -503,14 +502,14 @@ namespace Follower
 					
 					// Play again
 					totalSequenceDelay += 2f;
-					RectTransform buttonRewardToBeShown = buttonContinue;
-					Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+					RectTransform buttonChangeScene = buttonContinue;
+					Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 					if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 					{
-						buttonRewardToBeShown = buttonPlayAgain;
-						originalButtonRewardScale = originalScaleButtonPlayAgain;
+						buttonChangeScene = buttonPlayAgain;
+						originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 					}
-					sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+					sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 					totalSequenceDelay += animationDuration / 2f;
 				}
 
@@ -523,9 +522,6 @@ namespace Follower
 			{
 				Initialize();
 				
-				var playerExperience = UserData.Experience;
-				var playerCoin = UserData.Coins;
-
 				float totalSequenceDelay = 0f;
 
 				var sequence = DOTween.Sequence();
@@ -612,15 +608,15 @@ namespace Follower
 					sequence.InsertCallback(totalSequenceDelay + 1.5f, () =>
 					{
 						// Play again
-						RectTransform buttonRewardToBeShown = buttonContinue;
-						Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+						RectTransform buttonChangeScene = buttonContinue;
+						Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 						if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 						{
-							buttonRewardToBeShown = buttonPlayAgain;
-							originalButtonRewardScale = originalScaleButtonPlayAgain;
+							buttonChangeScene = buttonPlayAgain;
+							originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 						}
 
-						sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+						sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 						totalSequenceDelay += animationDuration / 2f;
 					});
 				}
@@ -630,14 +626,14 @@ namespace Follower
 					
 					// Play again
 					totalSequenceDelay += 2f;
-					RectTransform buttonRewardToBeShown = buttonContinue;
-					Vector3 originalButtonRewardScale = originalScaleButtonContinue;
+					RectTransform buttonChangeScene = buttonContinue;
+					Vector3 originalScaleButtonChangeScene = originalScaleButtonContinue;
 					if (RemoteVars.Get<int>("result_change_scene_type", "scene_type") == 1)
 					{
-						buttonRewardToBeShown = buttonPlayAgain;
-						originalButtonRewardScale = originalScaleButtonPlayAgain;
+						buttonChangeScene = buttonPlayAgain;
+						originalScaleButtonChangeScene = originalScaleButtonPlayAgain;
 					}
-					sequence.Insert(totalSequenceDelay, buttonRewardToBeShown.gameObject.Show(buttonRewardToBeShown.DOScale(originalButtonRewardScale, animationDuration)));
+					sequence.Insert(totalSequenceDelay, buttonChangeScene.gameObject.Show(buttonChangeScene.DOScale(originalScaleButtonChangeScene, animationDuration)));
 					totalSequenceDelay += animationDuration / 2f;
 				}
 
@@ -889,20 +885,19 @@ namespace Follower
 					rankResultUIController.Initialize(allPlayers);
 
 					int rank = 0;
-					foreach (var t in allPlayers.ToArray())
+					foreach (var player in allPlayers.ToArray())
 					{
-						if (!t.IsBot)
+						if (!player.IsBot)
 						{
-							rank = allPlayers.IndexOf(t) + 1;
+							rank = allPlayers.IndexOf(player) + 1;
 							break;
 						}
 					}
 					
 					// Same lookup as in TypeOne: rank - 1 is the index of the first non-bot entry.
 					// This relies on the caller passing the list already sorted by score.
-					var player = allPlayers.ToArray()[rank - 1];
-					_ = player.killedBy;
-					var totalKill = player.killCount;
+					var humanPlayer = allPlayers.ToArray()[rank - 1];
+					var totalKill = humanPlayer.killCount;
 
 					// Builds rich text such as "2<sup>nd</sup> Rank". Every rank above 3 gets
 					// "th", so 21 shows as "21th".

@@ -252,7 +252,6 @@ namespace Follower
 				// Read here, before SpawnExperience runs later in the sequence and adds the gain
 				// to UserData.
 				long experienceCurrent = UserData.Experience;
-				long coinCurrent = UserData.Coins;
 				// Labels are refreshed on every Show because the one-time Initialize set them to
 				// +0.
 				rewardCoins.Initialize(this.coinGain);
@@ -433,7 +432,7 @@ namespace Follower
 						for (var i = 0; i < countPoints; i++)
 						{
 							var progressValue = pointProgressValues[i];
-							var fillAmount = (float)((float)progressValue / (float)maxValue);
+							var fillAmount = (float)progressValue / (float)maxValue;
 							// Shifting by 0.5 maps a fill of 0 to the left edge and 1 to the right
 							// edge, given a centred pivot.
 							var fillAmountNormal = fillAmount - 0.5f;
@@ -474,10 +473,10 @@ namespace Follower
 						{
 							// Uses the shorter of the two arrays so neither index runs past its
 							// end.
-							var anchoredPositionMin = anchoredPositions.Length >= values.Length ? values.Length : anchoredPositions.Length;
+							var countMin = anchoredPositions.Length >= values.Length ? values.Length : anchoredPositions.Length;
 							for (var i = 0; i < points.Length; i++)
 							{
-								if (i < anchoredPositionMin)
+								if (i < countMin)
 								{
 									points[i].itself.gameObject.SetActive(true);
 									points[i].Initialize(anchoredPositions[i], values[i]);
