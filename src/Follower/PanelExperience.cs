@@ -78,15 +78,15 @@ namespace Follower
         public void Show( long experiencePlayer, int experienceGain )
         {
             // The cast to int comes before the divide, so totals past int range overflow.
-            int levelBeforeGain = (int)experiencePlayer / 200;
-            int levelAfterGain = (int)(experiencePlayer + experienceGain) / 200;
-            long currentExperience = experiencePlayer % 200;
+            int levelBeforeGain = (int)experiencePlayer / Global.ExpRequirement;
+            int levelAfterGain = (int)(experiencePlayer + experienceGain) / Global.ExpRequirement;
+            long currentExperience = experiencePlayer % Global.ExpRequirement;
             int experienceAfterGain = (int)(currentExperience) + experienceGain;
             UpdateUI(experiencePlayer);
-            sliderProgress.value = currentExperience / 200f;
+            sliderProgress.value = currentExperience / (float)Global.ExpRequirement;
             if ( levelBeforeGain == levelAfterGain )
             {
-                sliderProgress.DOValue(((float)experienceAfterGain / 200f), 1);
+                sliderProgress.DOValue(((float)experienceAfterGain / Global.ExpRequirement), 1);
             }
             else
             {
@@ -99,7 +99,7 @@ namespace Follower
                     // zero.
                     sliderProgress.DOKill();
                     sliderProgress.value = 0;
-                    sliderProgress.DOValue( (float)(experienceAfterGain % 200) / 200f, 0.5f );
+                    sliderProgress.DOValue( (float)(experienceAfterGain % Global.ExpRequirement) / Global.ExpRequirement, 0.5f );
                 });
             }
         }
@@ -122,11 +122,11 @@ namespace Follower
             }
             else
             {
-				int playerLevel = (int)(experiencePlayer / 200);
+				int playerLevel = (int)(experiencePlayer / Global.ExpRequirement);
 				UpdateRank(playerLevel);
 				levelValue.text = (playerLevel + 1).Format();
-				sliderProgress.value = (experiencePlayer % 200) / 200f;
-				textExperience.text = (experiencePlayer % 200) + "/" + 200;
+				sliderProgress.value = (experiencePlayer % Global.ExpRequirement) / (float)Global.ExpRequirement;
+				textExperience.text = (experiencePlayer % Global.ExpRequirement) + "/" + Global.ExpRequirement;
 
             }
         }
