@@ -1,7 +1,5 @@
 // Stand-in for Unity's event system data, handler interfaces and UIBehaviour (UnityEngine.EventSystems).
 // The EventSystem class itself is part of the engine core.
-using UnityEngine;
-
 namespace UnityEngine.EventSystems
 {
     /// <summary>The base of the UI components.</summary>

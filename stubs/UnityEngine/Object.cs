@@ -2,7 +2,6 @@
 // hierarchy cloning, Destroy (applied at the end of the frame) and FindObjectsOfType.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs: typed values kept in a file (prefs.json) in the start's data
 // folder, written by Save, so progress survives a restart.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

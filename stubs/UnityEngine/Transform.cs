@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the hierarchy and local/world position,
 // rotation and scale (world values from the parent chain; scale is applied per axis).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
