@@ -78,10 +78,10 @@ namespace Five
         public static bool GetBool(string key)
         {
             string text = GetString(key);
-            bool flag;
-            if (bool.TryParse(text, out flag))
+            bool value;
+            if (bool.TryParse(text, out value))
             {
-                return flag;
+                return value;
             }
 
             return ReadNumber(key) != 0d;
@@ -104,9 +104,9 @@ namespace Five
                 return value;
             }
 
-            if (bool.TryParse(text, out bool flag))
+            if (bool.TryParse(text, out bool isTrue))
             {
-                return flag ? 1d : 0d;
+                return isTrue ? 1d : 0d;
             }
 
             return 0d;
