@@ -189,7 +189,6 @@ namespace UnityEngine
                 if (Math.Abs(sinX) >= 0.9999f)
                 {
                     ex = Math.Sign(sinX) * 90f;
-                    ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z)) * Mathf.Rad2Deg;
                     ez = 0f;
                     ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z)) * Mathf.Rad2Deg;
                 }
