@@ -85,7 +85,6 @@ namespace UnityEngine
             }
         }
 
-
         public Scene scene => new Scene(sceneData);
 
         public void SetActive(bool value)
