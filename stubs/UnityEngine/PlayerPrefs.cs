@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.PlayerPrefs: typed values kept in a file (prefs.json) in the start's data
 // folder, written by Save, so progress survives a restart.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -34,9 +33,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
         }
-
-
-
 
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
 
