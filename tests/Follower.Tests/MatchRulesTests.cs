@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Follower.Tests
 {
-    /// <summary>The rules a match rests on, in a Classic match started from the menu (issue 6).</summary>
+    /// <summary>The rules a match rests on, in a Classic match started from the menu.</summary>
     public class MatchRulesTests
     {
         /// <summary>A Classic match past its warm-up, with the bots held still.</summary>

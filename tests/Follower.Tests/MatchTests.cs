@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Follower.Tests
 {
-    /// <summary>Matches played from the menu, their result and chest screens, and the map's props (issue 9).</summary>
+    /// <summary>Matches played from the menu, their result and chest screens, and the map's props.</summary>
     public class MatchTests
     {
         /// <summary>A match of the mode picked in the selector, started with Play and past its warm-up.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Follower.Tests
 {
-    /// <summary>Mission progress and unlocks and the first-run defaults (issue 7).</summary>
+    /// <summary>Mission progress and unlocks and the first-run defaults.</summary>
     public class MetaRulesTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Follower.Tests
 {
-    /// <summary>Issue 10: the cosmetic, skin, map, coin shop, wheel and buff screens.</summary>
+    /// <summary>The cosmetic, skin, map, coin shop, wheel and buff screens.</summary>
     public class ShopTests
     {
         /// <summary>A first launch with the privacy pop-up answered and the coins given.</summary>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Follower.Tests
 {
-    /// <summary>Start to menu, settings, GDPR, game mode selection and Play (issue 8).</summary>
+    /// <summary>Start to menu, settings, GDPR, game mode selection and Play.</summary>
     public class StartTests
     {
         static string[] Scenes() => Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).ToArray();
