@@ -200,21 +200,18 @@ public class HolidayEventController : Singleton<HolidayEventController>
 
                     // Past today's reset time the next reset is tomorrow; before it, the reset is
                     // today.
-                    if (DateTime.Now >= DateTime.Today.AddHours(this.resetHour).AddMinutes(this.resetMinute).AddSeconds(this.resetSecond))
+                    DateTime todayReset = DateTime.Today
+                        .AddHours(this.resetHour)
+                        .AddMinutes(this.resetMinute)
+                        .AddSeconds(this.resetSecond);
+                    if (DateTime.Now >= todayReset)
                     {
-                        this.nextResetTicks = DateTime.Today
-                            .AddDays(1)
-                            .AddHours(this.resetHour)
-                            .AddMinutes(this.resetMinute)
-                            .AddSeconds(this.resetSecond).Ticks;
+                        this.nextResetTicks = todayReset.AddDays(1).Ticks;
                     }
 
                     else
                     {
-                        this.nextResetTicks = DateTime.Today
-                            .AddHours(this.resetHour)
-                            .AddMinutes(this.resetMinute)
-                            .AddSeconds(this.resetSecond).Ticks;
+                        this.nextResetTicks = todayReset.Ticks;
                     }
                 }
             }
