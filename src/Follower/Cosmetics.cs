@@ -287,14 +287,14 @@ namespace Follower
                 //get color from palette
                 int index = item.index;
                 // Integer division already floors index / 8.
-                int cellX = index % 8;
-                int cellY = Mathf.FloorToInt(index / 8);
+                int cellX = index % Global.PaletteMaxCount;
+                int cellY = Mathf.FloorToInt(index / Global.PaletteMaxCount);
                 int paletteWidth = palette.width;
                 int paletteHeight = palette.height;
                 // Cell size comes from integer division, so on a palette not divisible by 8 the
                 // leftover pixels on the right and top are never sampled.
-                int cellWidth = paletteWidth / 8;
-                int cellHeight = paletteHeight / 8;
+                int cellWidth = paletteWidth / Global.PaletteMaxCount;
+                int cellHeight = paletteHeight / Global.PaletteMaxCount;
                 // Worked example: index 9 on a 256x256 palette gives cellX 1 and cellY 1, a cell of
                 // 32, so pixelX = 32 + 16 = 48 and pixelY = 48. GetPixel counts y from the bottom
                 // edge.
@@ -318,12 +318,12 @@ namespace Follower
             {
                 //get color from palette
                 int index = item.index;
-                int cellX = index % 8;
-                int cellY = Mathf.FloorToInt(index / 8);
+                int cellX = index % Global.PaletteMaxCount;
+                int cellY = Mathf.FloorToInt(index / Global.PaletteMaxCount);
                 int paletteWidth = palette.width;
                 int paletteHeight = palette.height;
-                int cellWidth = paletteWidth / 8;
-                int cellHeight = paletteHeight / 8;
+                int cellWidth = paletteWidth / Global.PaletteMaxCount;
+                int cellHeight = paletteHeight / Global.PaletteMaxCount;
                 int pixelX = Mathf.FloorToInt(cellX * cellWidth + cellWidth / 2f);
                 int pixelY = Mathf.FloorToInt(cellY * cellHeight + cellHeight / 2f);
                 color = palette.GetPixel(pixelX, pixelY);
